@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CameraParent : MonoBehaviour
+{
+	public FollowBall followBallCamera;
+	public Transform pullDragArea;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EndLaneReferences : MonoBehaviour {
+
+	public Transform startReference;
+	public Transform endReference;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class IphoneInAppPurchasesManager : PurchasesManager {
+	
+	public GameObject waitingPopUpPrefab;
+
+}
