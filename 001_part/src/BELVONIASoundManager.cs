@@ -237,6 +237,8 @@ public class BELVONIASoundManager : MonoBehaviour
 			{
 				_startFadeOut = false;
 				BackgroundMusicAudioClip = _targetBackgoundMusic;
+				_backgroundMusicSource.volume = 0;
+				_startFadeIn = true;
 			}
 		}
 		

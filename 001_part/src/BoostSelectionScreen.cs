@@ -39,6 +39,7 @@ public class BoostSelectionScreen : PolarBowlerMenuScreen
             }
         }
         NoBoostButton.OnClick = OnPowerButton;
+        controlsButton.OnClick = OnControlsPressedDelegate;
         _startFinished = true;
         GamepadController.Instance.SetDelegate(JoystickButtons.BUTTON_B, GoBack);
     }

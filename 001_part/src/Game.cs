@@ -295,7 +295,6 @@ public class Game {
 				if(!j.IsDown)
 				{
 					subValues +=	Mathf.Abs(mediumValue - j.transform.position.x);
-					totalArray ++;
 				}
 			}
 		}

@@ -223,13 +223,13 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 			return lookPoints[lookPoints.Length - 1].position;			
 		}else if(selectedControl == ControlsScheme.TILT)
 		{
-			if(_tapControl.GetBasicMultiplier() > 0.4f)
+			if(_tiltControl.GetBasicMultiplier() > 0.4f)
 			{
 				return lookPoints[2].position;
-			}else if(_tapControl.GetBasicMultiplier() > 0.2f)
+			}else if(_tiltControl.GetBasicMultiplier() > 0.2f)
 			{
 				return lookPoints[1].position;
-			}else if(_tapControl.GetBasicMultiplier() > 0.0f)
+			}else if(_tiltControl.GetBasicMultiplier() > 0.0f)
 			{
 				return lookPoints[0].position;
 			}

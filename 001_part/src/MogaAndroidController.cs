@@ -23,7 +23,7 @@ public class MogaAndroidController
         buttonNames[4] = prefix + "L1";
         buttonNames[5] = prefix + "R1";
         buttonNames[6] = prefix + "L2";
-        buttonNames[7] = prefix + "L2";
+        buttonNames[7] = prefix + "R2";
         buttonNames[8] = string.Empty;
         buttonNames[9] = string.Empty;
         buttonNames[10] = string.Empty;
