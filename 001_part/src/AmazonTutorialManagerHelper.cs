@@ -10,15 +10,15 @@ public class AmazonTutorialManagerHelper
 	{
 		switch(pStep)
 		{
-		case TutorialManager.TUTORIAL_STEPS.INTRO:
+		case TutorialManager.TUTORIAL_STEPS.PULL_BACK_STEP:
 		case TutorialManager.TUTORIAL_STEPS.LEFT_RIGHT_STEP_01: {
 				if ( AmazonABSControllerReader.IsAmazonGamepadControllerReaderConnected() )
 				{
-					return TutorialManager.TUTORIAL_STEPS.AMAZON_CONTROLLER_LEFT_RIGHT_STEP_01;
+					return TutorialManager.TUTORIAL_STEPS.AMAZON_SLINGSHOT_GAMEPAD_STEP;
 				}
 				else
 				{
-					return TutorialManager.TUTORIAL_STEPS.AMAZON_TOUCH_LEFT_RIGHT_STEP_01;
+					return TutorialManager.TUTORIAL_STEPS.AMAZON_SLINGSHOT_STEP;
 				}
 			}
 			
@@ -26,11 +26,11 @@ public class AmazonTutorialManagerHelper
 		case TutorialManager.TUTORIAL_STEPS.STEER_STEP: {
 				if ( AmazonABSControllerReader.IsAmazonGamepadControllerReaderConnected() )
 				{
-					return TutorialManager.TUTORIAL_STEPS.AMAZON_CONTROLLER_LEFT_RIGHT_STEP_02;
+					return TutorialManager.TUTORIAL_STEPS.AMAZON_LEFT_RIGHT_GAMEPAD_STEP;
 				}
 				else
 				{
-					return TutorialManager.TUTORIAL_STEPS.AMAZON_TOUCH_LEFT_RIGHT_STEP_02;
+					return TutorialManager.TUTORIAL_STEPS.AMAZON_LEFT_RIGHT_STEP;
 				}
 			}
 			default: return pStep;

@@ -85,6 +85,7 @@ public class BearTube : MonoBehaviour
     {
 		_currentTube = regularTube;
 		_currentBear = regularBear;
+		_currentBearRenderer = bearRenderer;
 		
 		UpdateBearAnimationArray();
 		UpdateTubeAnimationArray();
@@ -110,7 +111,7 @@ public class BearTube : MonoBehaviour
 		StoptJetBoostAnimation();
 		StopBalloonPopAnimation();
 
-        if (GraphicsManager.currentQuality != GraphicsManager.Quality.Low && backSnowParticlesAnimation)
+        if (GraphicsManager.currentQuality != GraphicsManager.CURRENT_QUALITY.LOW && backSnowParticlesAnimation)
         {
             backSnowParticlesAnimation.SetActiveRecursively(false);
         }
@@ -242,7 +243,7 @@ public class BearTube : MonoBehaviour
 				
 				MenuManager.SetVisible(_currentTube.gameObject, true);
 			}
-			else if (BoostManager.Singleton.SelectedBoost.GetPowerType() == Boost.POWER_TYPE.JET_BOOST_TYPE)
+			else if (BoostManager.Singleton.SelectedBoost.GetPowerType() == Boost.POWER_TYPE.JET_PACK_TYPE)
 			{
 				if (_currentTube)
 				{
@@ -470,7 +471,7 @@ public class BearTube : MonoBehaviour
 
     public void StartTraceAnimation()
     {
-        if (GraphicsManager.currentQuality == GraphicsManager.Quality.Low)
+        if (GraphicsManager.currentQuality == GraphicsManager.CURRENT_QUALITY.LOW)
         {
             if (snowParticlesAnimation)
             {
@@ -504,7 +505,7 @@ public class BearTube : MonoBehaviour
 
     public void StartTrailAnimation()
     {
-        if (backSnowParticlesAnimation && GraphicsManager.currentQuality == GraphicsManager.Quality.Low)
+        if (backSnowParticlesAnimation && GraphicsManager.currentQuality == GraphicsManager.CURRENT_QUALITY.LOW)
         {
             backSnowParticlesAnimation.SetActiveRecursively(true);
         }
@@ -559,7 +560,7 @@ public class BearTube : MonoBehaviour
 	
 	public void PlayCollectAnimation()
 	{
-        if (GraphicsManager.currentQuality == GraphicsManager.Quality.Low)
+        if (GraphicsManager.currentQuality == GraphicsManager.CURRENT_QUALITY.LOW)
         {
             if (crateCollectHighDefAnimation)
             {

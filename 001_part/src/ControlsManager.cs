@@ -65,7 +65,7 @@ public class ControlsManager : MonoBehaviour {
 		// and nothing is saved.
 		RegularGameplayManager.Singleton.IsAltControlActive = true;
 		
-		if(HudControlsScreen.selectedControl != HudControlsScreen.ControlsScheme.NONE){
+		if(HudControlsScreen.selectedControl != HudControlsScreen.ControlsScheme.TAP){
 			return;
 		}
 		BELVONIASoundManager.Instance.PlaySFX(Definitions.BUTTON_CLICK);

@@ -55,7 +55,7 @@ public class F2UUIAnimatedButton : F2UUIButtonBase, SelectableComponent
 
         if (_animatedSprite && !_sprite)
         {
-            _sprite = _animatedSprite.GetChildByName(HIT_AREA_SPRITE_NAME);
+            _sprite = _animatedSprite.GetChildSpriteByName(HIT_AREA_SPRITE_NAME);
         }
 
         InitializeFSM();

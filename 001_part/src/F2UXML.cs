@@ -15,7 +15,6 @@ using System.Text;
 using System.IO;
 using UnityEngine;
 using ValdeFen.Analytics;
-using ValdeFen.Analytics.Games;
 
 /// <summary>
 /// The first child of each name sits in _children; once a name repeats, all children of that name

@@ -14,7 +14,6 @@ using System.Text;
 using System.IO;
 using UnityEngine;
 using ValdeFen.Analytics;
-using ValdeFen.Analytics.Games;
 
 /// <summary>
 /// The first child of each name sits in _children; names seen more than once keep all their

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ValdeFen.Analytics.DataModel;
 
 public class RegularCharacter : Character
 {
@@ -511,7 +510,7 @@ public class RegularCharacter : Character
 
     private void UpdateTutorialPhase()
     {
-        if (TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.LOBBY)
+        if (TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.PULL_BACK_STEP)
         {
             TutorialManager.Singleton.CurrentPhase = TutorialManager.TUTORIAL_STEPS.LEFT_RIGHT_STEP_01;
             TutorialManager.Singleton.StopGestureAnimation();
@@ -556,7 +555,7 @@ public class RegularCharacter : Character
             TutorialManager.Singleton.StopGestureAnimation();
             TutorialManager.Singleton.CurrentPhase = TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP;
 
-            PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, (int)TutorialManager.TUTORIAL_STATES.FINISHED);
+            PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP);
         }
     }
 

@@ -226,7 +226,7 @@ public class SinglePath : MonoBehaviour {
 
             ScoreboardManager.Singleton.EnableScoreBoard();
 
-            if(TutorialManager.Singleton.CurrentPhase == TutorialManager.TutorialPhase.WaitingToThrow)
+            if(TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.PULL_BACK_STEP)
             {
                 TutorialManager.Singleton.StartGestureAnimation();
             }

@@ -172,7 +172,7 @@ public class TapControl : ControlScheme
             }
             visualSteerRight.Color = _originalRightColor;
         }
-		if(PcControlsManager.CurrentType == PcControlsManager.CONTROLS_TYPES.MOUSE)
+		if(PcControlsManager.CurrentType == PcControlsManager.CONTROLS_TYPE.MOUSE_TYPE)
 		{
 		    if (_mousePos > _mouseXLastPosition + SMALL_NUM)
 		    {

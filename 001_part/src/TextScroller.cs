@@ -81,7 +81,7 @@ public class TextScroller : MonoBehaviour {
         _velocity = (_targetValue - _currentValue) / time;
     }
 
-    public void AddValue(float pValue, bool needEndReport)
+    public void AddValue(float pValue, bool needEndReport = false)
     {
         // Offsets the target, not the shown value, so two quick calls of 50 starting from 0 head
         // for 100.
