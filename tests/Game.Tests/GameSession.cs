@@ -1,0 +1,76 @@
+// Starts the game as the host (stubs/Player) does, in a fresh data folder, with the game's static
+// state put back to what it was before the first start, so each test begins from a clean install.
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+
+namespace Game.Tests;
+
+public static class GameSession
+{
+	const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+	static List<(FieldInfo field, object value)> _initial;
+
+	// Boots into the main menu; settingsXml, when given, is the F2UBuildSettings override in the data folder.
+	public static string Start(string settingsXml = null)
+	{
+		RestoreStatics();
+		string data = Directory.CreateTempSubdirectory("bowling-test").FullName;
+		if (settingsXml != null)
+		{
+			File.WriteAllText(Path.Combine(data, "F2UBuildSettings.xml"), settingsXml);
+		}
+		PlayerCommands.Boot(data);
+		PlayerCommands.Run("wait 2");
+		return data;
+	}
+
+	public static string Settings(string platform, string buildType) =>
+		$"<Settings><General><Version value=\"1.0.0\" /><TargetPlatform value=\"{platform}\" /><BuildType value=\"{buildType}\" /></General></Settings>";
+
+	public static void Run(params string[] commands)
+	{
+		foreach (string command in commands)
+		{
+			PlayerCommands.Run(command);
+		}
+	}
+
+	static void RestoreStatics()
+	{
+		if (_initial == null)
+		{
+			_initial = new List<(FieldInfo, object)>();
+			foreach (Type type in typeof(MenuManager).Assembly.GetTypes())
+			{
+				if (type.ContainsGenericParameters)
+				{
+					continue;
+				}
+				foreach (FieldInfo field in type.GetFields(Statics))
+				{
+					if (!field.IsLiteral)
+					{
+						_initial.Add((field, field.GetValue(null)));
+					}
+				}
+			}
+			return;
+		}
+		foreach (var (field, value) in _initial)
+		{
+			if (!field.IsInitOnly)
+			{
+				field.SetValue(null, value);
+			}
+			if (value is IDictionary dictionary)
+			{
+				dictionary.Clear();
+			}
+			else if (value is IList list && !list.IsFixedSize)
+			{
+				list.Clear();
+			}
+		}
+	}
+}
