@@ -182,7 +182,6 @@ public abstract class Character : MonoBehaviour
 		ballJoint = slingShootInstance.ballJoint;
 		sprintJoint = slingShootInstance.springJoint;
 
-		Debug.Log("TMPDBG bear " + (visualBear.bearRenderer != null) + " " + (visualBear.bearRenderer != null && visualBear.bearRenderer.material != null));
 		_initailPosition = transform.position;
 		_initialBearPos = visualBear.transform.position;
 	}
@@ -514,13 +513,11 @@ public abstract class Character : MonoBehaviour
 	public virtual void SetReadyToPlay(bool pValue)
 	{
 		_readyToPlay = pValue;
-		Debug.Log("TMPDBG ready " + pValue);
 	}
 
 	public void SetControls(HudControlsScreen pControls)
 	{
 		_controls = pControls;
-		Debug.Log("TMPDBG SetControls " + (pControls != null) + " on " + GetInstanceID());
 	}
 
 	public void PauseGame()
