@@ -87,7 +87,7 @@ namespace UnityEngine
 			CollisionFlags flags = CollisionFlags.None;
 			foreach (Collider c in Physics.Colliders())
 			{
-				if (c == this || c.isTrigger || c.go == go) continue;
+				if (c == this || c.isTrigger || c.go == go || Physics.GetIgnoreLayerCollision(go.layer, c.go.layer)) continue;
 				Vector3 n; float depth;
 				if (!Physics.Overlap(this, c, out n, out depth)) continue;
 				transform.position += n * depth;
@@ -185,6 +185,14 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public const int DefaultRaycastLayers = ~4;
 		public const int AllLayers = -1;
+		static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
+		// The project's layer collision matrix (set by the host, as Unity's physics settings would).
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			int key = Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2);
+			if (ignore) ignoredLayerPairs.Add(key); else ignoredLayerPairs.Remove(key);
+		}
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignoredLayerPairs.Contains(Math.Min(layer1, layer2) * 32 + Math.Max(layer1, layer2)); }
 		static HashSet<long> triggers = new HashSet<long>(), touching = new HashSet<long>();
 		static readonly Dictionary<long, KeyValuePair<Collider, Collider>> triggerPairs = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
@@ -267,7 +275,7 @@ namespace UnityEngine
 					Collider a = all[i], b = all[j];
 					if (a.destroyed || b.destroyed) continue;
 					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-					if (a.go == b.go || (ra != null && ra == rb)) continue;
+					if (a.go == b.go || (ra != null && ra == rb) || GetIgnoreLayerCollision(a.go.layer, b.go.layer)) continue;
 					bool ka = ra != null || a is CharacterController, kb = rb != null || b is CharacterController;
 					if (!ka && !kb) continue;
 					Vector3 n; float depth;

@@ -81,6 +81,7 @@ namespace UnityEngine
 		{
 			get
 			{
+				if (_shared == null) _shared = new Material((Shader)null);
 				if (!_instanced && _shared != null) { _shared = new Material(_shared); _shared.name += " (Instance)"; }
 				_instanced = true;
 				return _shared;
