@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Device-only service: the player is a local one, always signed in; scores go to the two local
-/// top-score leaderboards that LeaderboardTabScreen shows, and achievements to the game's own
-/// achievements screen (their progress is already saved on the device by AchievementManager).
+/// top-score leaderboards; the game center screen shows them (LeaderboardTabScreen) with the
+/// achievements list (their progress is already saved on the device by AchievementManager).
 /// </summary>
 public class AndroidGameCenterWrapper : GameCenterWrapper
 {
@@ -41,7 +41,7 @@ public class AndroidGameCenterWrapper : GameCenterWrapper
 		GameObject menuManager = GameObject.FindGameObjectWithTag(Definitions.MENU_CONTROLLER_TAG);
 		if (menuManager)
 		{
-			menuManager.GetComponent<MenuManager>().Goto(MenuManager.Screens.ACHIEVEMENTS);
+			menuManager.GetComponent<MenuManager>().Goto(MenuManager.Screens.GAME_CENTER_SCREEN);
 		}
 		else
 		{

@@ -168,7 +168,7 @@ public class CrateSelector : PolarBowlerMenuScreen
 
         if (currentCrate.prizeAnimation)
         {
-            if (_randomPrizeIndex <= BoostManager.Singleton.GetAmountOfBoosts())
+            if (_randomPrizeIndex < BoostManager.Singleton.GetAmountOfBoosts())
             {
                 RegularGameplayManager.Singleton.NumberOfBoostCollected++;
             }

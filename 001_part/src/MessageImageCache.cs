@@ -5,9 +5,6 @@ using UnityEngine;
 public class MessageImageCache
 {
 	public delegate void OnTextureLoadComplete (Texture2D loadedTexture);
-	private OnTextureLoadComplete _onTextureLoaded;
-	
-	private string _localImageToLoadName;
 	
 	private const int MAX_TEXTURE_SIZE = 1024;
 	
@@ -67,11 +64,7 @@ public class MessageImageCache
 		{
 			PolarBowlerUtils.PrintMessage("Texture is in disk, going to load...");
 			
-			// Only one pending disk load is tracked. Callers must wait for its callback before
-			// starting another, because a second call replaces this callback and name.
-			_onTextureLoaded = callback;
-			_localImageToLoadName = name;
-			BELVONIAWebRequestManager.Instance.StartWebResquest("file://" + path, OnLocalImageLoadComplete);
+			BELVONIAWebRequestManager.Instance.StartWebResquest("file://" + path, delegate(BELVONIAWebRequest sender) { OnLocalImageLoadComplete(sender, name, callback); });
 		}
 		else
 		{
@@ -85,7 +78,7 @@ public class MessageImageCache
 		}
 	}
 	
-	private void OnLocalImageLoadComplete (BELVONIAWebRequest sender)
+	private void OnLocalImageLoadComplete (BELVONIAWebRequest sender, string name, OnTextureLoadComplete callback)
 	{
 		Texture2D loadedTexture = null;
 		
@@ -93,24 +86,20 @@ public class MessageImageCache
 		{
 			WWW www = sender.WWWRequest;
 			
-			loadedTexture = CreateEmptyTextureForInterstitial(www, _localImageToLoadName);
+			loadedTexture = CreateEmptyTextureForInterstitial(www, name);
 			
-			if (_localImageToLoadName != null)
-				_savedImages[_localImageToLoadName] = loadedTexture;
-			
-			_localImageToLoadName = null;
+			if (name != null)
+				_savedImages[name] = loadedTexture;
 		}
 		else
 		{
 			PolarBowlerUtils.PrintWarning("Error laoding the image at path: " + sender.WWWRequest.url + ", error: " + sender.WWWRequest.error);
 		}
 		
-		// The callback fires once, with null on failure, and is then cleared so a later completion
-		// cannot reach it.
-		if (_onTextureLoaded != null)
+		// The callback fires once, with null on failure.
+		if (callback != null)
 		{
-			_onTextureLoaded(loadedTexture);
-			_onTextureLoaded = null;
+			callback(loadedTexture);
 		}
 	}
 	

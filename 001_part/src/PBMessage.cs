@@ -189,7 +189,7 @@ public class PBMessage
 		{
 			if( _envelope.ExpirationDate != null )
 			{
-				DateTime now = DateTime.Now;
+				DateTime now = DateTime.UtcNow;
 				int compare = now.CompareTo( _envelope.ExpirationDate );
 				if( compare > 0) //positive integer returned indicates the envelope expiration date is before today
 				{

@@ -86,7 +86,7 @@ public class PBUIMessage : PBMessage {
         Images = new List<UIImage>();
 
         try {
-            _messageId = "1";
+            _messageId = name;
 
             _messageDisplayFrequency = GetFrequencyFromString(payloadData["maxFreq"] as string);
             _displayMessageEvent = GetEventFromString(payloadData["trigger"] as string);

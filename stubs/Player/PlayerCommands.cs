@@ -14,10 +14,10 @@ public static class PlayerCommands
 	private const int DRAG_STEPS = 10;
 
 	// What the Unity player does before the first scene: paths, screen, platform, plug-ins, scenes.
-	public static void Boot(string persistentDataPath)
+	public static void Boot(string persistentDataPath, string resourcesPath = null)
 	{
 		Directory.CreateDirectory(persistentDataPath);
-		EngineHost.Reset(persistentDataPath, Path.Combine(AppContext.BaseDirectory, "Resources"));
+		EngineHost.Reset(persistentDataPath, resourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources"));
 		EngineHost.SetScreen(1280, 720);
 		EngineHost.Platform = PlatformFor(BuildDefinitions.CurrentTargetPlatform);
 		PluginStandIns.Register();
@@ -69,13 +69,16 @@ public static class PlayerCommands
 			EngineHost.Frame();
 			break;
 		case "button":
-			EngineHost.SetButton(words[1], true);
+			// Button names may hold spaces ("Amazon DpadCenter").
+			string button = string.Join(" ", words, 1, words.Length - 1);
+			EngineHost.SetButton(button, true);
 			EngineHost.Frame();
-			EngineHost.SetButton(words[1], false);
+			EngineHost.SetButton(button, false);
 			EngineHost.Frame();
 			break;
 		case "tilt":
-			EngineHost.Acceleration = new Vector3(Number(words[1]), 0, -1);
+			// Sideways tilt of a device held in landscape: along the device's long (y) axis, positive to the right.
+			EngineHost.Acceleration = new Vector3(0, Number(words[1]), -1);
 			EngineHost.Frame();
 			break;
 		case "wait":
@@ -110,6 +113,7 @@ public static class PlayerCommands
 				roots.Add(screen.gameObject);
 			}
 		}
+		roots.Add(GameObject.Find("pb_store_popup(Clone)"));
 		foreach (GameObject root in roots)
 		{
 			if (!root)

@@ -183,6 +183,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		public static float bounceThreshold = 2f;
 		public const int DefaultRaycastLayers = ~4;
 		public const int AllLayers = -1;
 		static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
@@ -198,11 +199,11 @@ namespace UnityEngine
 
 		internal static Bounds Box(Transform t, Vector3 center, Vector3 size)
 		{
-			Vector3 h = size * 0.5f;
-			Bounds b = new Bounds(t.TransformPoint(center), Vector3.zero);
-			for (int i = 0; i < 8; i++)
-				b.Encapsulate(t.TransformPoint(center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z)));
-			return b;
+			// The box's axes, turned and scaled into the world, span the enclosing axis-aligned box.
+			Quaternion r = t.rotation;
+			Vector3 h = Vector3.Scale(size * 0.5f, t.lossyScale), x = r * new Vector3(h.x, 0, 0), y = r * new Vector3(0, h.y, 0), z = r * new Vector3(0, 0, h.z);
+			Vector3 e = new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
+			return new Bounds(t.TransformPoint(center), e * 2f);
 		}
 
 		internal static List<Collider> Colliders()
@@ -227,6 +228,21 @@ namespace UnityEngine
 				normal = m > 1e-6f ? d / m : Vector3.up;
 				depth = r - m;
 				return true;
+			}
+			if (a.Radius >= 0 || b.Radius >= 0)
+			{
+				// A sphere and a box: pushed apart from the box's nearest point, unless the centre is inside the box.
+				bool sphereA = a.Radius >= 0;
+				Bounds box = sphereA ? bb : ba;
+				Vector3 c = sphereA ? ba.center : bb.center, d = c - Vector3.Max(box.min, Vector3.Min(box.max, c));
+				float m = d.magnitude, r = sphereA ? a.Radius : b.Radius;
+				if (m >= r) return false;
+				if (m > 1e-6f)
+				{
+					normal = sphereA ? d / m : -d / m;
+					depth = r - m;
+					return true;
+				}
 			}
 			if (!ba.Intersects(bb)) return false;
 			depth = float.MaxValue;
@@ -255,7 +271,9 @@ namespace UnityEngine
 			foreach (GameObject g in Engine.objects.ToArray())
 			{
 				Rigidbody r = g.GetComponent<Rigidbody>();
-				if (r == null || !g.activeInHierarchy || !r.Dynamic || r.sleeping) continue;
+				if (r == null || !g.activeInHierarchy) continue;
+				if (!r.Dynamic) { Track(r, dt); continue; }
+				if (r.sleeping) continue;
 				Vector3 v = r.velocity + r.force * (dt / r.mass);
 				if (r.useGravity) v += gravity * dt;
 				ConstantForce cf = g.GetComponent<ConstantForce>();
@@ -268,16 +286,18 @@ namespace UnityEngine
 				if (w.sqrMagnitude > 0) r.transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * r.transform.rotation;
 			}
 			List<Collider> all = Colliders();
+			Bounds[] boxes = all.ConvertAll(c => c.bounds).ToArray();
+			Rigidbody[] bodies = all.ConvertAll(c => c.attachedRigidbody).ToArray();
 			HashSet<long> nowTriggers = new HashSet<long>(), nowTouching = new HashSet<long>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider a = all[i], b = all[j];
 					if (a.destroyed || b.destroyed) continue;
-					Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody ra = bodies[i], rb = bodies[j];
 					if (a.go == b.go || (ra != null && ra == rb) || GetIgnoreLayerCollision(a.go.layer, b.go.layer)) continue;
 					bool ka = ra != null || a is CharacterController, kb = rb != null || b is CharacterController;
-					if (!ka && !kb) continue;
+					if ((!ka && !kb) || !boxes[i].Intersects(boxes[j])) continue;
 					Vector3 n; float depth;
 					if (!Overlap(a, b, out n, out depth)) continue;
 					long key = Key(a, b);
@@ -293,7 +313,7 @@ namespace UnityEngine
 					bool da = ra != null && ra.Dynamic, db = rb != null && rb.Dynamic;
 					if (!da && !db) continue;
 					Vector3 va = Velocity(a, ra), vb = Velocity(b, rb);
-					Resolve(ra, da, rb, db, n, depth);
+					Resolve(ra, da, va, rb, db, vb, n, depth);
 					nowTouching.Add(key);
 					if (touching.Contains(key)) continue;
 					Vector3 p = Vector3.Lerp(a.bounds.center, b.bounds.center, 0.5f);
@@ -314,23 +334,44 @@ namespace UnityEngine
 		}
 		static Vector3 Velocity(Collider c, Rigidbody r)
 		{
-			if (r != null) return r.velocity;
+			KinematicMove m;
+			if (r != null) return r.Dynamic ? r.velocity : moves.TryGetValue(r, out m) ? m.velocity : Vector3.zero;
 			CharacterController cc = c as CharacterController;
 			return cc != null ? cc.velocity : Vector3.zero;
 		}
-		// Push apart along n (from b to a) and exchange momentum along n with some restitution.
-		static void Resolve(Rigidbody ra, bool da, Rigidbody rb, bool db, Vector3 n, float depth)
+		// Push apart along n (from b to a) and exchange momentum along n with some restitution (none below
+		// the bounce threshold, so resting bodies come to rest); friction takes off sliding speed and spin.
+		static void Resolve(Rigidbody ra, bool da, Vector3 va, Rigidbody rb, bool db, Vector3 vb, Vector3 n, float depth)
 		{
-			const float e = 0.3f;
+			const float friction = 0.4f;
 			float ia = da ? 1f / ra.mass : 0f, ib = db ? 1f / rb.mass : 0f, sum = ia + ib;
-			if (da) ra.transform.position += n * (depth * ia / sum);
-			if (db) rb.transform.position -= n * (depth * ib / sum);
-			Vector3 va = ra != null ? ra.velocity : Vector3.zero, vb = rb != null ? rb.velocity : Vector3.zero;
+			if (da) { ra.transform.position += n * (depth * ia / sum); ra.angularVelocity *= 1 - friction; }
+			if (db) { rb.transform.position -= n * (depth * ib / sum); rb.angularVelocity *= 1 - friction; }
 			float approach = Vector3.Dot(va - vb, n);
 			if (approach >= 0) return;
-			float j = -(1 + e) * approach / sum;
-			if (da) ra.velocity = va + n * (j * ia);
-			if (db) rb.velocity = vb - n * (j * ib);
+			float j = -(1 + (-approach < bounceThreshold ? 0f : 0.3f)) * approach / sum;
+			Vector3 slide = va - vb - n * approach;
+			Vector3 jt = slide.magnitude > 1e-6f ? slide * (-Math.Min(friction * j, slide.magnitude / sum) / slide.magnitude) : Vector3.zero;
+			if (da) ra.velocity += (n * j + jt) * ia;
+			if (db) rb.velocity -= (n * j + jt) * ib;
+		}
+
+		// Kinematic bodies moved through their transform carry the speed of that move into collisions.
+		class KinematicMove { public Vector3 position, velocity; public float time; public int frame; }
+		static readonly Dictionary<Rigidbody, KinematicMove> moves = new Dictionary<Rigidbody, KinematicMove>();
+		static void Track(Rigidbody r, float dt)
+		{
+			KinematicMove m;
+			Vector3 p = r.transform.position;
+			if (!moves.TryGetValue(r, out m)) moves[r] = m = new KinematicMove { position = p, time = Time._time };
+			if (p != m.position)
+			{
+				m.velocity = (p - m.position) / Math.Max(Time._time - m.time, dt);
+				m.position = p;
+				m.time = Time._time;
+			}
+			else if (m.frame != Time._frame) m.velocity = Vector3.zero;
+			m.frame = Time._frame;
 		}
 
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
@@ -383,6 +424,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		internal static void Clear() { triggers.Clear(); touching.Clear(); triggerPairs.Clear(); gravity = new Vector3(0, -9.81f, 0); }
+		internal static void Clear() { triggers.Clear(); touching.Clear(); triggerPairs.Clear(); moves.Clear(); gravity = new Vector3(0, -9.81f, 0); }
 	}
 }

@@ -11,8 +11,9 @@ public static class GameSession
 	const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 	static List<(FieldInfo field, object value)> _initial;
 
-	// Boots into the main menu; settingsXml, when given, is the F2UBuildSettings override in the data folder.
-	public static string Start(string settingsXml = null)
+	// Boots into the main menu; settingsXml, when given, is the F2UBuildSettings override in the data folder;
+	// resourcesPath, when given, replaces the shipped Resources folder.
+	public static string Start(string settingsXml = null, string resourcesPath = null)
 	{
 		RestoreStatics();
 		string data = Directory.CreateTempSubdirectory("bowling-test").FullName;
@@ -20,7 +21,7 @@ public static class GameSession
 		{
 			File.WriteAllText(Path.Combine(data, "F2UBuildSettings.xml"), settingsXml);
 		}
-		PlayerCommands.Boot(data);
+		PlayerCommands.Boot(data, resourcesPath);
 		PlayerCommands.Run("wait 2");
 		return data;
 	}
@@ -36,7 +37,7 @@ public static class GameSession
 		}
 	}
 
-	static void RestoreStatics()
+	public static void RestoreStatics()
 	{
 		if (_initial == null)
 		{

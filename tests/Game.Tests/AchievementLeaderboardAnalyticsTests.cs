@@ -1,0 +1,201 @@
+// Jobs 10, 11 and 17 (achievements, leaderboards and sign-in, analytics). Each roll is scored as the
+// bear's turn scores it (ScoreboardManager, then AchievementChecker) and the turn ends as the bear's
+// return ends it (RegularGameplayManager.BearReturnSceneEnded); screens are reached by tapping.
+using System.Text.Json;
+using System.Web;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+namespace Game.Tests;
+
+public class AchievementLeaderboardAnalyticsTests
+{
+	static readonly int[] Perfect = Enumerable.Repeat(10, 12).ToArray();
+
+	static AchievementChecker Play()
+	{
+		GameSession.Run("tap playButton", "wait 3");
+		Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
+		return new AchievementChecker { MainCharacter = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<RegularCharacter>() };
+	}
+
+	static void Roll(AchievementChecker checker, IEnumerable<int> rolls)
+	{
+		foreach (int pins in rolls)
+		{
+			Player player = RegularGameplayManager.Singleton.CurrentPlayer;
+			int round = player.PlayerGame.CurrentRound, turn = player.PlayerGame.CurrentTurn;
+			player.PlayerGame.CalculateAllBonus(pins);
+			ScoreboardManager.Singleton.CalculateScore(pins, player);
+			checker.Check(round, turn);
+			player.PlayerGame.ResetBonus();
+			RegularGameplayManager.Singleton.BearReturnSceneEnded();
+			EngineHost.Frame();
+		}
+		Assert.True(RegularGameplayManager.Singleton.IsGameFinished());
+		GameSession.Run("wait 1");
+		Assert.Equal(MenuManager.Screens.SINGLE_SCORECARD, MenuManager.saveScreen);
+	}
+
+	// The popup stands in front of the 2D camera.
+	static void ClosePopup()
+	{
+		PlayerCommands.Tap(Camera.main.WorldToScreenPoint(GameObject.Find("pb_popup_close_button").transform.position));
+		GameSession.Run("wait 1");
+		Assert.Null(GameObject.Find("pb_popup"));
+	}
+
+	static string Text(string name) => GameObject.Find(name).GetComponent<BELVONIAText>().Text;
+
+	[Fact]
+	public void PerfectGameUnlocksItsAchievementsWhichPersistAndAreListed()
+	{
+		string data = GameSession.Start();
+		Roll(Play(), Perfect);
+		AchievementManager achievements = AchievementManager.Instance;
+		foreach (string id in new[] { "Strike_One", "Turkey", "Perfect_Game" })
+		{
+			Assert.Equal(100, achievements.GetAchievementProgress(id));
+			Assert.True(achievements.PlayerAchievements[id].Reported);
+		}
+		Assert.Equal(0, achievements.GetAchievementProgress("Lesson_Time"));
+		Assert.Equal(0, achievements.GetAchievementProgress("Strong_Finish"));
+		// One banner at a time, each unlock's in turn.
+		Assert.Equal(3, EngineHost.LogLines.Count(l => l == "Finished showing!"));
+
+		// Saved on the device: a fresh read of the data folder's preferences has them.
+		EngineHost.Reset(data, Path.Combine(AppContext.BaseDirectory, "Resources"));
+		achievements.LoadPlayerData();
+		Assert.Equal(100, achievements.GetAchievementProgress("Perfect_Game"));
+		Assert.Equal(0, achievements.GetAchievementProgress("Crazy_Driver"));
+	}
+
+	[Fact]
+	public void FinishedGamesEnterTheLocalTopThreeInOrderShownOnTheLeaderboardTab()
+	{
+		GameSession.Start();
+		AchievementChecker checker = Play();
+		// 93 with three strikes in the tenth, a gutter game, all spares (150), then 300.
+		int[][] games =
+		{
+			Enumerable.Repeat(new[] { 3, 4 }, 9).SelectMany(r => r).Concat(new[] { 10, 10, 10 }).ToArray(),
+			new int[20],
+			Enumerable.Repeat(5, 21).ToArray(),
+			Perfect,
+		};
+		foreach (int[] game in games)
+		{
+			Roll(checker, game);
+			GameSession.Run(game == Perfect ? "tap homeRegularButton" : "tap restartRegularButton", "wait 2");
+		}
+		Assert.Equal(100, AchievementManager.Instance.GetAchievementProgress("Strong_Finish"));
+		Assert.Equal(100, AchievementManager.Instance.GetAchievementProgress("Lesson_Time"));
+		Assert.Equal(4, PlayerPrefs.GetInt("CompletedGames"));
+		AndroidGameCenterWrapper local = (AndroidGameCenterWrapper)GameCenterWrapperFactory.GetInstanceForCurrentDevice();
+		Assert.Equal(new[] { 300, 150, 93 }, local.BowlingScoreLeaderBoardManager.TopScores.Select(s => s.First));
+
+		// The achievements button opens the game center screen: the list, then the leaderboards tab.
+		GameSession.Run("tap achievementButton", "wait 1");
+		Assert.Equal(MenuManager.Screens.GAME_CENTER_SCREEN, MenuManager.saveScreen);
+		SingleAchievement[] listed = GameObject.Find("pb_game_center(Clone)").GetComponentsInChildren<SingleAchievement>(true);
+		Assert.Equal("100%", listed.Single(a => a.TitleText == "Strong Finish").ProgressText);
+		Assert.Equal("0%", listed.Single(a => a.TitleText == "Crazy Driver").ProgressText);
+		GameSession.Run("tap leaderboardsTab", "wait 1");
+		Assert.Equal(new[] { "300", "150", "93" }, Enumerable.Range(1, 3).Select(i => Text("bowling_score_leaderboard/leaderboard_cell_" + i + "/scoreText")));
+	}
+
+	// The player who accepts the platform's sign-in dialog.
+	sealed class AcceptingUser : ILocalUser
+	{
+		public bool authenticated => SignInService.Default.authenticated;
+		public string userName => SignInService.Default.userName;
+		public void Authenticate(Action<bool> callback)
+		{
+			SignInService.Default.SignedIn = true;
+			SignInService.Default.UserName = "Polar";
+			callback(true);
+		}
+	}
+
+	[Fact]
+	public void IOSReportsThroughTheSignInServiceOnceThePlayerSignsIn()
+	{
+		GameSession.Start(GameSession.Settings("iOS", "Production-Free"));
+		Roll(Play(), Perfect);
+		// Signed out: progress stays on the device, unreported, and the score is refused.
+		Assert.False(AchievementManager.Instance.PlayerAchievements["Perfect_Game"].Reported);
+		Assert.Empty(SignInService.Default.AchievementProgress);
+		Assert.Empty(SignInService.Default.SubmittedScores);
+
+		GameSession.Run("tap homeRegularButton", "wait 1");
+		// The menu asks the message server again (the UI waits under the activity indicator).
+		EngineHost.WaitForRequests(5000);
+		GameSession.Run("wait 2");
+		Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
+		// Two failed sign-ins from the button: try later, then log in through the platform's app.
+		GameSession.Run("tap achievementButton", "wait 1");
+		Assert.Equal(BELVONIALocalizer.LocalizeText("TryAgainLaterText"), Text("pb_popup_message"));
+		ClosePopup();
+		GameSession.Run("tap achievementButton", "wait 1");
+		Assert.Equal(BELVONIALocalizer.LocalizeText("LogInGCAppText"), Text("pb_popup_message"));
+		ClosePopup();
+
+		EngineHost.LocalUser = new AcceptingUser();
+		GameSession.Run("tap achievementButton", "wait 1");
+		Assert.Equal(100f, SignInService.Default.AchievementProgress["Perfect_Game"]);
+		Assert.True(AchievementManager.Instance.PlayerAchievements["Perfect_Game"].Reported);
+		Assert.Equal(1, SignInService.Default.OverlaysShown);
+
+		GameSession.Run("tap playButton", "wait 3");
+		Roll(new AchievementChecker { MainCharacter = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<RegularCharacter>() }, new int[20]);
+		var score = Assert.Single(SignInService.Default.SubmittedScores);
+		Assert.Equal(Definitions.IPHONE_LEADER_BOARD_ID, score.Key);
+		Assert.Equal(RegularGameplayManager.Singleton.GetPlayer(0).PlayerGame.GetTotalPolarScoreBonus(), score.Value);
+		Assert.Equal(100f, SignInService.Default.AchievementProgress["Lesson_Time"]);
+	}
+
+	[Fact]
+	public void FinishedGameSendsItsAnalyticsEventsDecodedAtTheCollector()
+	{
+		string root = Directory.CreateTempSubdirectory("analytics-test").FullName;
+		using MessageServerHost server = MessageServerHost.Start(Directory.CreateDirectory(Path.Combine(root, "messages")).FullName);
+		string resources = Path.Combine(root, "Resources");
+		string shipped = Path.Combine(AppContext.BaseDirectory, "Resources");
+		foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
+		{
+			string target = Path.Combine(resources, Path.GetRelativePath(shipped, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(target));
+			File.Copy(file, target);
+		}
+		string config = Path.Combine(resources, "Xmls", "Build_configuration.xml");
+		File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:8765/", server.BaseUrl));
+
+		GameSession.Start(null, resources);
+		Roll(Play(), Perfect);
+		// The end of the game sends eight events (sent at once, they may arrive in any order).
+		(string, string)[] ending =
+		{
+			(Definitions.GAME_SESSION, Definitions.END), (Definitions.GAME_SESSION, Definitions.GAME_STATS), (Definitions.GAME_SESSION, Definitions.SETTING_STATS),
+			(Definitions.GAME_SESSION, Definitions.ITEM_STATS), (Definitions.ITEM_DROP, Definitions.CRATE), (Definitions.ITEM_PICKUP, Definitions.CRATE),
+			(Definitions.ITEM_COLLECTED, Definitions.BOOST), (Definitions.ITEM_USED, Definitions.BOOST),
+		};
+		var events = new List<(string category, string action, string text)>();
+		for (int i = 0; i < 20 && !ending.All(x => events.Any(e => (e.category, e.action) == x)); i++)
+		{
+			EngineHost.WaitForRequests(5000);
+			EngineHost.Frame();
+			events = server.Collected.Select(url =>
+			{
+				JsonElement evt = JsonDocument.Parse(HttpUtility.ParseQueryString(new Uri(url).Query)["data"]).RootElement.GetProperty("evt");
+				return (evt.GetProperty("ect").GetString(), evt.GetProperty("ac").GetString(), evt.GetRawText());
+			}).ToList();
+		}
+		Assert.All(ending, x => Assert.Single(events, e => (e.category, e.action) == x));
+		Assert.Contains(events, e => e.category == Definitions.GAME_SESSION && e.action == Definitions.START && e.text.Contains("\"sp\""));
+		Assert.Contains("\"fin\"", events.Single(e => e.action == Definitions.END).text);
+		Assert.Contains("\"round\",\"v\":9", events.Single(e => e.action == Definitions.GAME_STATS).text);
+		Assert.Equal(new[] { "Perfect_Game", "Strike_One", "Turkey" }, events.Where(e => e.action == Definitions.ACHIEVEMENTS)
+			.Select(e => JsonDocument.Parse(e.text).RootElement.GetProperty("c").GetProperty("dim").GetProperty("1").GetProperty("v").GetString()).Order());
+		Directory.Delete(root, true);
+	}
+}

@@ -1,0 +1,135 @@
+// Jobs 15, 16, 18 and 19: sound (music, effects, volumes, mute), localization by system language,
+// the seasonal skin by date, and the debug panels' tuning values and cheat.
+using System.Reflection;
+using UnityEngine;
+
+namespace Game.Tests;
+
+public class LocalizationSoundSeasonDebugTests
+{
+	[Fact]
+	public void KeysGiveTheShippedTextWhateverTheSystemLanguage()
+	{
+		foreach (SystemLanguage language in new[] { SystemLanguage.English, SystemLanguage.French, SystemLanguage.Japanese })
+		{
+			EngineHost.Language = language;
+			try
+			{
+				GameSession.Start();
+				Assert.Equal("Close", BELVONIALocalizer.LocalizeText("CloseButtonText"));
+				Assert.Equal("NoSuchKey", BELVONIALocalizer.LocalizeText("NoSuchKey"));
+				Assert.Equal("sounds/sfx/x", BELVONIALocalizer.LocalizeSound("sounds/sfx/x"));
+				// A label whose text is a key shows its translation once it wakes.
+				GameObject label = new GameObject("label");
+				label.SetActive(false);
+				label.AddComponent<BELVONIAText>().Text = "LoadingText";
+				label.SetActive(true);
+				Assert.Equal("Loading...", label.GetComponent<BELVONIAText>().Text);
+			}
+			finally
+			{
+				EngineHost.Language = SystemLanguage.English;
+			}
+		}
+	}
+
+	[Fact]
+	public void MusicAndEffectsPlayAtTheSavedVolumesAndMute()
+	{
+		string data = GameSession.Start();
+		BELVONIASoundManager sound = BELVONIASoundManager.Instance;
+		AudioSource music = GameObject.Find(BELVONIASoundManager.BACKGROUND_MUSIC_AUDIO_SOURCE_NAME).GetComponent<AudioSource>();
+		Assert.Equal("menuMusic", music.clip.name);
+		Assert.True(music.isPlaying);
+		Assert.Equal(0.5f, music.volume);
+
+		GameSession.Run("tap optionsButton", "wait 0.1");
+		BELVONIASoundGroup sfx = sound.GetSoundGroupByName(BELVONIASoundManager.SFX_SOUND_GROUP_NAME);
+		BELVONIASoundChannel click = sfx.Channels.Find(c => c.IsPlaying && c.Channel.clip.name == "sound_UI_button_click");
+		Assert.NotNull(click);
+		Assert.Equal(0.5f, click.Channel.volume);
+
+		// The options sliders set the volumes; they are kept and read again on the next start.
+		sound.GeneralVolume = 0.2f;
+		sound.MusicVolume = 0.8f;
+		Assert.Equal(0.2f, click.Channel.volume);
+		Assert.Equal(0.8f, music.volume);
+
+		// Muted while an ad shows, for new sounds too, and back after.
+		sound.IsMuted = true;
+		sound.IsMusicMuted = true;
+		BELVONIASoundChannel next = sound.PlaySFX(Definitions.COUNT_UP);
+		Assert.True(music.mute && click.Channel.mute && next.Channel.mute);
+		sound.IsMuted = false;
+		sound.IsMusicMuted = false;
+		Assert.False(music.mute || click.Channel.mute);
+
+		GameSession.Run("wait 1.5");
+		Assert.False(click.IsPlaying);
+		Assert.True(music.isPlaying);
+
+		PlayerCommands.Boot(data);
+		GameSession.Run("wait 2");
+		Assert.Equal(0.2f, BELVONIASoundManager.Instance.GeneralVolume);
+		Assert.Equal(0.8f, GameObject.Find(BELVONIASoundManager.BACKGROUND_MUSIC_AUDIO_SOURCE_NAME).GetComponent<AudioSource>().volume);
+	}
+
+	[Fact]
+	public void TheSkinIsTheSeasonHoldingTodayElseTheDefault()
+	{
+		GameSession.Start();
+		// The seasons' windows (month, first day, last day).
+		var windows = new Dictionary<string, (int month, int first, int last)>
+		{
+			{ "VALENTINES", (2, 1, 15) }, { "ST_PATRICKS", (3, 4, 18) }, { "4TH_JULY", (7, 1, 5) },
+			{ "HALLOWEEN", (10, 15, 31) }, { "THANKSGIVING", (11, 15, 30) }, { "CHRISTMAS", (12, 14, 26) },
+		};
+		DateTime today = DateTime.Now;
+		string expected = "skin_default";
+		foreach (var window in windows)
+		{
+			if (today.Month == window.Value.month && today.Day >= window.Value.first && today.Day <= window.Value.last)
+			{
+				expected = "skin_" + window.Key;
+			}
+		}
+		if (today.Month == 11 && today.Day == 1)
+		{
+			expected = "skin_HALLOWEEN";
+		}
+		Assert.NotNull(GameObject.Find(expected + "(Clone)"));
+
+		// The window holds both its ends and nothing outside them.
+		DateInterval aroundToday = new DateInterval(today.AddDays(-1), today.AddDays(1));
+		Assert.True(aroundToday.IsDateInInterval(today));
+		Assert.True(aroundToday.IsDateInInterval(today.AddDays(-1)) && aroundToday.IsDateInInterval(today.AddDays(1)));
+		Assert.False(aroundToday.IsDateInInterval(today.AddDays(1).AddTicks(1)));
+		Assert.False(new DateInterval(today.AddDays(1), today.AddDays(-1)).IsDateInInterval(today));
+	}
+
+	[Fact]
+	public void TuningSavedOnTheDebugPanelIsReadByTheGameAndTheCheatKnocksThePinsDown()
+	{
+		GameSession.Start();
+		// As the HUD's choose-boost button does (it shows once the player holds a boost).
+		GameObject.FindGameObjectWithTag(Definitions.MENU_CONTROLLER_TAG).GetComponent<MenuManager>().Goto(MenuManager.Screens.BOOST_SELECT);
+		GameSession.Run("wait 1", "tap controlsButton", "wait 1", "tap nextButton", "wait 0.5");
+		DebugPairParameter power = GameObject.Find(DebugPanel.PREF_KEY.SLINGSHOOT_POWER.ToString()).GetComponent<DebugPairParameter>();
+		Assert.Equal("3.5", power.inputText.Text);
+		power.inputText.Text = "5";
+		GameSession.Run("tap backButton", "wait 2");
+		Assert.Equal(5f, PlayerPrefs.GetFloat(DebugPanel.PREF_KEY.SLINGSHOOT_POWER.ToString()));
+		Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
+
+		GameSession.Run("tap playButton", "wait 4");
+		Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
+		Character bear = GameObject.Find(Definitions.PLAYER_TAG).GetComponent<RegularCharacter>();
+		Assert.Equal(5f, (float)typeof(Character).GetField("_slingShootForceMultiplier", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bear));
+
+		GameObject[] pins = GameObject.FindGameObjectsWithTag(Definitions.PIN_TAG);
+		Assert.Equal(10, pins.Length);
+		Assert.All(pins, pin => Assert.True(Vector3.Dot(Vector3.up, pin.transform.up) > 0.9f));
+		GameSession.Run("tap cheatButton", "wait 0.1");
+		Assert.All(pins, pin => Assert.True(Vector3.Dot(Vector3.up, pin.transform.up) < 0.9f));
+	}
+}
