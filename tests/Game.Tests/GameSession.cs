@@ -9,7 +9,11 @@ namespace Game.Tests;
 public static class GameSession
 {
 	const BindingFlags Statics = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-	static List<(FieldInfo field, object value)> _initial;
+	static List<(FieldInfo field, object value, object contents)> _initial;
+
+	// Takes the snapshot when the test assembly loads, before any test runs game code.
+	[System.Runtime.CompilerServices.ModuleInitializer]
+	internal static void Snapshot() => RestoreStatics();
 
 	// Boots into the main menu; settingsXml, when given, is the F2UBuildSettings override in the data folder;
 	// resourcesPath, when given, replaces the shipped Resources folder.
@@ -41,7 +45,7 @@ public static class GameSession
 	{
 		if (_initial == null)
 		{
-			_initial = new List<(FieldInfo, object)>();
+			_initial = new List<(FieldInfo, object, object)>();
 			foreach (Type type in typeof(MenuManager).Assembly.GetTypes())
 			{
 				if (type.ContainsGenericParameters)
@@ -52,13 +56,15 @@ public static class GameSession
 				{
 					if (!field.IsLiteral)
 					{
-						_initial.Add((field, field.GetValue(null)));
+						object value = field.GetValue(null);
+						object contents = value is IDictionary d ? d.Cast<DictionaryEntry>().ToList() : value is IList l && !l.IsFixedSize ? l.Cast<object>().ToList() : null;
+						_initial.Add((field, value, contents));
 					}
 				}
 			}
 			return;
 		}
-		foreach (var (field, value) in _initial)
+		foreach (var (field, value, contents) in _initial)
 		{
 			if (!field.IsInitOnly)
 			{
@@ -67,10 +73,18 @@ public static class GameSession
 			if (value is IDictionary dictionary)
 			{
 				dictionary.Clear();
+				foreach (DictionaryEntry entry in (List<DictionaryEntry>)contents)
+				{
+					dictionary[entry.Key] = entry.Value;
+				}
 			}
 			else if (value is IList list && !list.IsFixedSize)
 			{
 				list.Clear();
+				foreach (object item in (List<object>)contents)
+				{
+					list.Add(item);
+				}
 			}
 		}
 	}
