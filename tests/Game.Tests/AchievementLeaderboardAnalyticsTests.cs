@@ -37,6 +37,15 @@ public class AchievementLeaderboardAnalyticsTests
 		Assert.Equal(MenuManager.Screens.SINGLE_SCORECARD, MenuManager.saveScreen);
 	}
 
+	// From the score card to the main menu, which asks the message server again (its UI waits meanwhile).
+	static void Home()
+	{
+		GameSession.Run("tap homeRegularButton", "wait 1");
+		EngineHost.WaitForRequests(5000);
+		GameSession.Run("wait 2");
+		Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
+	}
+
 	// The popup stands in front of the 2D camera.
 	static void ClosePopup()
 	{
@@ -48,7 +57,7 @@ public class AchievementLeaderboardAnalyticsTests
 	static string Text(string name) => GameObject.Find(name).GetComponent<BELVONIAText>().Text;
 
 	[Fact]
-	public void PerfectGameUnlocksItsAchievementsWhichPersistAndAreListed()
+	public void PerfectGameUnlocksItsAchievementsWhichAreReportedAndSaved()
 	{
 		string data = GameSession.Start();
 		Roll(Play(), Perfect);
@@ -86,8 +95,10 @@ public class AchievementLeaderboardAnalyticsTests
 		foreach (int[] game in games)
 		{
 			Roll(checker, game);
-			GameSession.Run(game == Perfect ? "tap homeRegularButton" : "tap restartRegularButton", "wait 2");
+			if (game != Perfect)
+				GameSession.Run("tap restartRegularButton", "wait 2");
 		}
+		Home();
 		Assert.Equal(100, AchievementManager.Instance.GetAchievementProgress("Strong_Finish"));
 		Assert.Equal(100, AchievementManager.Instance.GetAchievementProgress("Lesson_Time"));
 		Assert.Equal(4, PlayerPrefs.GetInt("CompletedGames"));
@@ -127,11 +138,7 @@ public class AchievementLeaderboardAnalyticsTests
 		Assert.Empty(SignInService.Default.AchievementProgress);
 		Assert.Empty(SignInService.Default.SubmittedScores);
 
-		GameSession.Run("tap homeRegularButton", "wait 1");
-		// The menu asks the message server again (the UI waits under the activity indicator).
-		EngineHost.WaitForRequests(5000);
-		GameSession.Run("wait 2");
-		Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
+		Home();
 		// Two failed sign-ins from the button: try later, then log in through the platform's app.
 		GameSession.Run("tap achievementButton", "wait 1");
 		Assert.Equal(BELVONIALocalizer.LocalizeText("TryAgainLaterText"), Text("pb_popup_message"));
@@ -146,8 +153,7 @@ public class AchievementLeaderboardAnalyticsTests
 		Assert.True(AchievementManager.Instance.PlayerAchievements["Perfect_Game"].Reported);
 		Assert.Equal(1, SignInService.Default.OverlaysShown);
 
-		GameSession.Run("tap playButton", "wait 3");
-		Roll(new AchievementChecker { MainCharacter = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<RegularCharacter>() }, new int[20]);
+		Roll(Play(), new int[20]);
 		var score = Assert.Single(SignInService.Default.SubmittedScores);
 		Assert.Equal(Definitions.IPHONE_LEADER_BOARD_ID, score.Key);
 		Assert.Equal(RegularGameplayManager.Singleton.GetPlayer(0).PlayerGame.GetTotalPolarScoreBonus(), score.Value);
