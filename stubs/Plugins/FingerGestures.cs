@@ -34,6 +34,16 @@ public class FingerGestures : MonoBehaviour
 	public static event FingerDragMoveEventHandler OnFingerDragMove { add { Ensure(); _onFingerDragMove += value; } remove { _onFingerDragMove -= value; } }
 	public static event FingerDragEndEventHandler OnFingerDragEnd { add { Ensure(); _onFingerDragEnd += value; } remove { _onFingerDragEnd -= value; } }
 
+	// A fresh start of the plug-ins (PluginStandIns.Register) drops the handlers of the objects from before.
+	public static void Clear()
+	{
+		_onFingerDown = null;
+		_onFingerUp = null;
+		_onFingerDragBegin = null;
+		_onFingerDragMove = null;
+		_onFingerDragEnd = null;
+	}
+
 	private static void Ensure()
 	{
 		if (_instance == null)

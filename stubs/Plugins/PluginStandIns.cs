@@ -11,5 +11,6 @@ public static class PluginStandIns
 		UnityEngine.EngineHost.LocalUser = SignInService.Default;
 		UnityEngine.Social.Active = SignInService.Default;
 		AddsSystemJava.Register(); BrandBoostJava.Register();
+		FingerGestures.Clear();
 	}
 }
