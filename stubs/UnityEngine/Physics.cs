@@ -183,7 +183,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		public static float bounceThreshold = 2f;
+		public static float bounceThreshold = 2f, sleepThreshold = 0.005f;
 		public const int DefaultRaycastLayers = ~4;
 		public const int AllLayers = -1;
 		static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
@@ -289,6 +289,7 @@ namespace UnityEngine
 			Bounds[] boxes = all.ConvertAll(c => c.bounds).ToArray();
 			Rigidbody[] bodies = all.ConvertAll(c => c.attachedRigidbody).ToArray();
 			HashSet<long> nowTriggers = new HashSet<long>(), nowTouching = new HashSet<long>();
+			HashSet<Rigidbody> resting = new HashSet<Rigidbody>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
@@ -314,6 +315,8 @@ namespace UnityEngine
 					if (!da && !db) continue;
 					Vector3 va = Velocity(a, ra), vb = Velocity(b, rb);
 					Resolve(ra, da, va, rb, db, vb, n, depth);
+					if (da) resting.Add(ra);
+					if (db) resting.Add(rb);
 					nowTouching.Add(key);
 					if (touching.Contains(key)) continue;
 					Vector3 p = Vector3.Lerp(a.bounds.center, b.bounds.center, 0.5f);
@@ -331,6 +334,9 @@ namespace UnityEngine
 			}
 			triggers = nowTriggers;
 			touching = nowTouching;
+			// Bodies at rest on something fall asleep (velocities exactly zero) until a force or a hit wakes them.
+			foreach (Rigidbody r in resting)
+				if (!r.destroyed && 0.5f * (r.velocity.sqrMagnitude + r.angularVelocity.sqrMagnitude) < sleepThreshold) r.Sleep();
 		}
 		static Vector3 Velocity(Collider c, Rigidbody r)
 		{
