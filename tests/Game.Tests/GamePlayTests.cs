@@ -1,0 +1,142 @@
+// Jobs 1-3 (gameplay): from the main menu a player drags the bear back and lets go, steers it down the
+// lane into the pins (physics stand-in), PinManager counts them, the score card scores the frames; a
+// single game ends on its score card, a two-player game on the winner (or tie) screen.
+using UnityEngine;
+
+namespace Game.Tests;
+
+public class GamePlayTests
+{
+	// A player who finished the tutorial starts the game again (the tutorial is job 12).
+	static void StartPastTheTutorial()
+	{
+		string data = GameSession.Start();
+		PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP);
+		PlayerPrefs.Save();
+		PlayerCommands.Boot(data);
+		PlayerCommands.Run("wait 2");
+	}
+
+	static RegularCharacter Bear => GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<RegularCharacter>();
+
+	static List<Pin> StandingPins() =>
+		GameObject.FindGameObjectsWithTag(Definitions.PIN_TAG).Select(p => p.GetComponent<Pin>()).Where(p => !p.IsDown).ToList();
+
+	static bool GameOver => MenuManager.saveScreen is MenuManager.Screens.SINGLE_SCORECARD or MenuManager.Screens.MULTIPLAYER_SCORECARD
+		or MenuManager.Screens.MULTIPLAYEER_WINNER_SCREEN;
+
+	// Until the bear waits on the lane for a throw: skips the scenes between throws and opens crates, as a player would.
+	static void WaitForTheThrow()
+	{
+		for (int i = 0; i < 600 && !GameOver; i++)
+		{
+			switch (MenuManager.saveScreen)
+			{
+			case MenuManager.Screens.INGAME_REGULAR when !Bear.IsShoting():
+				GameSession.Run("wait 0.5");
+				return;
+			case MenuManager.Screens.CUT_SCENE_SCREEN or MenuManager.Screens.RETURN_SCREEN:
+				GameSession.Run("key Space");
+				break;
+			case MenuManager.Screens.CRATES_SCREEN:
+				GameSession.Run(GameObject.Find("PlayButton") != null ? "tap PlayButton" : "tap CrateTap", "wait 1");
+				break;
+			default:
+				GameSession.Run("wait 0.1");
+				break;
+			}
+		}
+	}
+
+	// One throw: pulled straight back from the bear and let go, dx pixels to the side (about 40 px a unit of lane).
+	// Returns the pins it knocked down, as the player sees them lie when the bear stops.
+	static int Throw(int dx)
+	{
+		int before = StandingPins().Count;
+		GameSession.Run($"drag Player {dx} -150");
+		Assert.True(Bear.IsShoting());
+		while (Bear.IsShoting() && !Bear.levelDone)
+		{
+			GameSession.Run("wait 0.1");
+		}
+		GameSession.Run("wait 2.5");
+		return before - StandingPins().Count;
+	}
+
+	// Aims at the standing pin with most standing pins beside it.
+	static int Aim() => (int)(StandingPins().OrderByDescending(p => StandingPins().Count(o => Mathf.Abs(o.transform.position.x - p.transform.position.x) < 2.5f))
+		.ThenBy(p => Mathf.Abs(p.transform.position.x)).First().transform.position.x * 40);
+
+	// Plays until the game is over, each frame's first throw from `firstThrows`, the others aimed; returns each player's knocked pins by throw.
+	static List<int>[] PlayToTheEnd(int players, params int[] firstThrows)
+	{
+		List<int>[] knocked = Enumerable.Range(0, players).Select(_ => new List<int>()).ToArray();
+		for (int throws = 0; ; throws++)
+		{
+			WaitForTheThrow();
+			if (GameOver)
+			{
+				return knocked;
+			}
+			var game = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame;
+			int player = RegularGameplayManager.Singleton.CurrentPlayerIndex;
+			bool freshRack = StandingPins().Count == 10;
+			knocked[player].Add(Throw(freshRack ? firstThrows[game.CurrentRound % firstThrows.Length] : Aim()));
+			Assert.True(throws < 21 * players, "the game never ended");
+		}
+	}
+
+	// Ten-pin scoring from the pins of each throw.
+	static int BowlingScore(List<int> rolls)
+	{
+		int score = 0, i = 0;
+		for (int frame = 0; frame < 10; frame++)
+		{
+			if (rolls[i] == 10)
+			{
+				score += 10 + rolls[i + 1] + rolls[i + 2];
+				i++;
+			}
+			else if (rolls[i] + rolls[i + 1] == 10)
+			{
+				score += 10 + rolls[i + 2];
+				i += 2;
+			}
+			else
+			{
+				score += rolls[i] + rolls[i + 1];
+				i += 2;
+			}
+		}
+		return score;
+	}
+
+	[Fact]
+	public void AThrowRollsTheSteeredBearIntoThePinsWhichAreCountedThenTheBearIsBack()
+	{
+		StartPastTheTutorial();
+		GameSession.Run("tap playButton");
+		WaitForTheThrow();
+		Vector3 start = Bear.transform.position;
+
+		GameSession.Run("drag Player 0 -150", "wait 0.5");
+		Assert.True(Bear.IsShoting());
+		Assert.True(Bear.transform.position.z > start.z);
+		GameSession.Run("key LeftArrow 1");
+		Assert.True(Bear.transform.position.x < start.x - 0.5f);
+		while (!Bear.levelDone)
+		{
+			GameSession.Run("wait 0.1");
+		}
+		int down = 10 - StandingPins().Count;
+		Assert.InRange(down, 1, 10);
+		GameSession.Run("wait 3");
+		Assert.Equal(down, RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores[0].GetShotScore(0));
+
+		WaitForTheThrow();
+		Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
+		Assert.False(Bear.IsShoting());
+		Assert.Equal(start, Bear.transform.position);
+		Assert.Equal(10 - down, StandingPins().Count);
+	}
+}
