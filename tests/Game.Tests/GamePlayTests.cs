@@ -53,7 +53,7 @@ public class GamePlayTests
 	static int Throw(int dx)
 	{
 		int before = StandingPins().Count;
-		GameSession.Run($"drag Player {dx} -150");
+		GameSession.Run($"drag Player {dx} -150", "wait 0.1");
 		Assert.True(Bear.IsShoting());
 		while (Bear.IsShoting() && !Bear.levelDone)
 		{
@@ -138,5 +138,85 @@ public class GamePlayTests
 		Assert.False(Bear.IsShoting());
 		Assert.Equal(start, Bear.transform.position);
 		Assert.Equal(10 - down, StandingPins().Count);
+	}
+
+	[Fact]
+	public void ASinglePlayerGameScoresTheFramesByTheBowlingRulesAndRestarts()
+	{
+		StartPastTheTutorial();
+		GameSession.Run("tap playButton");
+		List<int> rolls = PlayToTheEnd(1, 0, 60, 45, 6)[0];
+
+		Assert.Equal(MenuManager.Screens.SINGLE_SCORECARD, MenuManager.saveScreen);
+		var game = RegularGameplayManager.Singleton.GetPlayer(0).PlayerGame;
+		Assert.Contains(10, rolls);
+		Assert.Equal(BowlingScore(rolls), game.PlayerScores[9].TotalScore);
+		Assert.True(game.GetTotalPolarScoreBonus() >= 100 * rolls.Sum());
+		GameSession.Run("wait 2");
+		Assert.Contains("totalPolarScore: " + (game.PlayerScores[9].TotalScore + game.GetTotalPolarScoreBonus()), PlayerCommands.Look());
+		Assert.Equal(1, PlayerPrefs.GetInt("CompletedGames"));
+
+		GameSession.Run("tap restartRegularButton");
+		WaitForTheThrow();
+		Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
+		Assert.All(RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores, frame => Assert.Equal(-1, frame.TotalScore));
+		Assert.Equal(10, StandingPins().Count);
+	}
+
+	// The score card as PinManager feeds it, one count per throw: strikes, spares, open frames and the tenth frame's extra throws.
+	[Fact]
+	public void TheScoreCardScoresStrikesSparesAndTheTenthFrame()
+	{
+		StartPastTheTutorial();
+		GameSession.Run("tap playButton");
+		int[][] games =
+		{
+			Enumerable.Repeat(10, 12).ToArray(),
+			Enumerable.Repeat(5, 21).ToArray(),
+			Enumerable.Repeat(new[] { 9, 0 }, 10).SelectMany(f => f).ToArray(),
+			new[] { 10, 9, 1, 10, 10, 0, 0, 5, 5, 10, 3, 4, 10, 10, 10, 7 },
+			new[] { 0, 0, 10, 10, 2, 8, 6, 3, 10, 7, 3, 9, 0, 1, 1, 3, 7, 10 },
+			new[] { 10, 10, 10, 10, 10, 10, 10, 10, 10, 10, 0, 4 },
+		};
+		foreach (int[] rolls in games)
+		{
+			RegularGameplayManager.Singleton.CreatePlayer(1);
+			Player player = RegularGameplayManager.Singleton.CurrentPlayer;
+			foreach (int pins in rolls)
+			{
+				Assert.False(player.IsPlayerGameFinished);
+				ScoreboardManager.Singleton.CalculateScore(pins, player);
+			}
+			Assert.True(player.IsPlayerGameFinished);
+			Assert.Equal(BowlingScore(rolls.ToList()), player.PlayerGame.PlayerScores[9].TotalScore);
+		}
+	}
+
+	[Fact]
+	public void ATwoPlayerGameAlternatesTurnsAndNamesTheWinnerOrATie()
+	{
+		StartPastTheTutorial();
+		GameSession.Run("tap polarCaveButton");
+		List<int>[] rolls = PlayToTheEnd(2, 0, 60, 45, 6);
+
+		Assert.Equal(MenuManager.Screens.MULTIPLAYER_SCORECARD, MenuManager.saveScreen);
+		int[] totals = Enumerable.Range(0, 2).Select(i => RegularGameplayManager.Singleton.GetPlayer(i).PlayerGame).Select(g => g.PlayerScores[9].TotalScore + g.GetTotalPolarScoreBonus()).ToArray();
+		for (int i = 0; i < 2; i++)
+		{
+			Assert.Equal(BowlingScore(rolls[i]), RegularGameplayManager.Singleton.GetPlayer(i).PlayerGame.PlayerScores[9].TotalScore);
+		}
+		GameSession.Run("wait 2", "tap skipButton", "wait 2");
+		if (totals[0] == totals[1])
+		{
+			Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
+			return;
+		}
+		Assert.Equal(MenuManager.Screens.MULTIPLAYEER_WINNER_SCREEN, MenuManager.saveScreen);
+		string look = PlayerCommands.Look();
+		Assert.Contains("playerName: " + (totals[1] > totals[0] ? BELVONIALocalizer.LocalizeText("Player2Text") : PlayerAliasHelper.GetTrimmedPlayerAlias()), look);
+		Assert.Contains("totalPolarScoreFrame: " + totals.Max(), look);
+
+		GameSession.Run("tap homeRegularButton", "wait 2");
+		Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
 	}
 }
