@@ -3,10 +3,10 @@
  * actions to run after a correct (OnCAs) or wrong (OnWAs) answer and the inactivity sequences,
  * runs each action and hears the curriculum's progress. Every step is virtual for a game to
  * override. By default an OnCAs/OnWAs tag holds its actions as <Actions><Action .../></Actions>
- * (like Instructions and OnStepComplete), inactivities sit under the curriculum's <Inactivities>
- * tag, and a started action completes on the next frame; a game that plays an action over time
- * overrides StartExecuteAction and calls Curriculum.OnActionComplete when it ends. Each frame the
- * controller also updates the curriculum (its inactivity timer).
+ * (like Instructions and OnStepComplete) and inactivities sit under the curriculum's <Inactivities>
+ * tag. A game creates the curriculum with its controller, updates it each frame (its inactivity
+ * timer), plays each action in StartExecuteAction and calls the curriculum's OnActionComplete
+ * when it ends.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -19,39 +19,6 @@ public class BELVONIACurriculumController : MonoBehaviour
 
 	public string curriculumXMLText;
 	public int curriculumLevel = 1;
-
-	private BELVONIACurriculum _curriculum;
-	private BELVONIATag _startedAction;
-
-	/// <summary>
-	/// The curriculum this controller hosts, created from curriculumXMLText on first use.
-	/// </summary>
-	public BELVONIACurriculum Curriculum
-	{
-		get
-		{
-			if (_curriculum == null)
-			{
-				_curriculum = new BELVONIACurriculum(this);
-			}
-			return _curriculum;
-		}
-	}
-
-	protected virtual void Update()
-	{
-		if (_curriculum != null)
-		{
-			_curriculum.Update();
-
-			// Completing an action may start the next one, which then completes a frame later.
-			if (_startedAction != null)
-			{
-				_startedAction = null;
-				_curriculum.OnActionComplete();
-			}
-		}
-	}
 
 	public virtual List<BELVONIATag> GetCAActions(BELVONIATag pTag)
 	{
@@ -70,7 +37,6 @@ public class BELVONIACurriculumController : MonoBehaviour
 
 	public virtual void StartExecuteAction(BELVONIATag pAction)
 	{
-		_startedAction = pAction;
 	}
 
 	public virtual void OnQuestionChanged()

@@ -21,11 +21,6 @@ public class BELVONIAQuestion
 		_curriculum = pCurriculum;
 	}
 
-	public BELVONIATag QuestionTag
-	{
-		get { return _questionTag; }
-	}
-
 	public virtual void Ask()
 	{
 	}

@@ -3,10 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Stacks its scroll items top-down inside the hit area sprite, scrolls them vertically by
-/// dragging inside it and hides the items whose centre lies outside it. The scroll state is
-/// also open to an FPLUISlider as an FPLIVerticalScrollable.
+/// dragging inside it and hides the items whose centre lies outside it.
 /// </summary>
-public class FPLUIScrollPanel : MonoBehaviour, FPLIVerticalScrollable
+public class FPLUIScrollPanel : MonoBehaviour
 {
 	private const string HIT_AREA_SPRITE_NAME = "hit_area";
 
@@ -48,17 +47,6 @@ public class FPLUIScrollPanel : MonoBehaviour, FPLIVerticalScrollable
 			_contentHeight = Mathf.Max(0f, _contentHeight - itemSpacing);
 			SetScrollOffset(0f);
 		}
-	}
-
-	public bool IsVerticalScrollEnabled
-	{
-		get { return MaxScrollOffset > 0f; }
-	}
-
-	public float VerticalScrollPercentage
-	{
-		get { return IsVerticalScrollEnabled ? _scrollOffset / MaxScrollOffset : 0f; }
-		set { SetScrollOffset(value * MaxScrollOffset); }
 	}
 
 	private float MaxScrollOffset

@@ -14,14 +14,15 @@ public class CurriculumAndReaderTests
 	public class SumQuestion : BELVONIAQuestion
 	{
 		public int asked;
+		public string right;
 		public SumQuestion(BELVONIATag pQuestionTag, BELVONIACurriculum pCurriculum) : base(pQuestionTag, pCurriculum) { }
-		public override void Ask() { asked++; }
+		public override void Ask() { asked++; right = _questionTag.GetStringAttribute("ca"); }
 	}
 
 	public class Controller : BELVONIACurriculumController
 	{
 		public readonly List<string> events = new List<string>();
-		public override void StartExecuteAction(BELVONIATag pAction) { events.Add(pAction.GetStringAttribute("name")); base.StartExecuteAction(pAction); }
+		public override void StartExecuteAction(BELVONIATag pAction) { events.Add(pAction.GetStringAttribute("name")); }
 		public override void OnQuestionChanged() { events.Add("changed"); }
 		public override void OnCurriculumComplete() { events.Add("complete"); }
 	}
@@ -39,32 +40,34 @@ public class CurriculumAndReaderTests
 		Resources();
 		Controller controller = new GameObject("curriculum").AddComponent<Controller>();
 		controller.curriculumXMLText = CURRICULUM;
-		BELVONIACurriculum curriculum = controller.Curriculum;
+		BELVONIACurriculum curriculum = new BELVONIACurriculum(controller);
 		curriculum.FillWithQuestionsSetAndType(1, typeof(SumQuestion), 1, 1);
 		curriculum.FillWithQuestionsSetAndType(1, typeof(SumQuestion), 2, 1);
 		curriculum.Start();
 		SumQuestion first = (SumQuestion)curriculum.CurrentQuestion;
 		Assert.Equal(1, first.asked);
 
-		// No answer for two seconds plays the inactivity sequence.
+		// No answer for two seconds plays the inactivity sequence; each action here ends at once.
 		EngineHost.RunSeconds(2.5f);
+		curriculum.Update();
 		Assert.Equal(new[] { "hint" }, controller.events);
+		curriculum.OnActionComplete();
 
-		string right = first.QuestionTag.GetStringAttribute("ca");
+		string right = first.right;
 		Assert.False(curriculum.CheckForCA("7"));
-		EngineHost.RunFrames(2);
+		curriculum.OnActionComplete();
 		Assert.Equal(1, curriculum.CurrentWA);
 		Assert.Same(first, curriculum.CurrentQuestion);
 
 		Assert.True(curriculum.CheckForCA(right));
-		EngineHost.RunFrames(2);
+		curriculum.OnActionComplete();
 		SumQuestion second = (SumQuestion)curriculum.CurrentQuestion;
 		Assert.NotSame(first, second);
 		Assert.Equal(1, second.asked);
 		Assert.Equal(0, curriculum.CurrentCA + curriculum.CurrentWA);
 
 		Assert.True(curriculum.CheckForCA(right == "4" ? "9" : "4"));
-		EngineHost.RunFrames(2);
+		curriculum.OnActionComplete();
 		Assert.Equal(new[] { "hint", "retry", "cheer", "changed", "cheer", "complete" }, controller.events);
 	}
 
