@@ -1,8 +1,8 @@
 // Stand-in for the game's message server, which cannot be had, and for the analytics collector.
 // GET / (any query) answers the JSON array of the *.json message files in the folder, in file-name
 // order, with "{server}" in them replaced by this server's base address (so a message can point at
-// an image served here); /collect... is answered 200 and its full address kept (GET /collected lists
-// them one per line); any other path serves the folder's file of that name.
+// an image served here); /collect... is answered 200 and its full address kept (and printed, as every
+// request is); any other path serves the folder's file of that name.
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -68,11 +68,6 @@ public sealed class MessageServerHost : IDisposable
 				.Select(f => File.ReadAllText(f).Trim().Replace("{server}", BaseUrl));
 			body = Encoding.UTF8.GetBytes("[" + string.Join(",", messages) + "]");
 			response.ContentType = "application/json";
-		}
-		else if (path == "/collected")
-		{
-			body = Encoding.UTF8.GetBytes(string.Concat(Collected.Select(u => u + "\n")));
-			response.ContentType = "text/plain";
 		}
 		else if (path.StartsWith("/collect"))
 		{

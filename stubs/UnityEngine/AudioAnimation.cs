@@ -55,7 +55,6 @@ namespace UnityEngine
 		internal AnimationClip _clip;
 		public AnimationClip clip { get { return _clip; } }
 		public float length { get { return _clip == null ? 0f : _clip.length; } }
-		public float normalizedTime { get { return length > 0 ? time / length : 1f; } set { time = value * length; } }
 		public WrapMode wrapMode
 		{
 			get { return _wrapSet ? _wrap : _clip != null && _clip.wrapMode != WrapMode.Default ? _clip.wrapMode : owner.wrapMode; }

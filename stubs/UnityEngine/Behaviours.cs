@@ -28,7 +28,7 @@ namespace UnityEngine
 		internal bool awoken, started, live;
 		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
-		internal sealed class InvokeEntry { public string name; public float at, repeat; }
+		internal sealed class InvokeEntry { public string name; public float at; }
 
 		public static void print(object message) { Debug.Log(message); }
 
@@ -43,16 +43,14 @@ namespace UnityEngine
 		}
 		public void StopAllCoroutines() { foreach (Coroutine c in coroutines) c.done = true; coroutines.Clear(); }
 
-		public void Invoke(string methodName, float time) { invokes.Add(new InvokeEntry { name = methodName, at = Time.time + time, repeat = -1 }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { invokes.Add(new InvokeEntry { name = methodName, at = Time.time + time, repeat = repeatRate }); }
+		public void Invoke(string methodName, float time) { invokes.Add(new InvokeEntry { name = methodName, at = Time.time + time }); }
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.name == methodName); }
-		public bool IsInvoking(string methodName) { return invokes.Exists(i => i.name == methodName); }
 	}
 
 	public static class Time
 	{
-		internal static float _time, _delta, _fixedDelta = 0.02f, _scale = 1f, _real, _levelStart, _fixedAccum;
+		internal static float _time, _delta, _fixedDelta = 0.02f, _scale = 1f, _levelStart, _fixedAccum;
 		internal static int _frame;
 		internal static bool inFixed;
 		public static float time { get { return _time; } }
@@ -60,8 +58,6 @@ namespace UnityEngine
 		public static float deltaTime { get { return inFixed ? _fixedDelta : _delta; } }
 		public static float fixedDeltaTime { get { return _fixedDelta; } set { _fixedDelta = value; } }
 		public static float timeScale { get { return _scale; } set { _scale = value; } }
-		public static float realtimeSinceStartup { get { return _real; } }
-		public static int frameCount { get { return _frame; } }
 		public static float timeSinceLevelLoad { get { return _time - _levelStart; } }
 	}
 
@@ -294,7 +290,6 @@ namespace UnityEngine
 			Input.Latch();
 			WWW.Poll();
 			Time._frame++;
-			Time._real += dt;
 			Time._delta = dt * Time._scale;
 			Time._time += Time._delta;
 			RunStarts();
@@ -313,7 +308,7 @@ namespace UnityEngine
 				foreach (MonoBehaviour.InvokeEntry i in b.invokes.ToArray())
 				{
 					if (b.destroyed || Time._time < i.at || !b.invokes.Contains(i)) continue;
-					if (i.repeat > 0) i.at += i.repeat; else b.invokes.Remove(i);
+					b.invokes.Remove(i);
 					if (!Call(b, i.name)) Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + i.name + " couldn't be called.");
 				}
 				foreach (Coroutine co in b.coroutines.ToArray())
@@ -354,7 +349,7 @@ namespace UnityEngine
 			behaviours.Clear();
 			pendingDestroy.Clear();
 			pendingLevel = null;
-			Time._time = Time._delta = Time._real = Time._levelStart = Time._fixedAccum = 0;
+			Time._time = Time._delta = Time._levelStart = Time._fixedAccum = 0;
 			Time._frame = 0;
 			Time._scale = 1f;
 			Time._fixedDelta = 0.02f;

@@ -23,7 +23,6 @@ namespace UnityEngine
 		static int _nextId;
 		internal readonly int id = ++_nextId;
 		string _name = "";
-		public int GetInstanceID() { return id; }
 		public virtual string name { get { return _name; } set { _name = value; } }
 
 		public static bool operator ==(Object a, Object b)
@@ -278,7 +277,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return localPosition_; } set { localPosition_ = value; } }
 		public Quaternion localRotation { get { return localRotation_; } set { localRotation_ = value; } }
 		public Vector3 localScale { get { return localScale_; } set { localScale_ = value; } }
-		public Vector3 localEulerAngles { get { return localRotation_.eulerAngles; } set { localRotation_ = Quaternion.Euler(value); } }
 		public Vector3 position
 		{
 			get { return parent_ == null ? localPosition_ : parent_.TransformPoint(localPosition_); }
@@ -350,7 +348,6 @@ namespace UnityEngine
 			return new Vector3(Div(l.x, localScale_.x), Div(l.y, localScale_.y), Div(l.z, localScale_.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
 		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
@@ -361,7 +358,6 @@ namespace UnityEngine
 		}
 		// Unity 4's old RotateAround(axis, angle): world axis through the own position, angle in radians.
 		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * rotation; }
-		public void Translate(Vector3 t) { position += rotation * t; }
 		public void Rotate(Vector3 euler) { localRotation_ = localRotation_ * Quaternion.Euler(euler); }
 
 		internal override void CopyFrom(Component src, Dictionary<Object, Object> map)

@@ -73,9 +73,7 @@ namespace UnityEngine
 	{
 		public Vector3 center;
 		public float radius = 0.5f, height = 2f;
-		bool _grounded;
 		Vector3 _velocity;
-		public bool isGrounded { get { return _grounded; } }
 		public Vector3 velocity { get { return _velocity; } }
 		public override Bounds bounds { get { return Physics.Box(transform, center, new Vector3(2 * radius, Math.Max(height, 2 * radius), 2 * radius)); } }
 
@@ -96,7 +94,6 @@ namespace UnityEngine
 				Engine.Send(go, "OnControllerColliderHit", hit);
 				if (destroyed) break;
 			}
-			_grounded = (flags & CollisionFlags.Below) != 0;
 			float dt = Time.deltaTime;
 			_velocity = dt > 0 ? (transform.position - start) / dt : Vector3.zero;
 			return flags;
@@ -106,11 +103,8 @@ namespace UnityEngine
 	public struct ContactPoint
 	{
 		internal Vector3 _point, _normal;
-		internal Collider _this, _other;
 		public Vector3 point { get { return _point; } }
 		public Vector3 normal { get { return _normal; } }
-		public Collider thisCollider { get { return _this; } }
-		public Collider otherCollider { get { return _other; } }
 	}
 
 	public class Collision
@@ -130,11 +124,10 @@ namespace UnityEngine
 	{
 		CharacterController _controller;
 		Collider _collider;
-		Vector3 _normal, _point, _moveDirection;
-		float _moveLength;
+		Vector3 _normal, _point;
 		internal ControllerColliderHit(CharacterController cc, Collider c, Vector3 n, Vector3 p, Vector3 motion)
 		{
-			_controller = cc; _collider = c; _normal = n; _point = p; _moveDirection = motion.normalized; _moveLength = motion.magnitude;
+			_controller = cc; _collider = c; _normal = n; _point = p;
 		}
 		public CharacterController controller { get { return _controller; } }
 		public Collider collider { get { return _collider; } }
@@ -143,8 +136,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return _collider.attachedRigidbody; } }
 		public Vector3 normal { get { return _normal; } }
 		public Vector3 point { get { return _point; } }
-		public Vector3 moveDirection { get { return _moveDirection; } }
-		public float moveLength { get { return _moveLength; } }
 	}
 
 	public struct RaycastHit
@@ -184,8 +175,6 @@ namespace UnityEngine
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public static float bounceThreshold = 2f, sleepThreshold = 0.005f;
-		public const int DefaultRaycastLayers = ~4;
-		public const int AllLayers = -1;
 		static readonly HashSet<int> ignoredLayerPairs = new HashSet<int>();
 		// The project's layer collision matrix (set by the host, as Unity's physics settings would).
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
@@ -320,8 +309,8 @@ namespace UnityEngine
 					nowTouching.Add(key);
 					if (touching.Contains(key)) continue;
 					Vector3 p = Vector3.Lerp(a.bounds.center, b.bounds.center, 0.5f);
-					Notify(a, "OnCollisionEnter", new Collision { other = b, relVel = va - vb, points = new[] { new ContactPoint { _point = p, _normal = n, _this = a, _other = b } } });
-					Notify(b, "OnCollisionEnter", new Collision { other = a, relVel = vb - va, points = new[] { new ContactPoint { _point = p, _normal = -n, _this = b, _other = a } } });
+					Notify(a, "OnCollisionEnter", new Collision { other = b, relVel = va - vb, points = new[] { new ContactPoint { _point = p, _normal = n } } });
+					Notify(b, "OnCollisionEnter", new Collision { other = a, relVel = vb - va, points = new[] { new ContactPoint { _point = p, _normal = -n } } });
 				}
 			foreach (long key in triggers)
 			{

@@ -63,7 +63,6 @@ namespace UnityEngine
 		public static int height { get { return _height; } }
 		public static bool fullScreen = true;
 		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static float dpi { get { return 96f; } }
 	}
 
 	public static class SystemInfo
@@ -205,7 +204,6 @@ namespace UnityEngine
 
 		public static bool HasKey(string key) { return prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (prefs.Remove(key)) Save(); }
-		public static void DeleteAll() { prefs.Clear(); Save(); }
 		public static void SetInt(string key, int value) { Set(key, value); }
 		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }

@@ -145,7 +145,6 @@ namespace UnityEngine
 		public int renderQueue { get { return _queue < 0 ? 2000 : _queue; } set { _queue = value; } }
 		public bool HasProperty(string propertyName) { return propertyName == "_Color" || propertyName == "_MainTex"; }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { Vector2 v; return offsets.TryGetValue(propertyName, out v) ? v : Vector2.zero; }
 		internal override Object CloneAsset() { return new Material(this); }
 	}
 
@@ -210,8 +209,6 @@ namespace UnityEngine
 		public bool Resize(int width, int height) { _width = width; _height = height; _pixels = new Color[width * height]; return true; }
 		public Color[] GetPixels() { return (Color[])_pixels.Clone(); }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, _pixels, Math.Min(colors.Length, _pixels.Length)); }
-		public Color GetPixel(int x, int y) { return _pixels[Mathf.Clamp(y, 0, _height - 1) * _width + Mathf.Clamp(x, 0, _width - 1)]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < _width && y < _height) _pixels[y * _width + x] = c; }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 		internal override Object CloneAsset() { Texture2D t = (Texture2D)base.CloneAsset(); t._pixels = (Color[])_pixels.Clone(); return t; }
