@@ -20,6 +20,9 @@ public static class PlayerCommands
 		EngineHost.Reset(persistentDataPath, resourcesPath ?? Path.Combine(AppContext.BaseDirectory, "Resources"));
 		EngineHost.SetScreen(1280, 720);
 		EngineHost.Platform = PlatformFor(BuildDefinitions.CurrentTargetPlatform);
+		// The machine's UI language (from LANG on Linux): "French (France)" gives French; English where the engine has no such language.
+		SystemLanguage language;
+		EngineHost.Language = Enum.TryParse(CultureInfo.CurrentUICulture.EnglishName.Split(' ')[0], out language) ? language : SystemLanguage.English;
 		PluginStandIns.Register();
 		Scenes.Register();
 		Application.LoadLevel(Scenes.BOOT_SCENE);
