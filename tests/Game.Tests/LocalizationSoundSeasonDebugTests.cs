@@ -8,15 +8,17 @@ namespace Game.Tests;
 public class LocalizationSoundSeasonDebugTests
 {
 	[Fact]
-	public void KeysGiveTheShippedTextWhateverTheSystemLanguage()
+	public void TextsFollowTheSystemLanguageElseEnglish()
 	{
-		foreach (SystemLanguage language in new[] { SystemLanguage.English, SystemLanguage.French, SystemLanguage.Japanese })
+		System.Globalization.CultureInfo system = System.Globalization.CultureInfo.CurrentUICulture;
+		foreach (var (culture, close, loading) in new[] { ("fr-FR", "Fermer", "Chargement..."), ("ja-JP", "Close", "Loading...") })
 		{
-			EngineHost.Language = language;
+			// The host takes the game's language from the machine's UI language at boot.
+			System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo(culture);
 			try
 			{
 				GameSession.Start();
-				Assert.Equal("Close", BELVONIALocalizer.LocalizeText("CloseButtonText"));
+				Assert.Equal(close, BELVONIALocalizer.LocalizeText("CloseButtonText"));
 				Assert.Equal("NoSuchKey", BELVONIALocalizer.LocalizeText("NoSuchKey"));
 				Assert.Equal("sounds/sfx/x", BELVONIALocalizer.LocalizeSound("sounds/sfx/x"));
 				// A label whose text is a key shows its translation once it wakes.
@@ -24,11 +26,11 @@ public class LocalizationSoundSeasonDebugTests
 				label.SetActive(false);
 				label.AddComponent<BELVONIAText>().Text = "LoadingText";
 				label.SetActive(true);
-				Assert.Equal("Loading...", label.GetComponent<BELVONIAText>().Text);
+				Assert.Equal(loading, label.GetComponent<BELVONIAText>().Text);
 			}
 			finally
 			{
-				EngineHost.Language = SystemLanguage.English;
+				System.Globalization.CultureInfo.CurrentUICulture = system;
 			}
 		}
 	}
