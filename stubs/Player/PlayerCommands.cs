@@ -69,11 +69,55 @@ public static class PlayerCommands
 			EngineHost.Frame();
 			break;
 		case "button":
-			// Button names may hold spaces ("Amazon DpadCenter").
-			string button = string.Join(" ", words, 1, words.Length - 1);
+			// Button names may hold spaces ("Amazon DpadCenter"); a last number is the seconds it is held.
+			float held = 0;
+			bool timed = words.Length > 2 && float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out held);
+			string button = string.Join(" ", words, 1, words.Length - (timed ? 2 : 1));
 			EngineHost.SetButton(button, true);
 			EngineHost.Frame();
+			if (timed)
+			{
+				EngineHost.RunSeconds(held);
+			}
 			EngineHost.SetButton(button, false);
+			EngineHost.Frame();
+			break;
+		case "axis":
+			// Axis names may hold spaces ("P1 Vertical"); the axis keeps its value until set again.
+			EngineHost.SetAxis(string.Join(" ", words, 1, words.Length - 2), Number(words[words.Length - 1]));
+			EngineHost.Frame();
+			break;
+		case "pad":
+			// A pad plugged in under its joystick name (the game looks for pads every five seconds), or none.
+			string pad = string.Join(" ", words, 1, words.Length - 1);
+			EngineHost.JoystickNames = pad == "off" ? new string[0] : new string[] { pad };
+			EngineHost.Frame();
+			break;
+		case "moga":
+			Moga_ControllerManager.Connected = words[1] == "on";
+			EngineHost.Frame();
+			break;
+		case "amazon":
+			// The Fire TV controller connected: the remote, the gamepad or neither.
+			AmazonInputBinding.RemoteConnected = words[1] == "remote";
+			AmazonInputBinding.ControllerConnected = words[1] == "gamepad";
+			EngineHost.Frame();
+			break;
+		case "signin":
+			SignInService.Default.UserName = string.Join(" ", words, 1, words.Length - 1);
+			SignInService.Default.SignedIn = true;
+			break;
+		case "signout":
+			SignInService.Default.SignedIn = false;
+			break;
+		case "type":
+			// The text field in the named object (as `look` lists it) takes the text when it is next drawn.
+			GameObject field = GameObject.Find(words[1]);
+			if (field == null)
+			{
+				throw new ArgumentException("no active object named " + words[1]);
+			}
+			EngineHost.Type(field.GetComponentInChildren<FPLUITextInput>().gameObject, string.Join(" ", words, 2, words.Length - 2));
 			EngineHost.Frame();
 			break;
 		case "tilt":
@@ -90,14 +134,14 @@ public static class PlayerCommands
 		case "quit":
 			return false;
 		default:
-			Console.WriteLine("unknown command: " + words[0] + " (tap, drag, key, button, tilt, wait, look, quit)");
+			Console.WriteLine("unknown command: " + words[0] + " (tap, drag, key, button, axis, pad, moga, amazon, tilt, signin, signout, type, wait, look, quit)");
 			break;
 		}
 		return true;
 	}
 
-	// The current screen and the text of every visible label (in the scene's roots, the menu manager
-	// and the current screen: what the player sees).
+	// The current screen and the text of every visible label (in the scene's roots, the menu manager,
+	// the current screen and what shows over it: what the player sees), and the text fields' values.
 	public static string Look()
 	{
 		StringBuilder text = new StringBuilder("screen: " + MenuManager.saveScreen + "\n");
@@ -113,30 +157,50 @@ public static class PlayerCommands
 				roots.Add(screen.gameObject);
 			}
 		}
-		roots.Add(GameObject.Find("pb_store_popup(Clone)"));
 		foreach (GameObject root in roots)
 		{
-			if (!root)
+			Labels(text, root);
+		}
+		// What shows over the screen: a popup, the store's popup, the achievement banner, a server message (the promo
+		// image, the update prompt) and the controls screen's panel with its text fields.
+		GameObject update = GameObject.Find("update_button");
+		foreach (GameObject shown in new GameObject[] { GameObject.Find("pb_popup"), GameObject.Find("pb_store_popup(Clone)"), GameObject.Find("bannerController"),
+			GameObject.Find("promo_sprite"), update ? update.transform.root.gameObject : null, GameObject.Find("pb_controls_debug_panel(Clone)"), GameObject.Find("pb_tuning_debug_panel(Clone)") })
+		{
+			if (shown)
 			{
-				continue;
-			}
-			foreach (BELVONIAText label in root.GetComponentsInChildren<BELVONIAText>())
-			{
-				if (Visible(label))
-				{
-					text.Append("  " + label.name + ": " + label.Text + "\n");
-				}
-			}
-			foreach (TextMesh label in root.GetComponentsInChildren<TextMesh>())
-			{
-				text.Append("  " + label.name + ": " + label.text + "\n");
-			}
-			foreach (GUIText label in root.GetComponentsInChildren<GUIText>())
-			{
-				text.Append("  " + label.name + ": " + label.text + "\n");
+				text.Append("  [" + shown.name + "]\n");
+				Labels(text, shown);
 			}
 		}
 		return text.ToString();
+	}
+
+	private static void Labels(StringBuilder text, GameObject root)
+	{
+		if (!root)
+		{
+			return;
+		}
+		foreach (BELVONIAText label in root.GetComponentsInChildren<BELVONIAText>())
+		{
+			if (Visible(label))
+			{
+				text.Append("  " + label.name + ": " + label.Text + "\n");
+			}
+		}
+		foreach (TextMesh label in root.GetComponentsInChildren<TextMesh>())
+		{
+			text.Append("  " + label.name + ": " + label.text + "\n");
+		}
+		foreach (GUIText label in root.GetComponentsInChildren<GUIText>())
+		{
+			text.Append("  " + label.name + ": " + label.text + "\n");
+		}
+		foreach (DebugPairParameter pair in root.GetComponentsInChildren<DebugPairParameter>())
+		{
+			text.Append("  " + pair.name + " (field): " + pair.inputText.Text + "\n");
+		}
 	}
 
 	private static bool Visible(Component label)
@@ -161,11 +225,12 @@ public static class PlayerCommands
 		return new Vector3(point.x, point.y, 0);
 	}
 
-	// UI objects are drawn by the 2D camera (Camera.main); the lane by the in-game "Main Camera".
+	// UI objects and sprites hit-test through the 2D camera (Camera.main, as BELVONIASprite.HitTest does); the lane is
+	// seen by the in-game "Main Camera".
 	private static Camera CameraFor(GameObject go)
 	{
 		GameObject inGame = GameObject.FindGameObjectWithTag(Definitions.MAIN_CAMERA);
-		if (go.layer == LayerMask.NameToLayer("UI") || inGame == null)
+		if (go.layer == LayerMask.NameToLayer("UI") || go.GetComponentInChildren<BELVONIASprite>() || inGame == null)
 		{
 			return Camera.main;
 		}

@@ -281,7 +281,8 @@ namespace UnityEngine
 		static void ForLive(string message)
 		{
 			foreach (MonoBehaviour b in behaviours.ToArray())
-				if (b.live && b.started && !b.destroyed) Call(b, message);
+				if (b.live && b.started && !b.destroyed) { GUI.drawing = b.go; Call(b, message); }
+			GUI.drawing = null;
 		}
 		static void RunStarts()
 		{

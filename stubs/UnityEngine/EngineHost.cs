@@ -20,7 +20,8 @@
 // Settings: Platform, Language, SetScreen(int w, int h), InternetReachability, IsEditor, DebugBuild, DeviceModel, OperatingSystem,
 //   SetLayerName(int layer, string name), SetRandomSeed(int seed).
 // Input (read by the game from the next Frame() on): SetKey(KeyCode, bool), SetKey(string, bool), SetMousePosition(Vector3),
-//   SetMouseButton(int, bool), SetAxis(string, float), SetButton(string, bool), JoystickNames, Acceleration, DeviceOrientation.
+//   SetMouseButton(int, bool), SetAxis(string, float), SetButton(string, bool), JoystickNames, Acceleration, DeviceOrientation;
+//   Type(GameObject field, string text): the next GUI.TextField (TextArea, PasswordField) that object's OnGUI draws returns text.
 // Java: RegisterJavaClass(string className, Func<string, object[], object> callStatic)  AndroidJavaClass/Object calls on that class
 //   go to callStatic(method, args) (a constructor is "<init>"); UnitySendMessage(string gameObjectName, string methodName, string arg).
 // Social: LocalUser (ILocalUser, default: not authenticated, Authenticate answers false).
@@ -115,6 +116,7 @@ namespace UnityEngine
 		static void Set(string id, bool down) { if (down) Input.cur.Add(id); else Input.cur.Remove(id); }
 		public static void SetMousePosition(Vector3 position) { Input.mouse = position; }
 		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
+		public static void Type(GameObject field, string text) { GUI.typed[field] = text; }
 		public static string[] JoystickNames { get { return Input.joysticks; } set { Input.joysticks = value ?? new string[0]; } }
 		public static Vector3 Acceleration { get { return Input.accel; } set { Input.accel = value; } }
 		public static DeviceOrientation DeviceOrientation { get { return Input.orientation; } set { Input.orientation = value; } }

@@ -314,14 +314,24 @@ namespace UnityEngine
 		public GUISettings settings { get { return _settings; } }
 	}
 
-	// No immediate-mode GUI input here: buttons are never pressed and fields keep their text.
+	// Immediate-mode GUI: buttons are never pressed; a field keeps its text unless the host typed into the object
+	// whose OnGUI draws it (EngineHost.Type): then it returns the typed text, once.
 	public static class GUI
 	{
 		public static GUISkin skin = new GUISkin();
+		internal static GameObject drawing;
+		internal static readonly Dictionary<GameObject, string> typed = new Dictionary<GameObject, string>();
 		public static bool Button(Rect position, string text) { return false; }
-		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return text; }
-		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style) { return password; }
-		public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) { return text; }
+		public static string TextField(Rect position, string text, int maxLength, GUIStyle style) { return Typed(text); }
+		public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style) { return Typed(password); }
+		public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) { return Typed(text); }
+		static string Typed(string text)
+		{
+			string t;
+			if (drawing == null || !typed.TryGetValue(drawing, out t)) return text;
+			typed.Remove(drawing);
+			return t;
+		}
 	}
 
 	public static class Gizmos
