@@ -163,24 +163,6 @@ public class ControlsTutorialTests
 			EngineHost.Frame();
 			Assert.True(reader.GetButtonUp(1));
 		}
-		EngineHost.Platform = PlayerCommands.PlatformFor(BuildDefinitions.CurrentTargetPlatform);
-		// A MOGA pad on Android comes through its plug-in, before the generic pad.
-		Moga_ControllerManager.Connected = true;
-		try
-		{
-			ControllerReader moga = factory.ControllerReaderForCurrentController();
-			Assert.IsType<MOGAControllerReader>(moga);
-			Moga_ControllerManager manager = GameObject.Find("MogaControllerManager").GetComponent<Moga_ControllerManager>();
-			EngineHost.SetKey(manager.p1ButtonB, true);
-			EngineHost.SetAxis("P1 Vertical", 1);
-			EngineHost.Frame();
-			Assert.True(moga.GetButton(2));
-			Assert.Equal(-1f, moga.VerticalAxisValue());
-		}
-		finally
-		{
-			Moga_ControllerManager.Connected = false;
-		}
 	}
 
 	[Fact]

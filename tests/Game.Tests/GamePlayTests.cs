@@ -13,7 +13,7 @@ public class GamePlayTests
 		string data = GameSession.Start();
 		PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP);
 		PlayerPrefs.Save();
-		PlayerCommands.Boot(data);
+		PlayerCommands.Boot(data, GameSession.Offline);
 		PlayerCommands.Run("wait 2");
 	}
 

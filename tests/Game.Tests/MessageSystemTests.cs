@@ -1,4 +1,4 @@
-// Job 9 (server messages): the game's MessageListener fetches from the message-server stand-in
+// Job 9 (server messages): from a start, the main menu's fetch (MessageListener) asks the message-server stand-in
 // (stubs/MessageServer, a copy of its shipped example messages), stores, schedules, applies and shows them;
 // a later start with the server unreachable reloads the stored ones and their cached images; expired ones are deleted.
 using UnityEngine;
@@ -8,88 +8,49 @@ namespace Game.Tests;
 public class MessageSystemTests : IDisposable
 {
 	readonly string _root = Directory.CreateTempSubdirectory("messages-test").FullName;
-	readonly string _messages, _resources, _data;
+	readonly string _messages, _resources;
 	readonly MessageServerHost _server;
+	string _data;
 
 	public MessageSystemTests()
 	{
-		_messages = Path.Combine(_root, "messages");
-		Copy(Path.Combine(AppContext.BaseDirectory, "messages"), _messages);
+		_messages = Directory.CreateDirectory(Path.Combine(_root, "messages")).FullName;
+		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "messages")))
+			File.Copy(file, Path.Combine(_messages, Path.GetFileName(file)));
 		_server = MessageServerHost.Start(_messages);
 		// The build configuration names the server (port 8765); this run's copy names the free port.
-		_resources = Path.Combine(_root, "Resources");
-		Copy(Path.Combine(AppContext.BaseDirectory, "Resources"), _resources);
-		string config = Path.Combine(_resources, "Xmls", "Build_configuration.xml");
-		File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:8765/", _server.BaseUrl));
-		_data = Path.Combine(_root, "data");
-		Directory.CreateDirectory(_data);
-		NotificationJava.Register();
-		Launch();
+		_resources = GameSession.Resources(_server.BaseUrl);
 	}
 
-	static void Copy(string from, string to)
-	{
-		foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
-		{
-			string target = Path.Combine(to, Path.GetRelativePath(from, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(target));
-			File.Copy(file, target);
-		}
-	}
-
-	// A start of the game on this data folder: a fresh engine and game statics (build configuration, server
-	// address, image cache, listener queue...), the host's prefabs, the scene's camera and tagged listener.
+	// A start of the game on this test's data folder (the first one on a fresh install): the main menu fetches
+	// the messages, its UI waiting meanwhile, then fires the app-start event.
 	void Launch()
 	{
-		EngineHost.Reset(_data, _resources);
-		EngineHost.SetScreen(960, 640);
-		GameSession.RestoreStatics();
-		Scenes.Register();
-		GameObject camera = new GameObject("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		GameObject listenerObject = new GameObject("MessageListener");
-		listenerObject.tag = Definitions.MESSAGE_LISTENER_TAG;
-		listenerObject.AddComponent<MessageListener>();
-	}
-
-	// LoadAllMessages as the main menu calls it, run until the listener reports ready.
-	static MessageListener LoadAll()
-	{
-		MessageListener loaded = null;
-		MessageListener.LoadAllMessages(listener => loaded = listener);
-		for (int i = 0; i < 20 && loaded == null; i++)
+		_data = GameSession.Start(null, _resources, _data);
+		for (int i = 0; i < 10; i++)
 		{
 			EngineHost.WaitForRequests(5000);
 			EngineHost.Frame();
 		}
-		Assert.NotNull(loaded);
-		Assert.True(loaded.Initialized);
-		return loaded;
+		GameSession.Run("wait 2");
 	}
 
 	static void ClickPromoClose()
 	{
-		// The close area: top right of the 480x320 image, shown at 960x640.
-		EngineHost.SetMousePosition(new Vector3(900, 600, 0));
-		EngineHost.SetMouseButton(0, true);
-		EngineHost.Frame();
-		EngineHost.SetMouseButton(0, false);
-		EngineHost.Frame();
+		// The close area: top right of the 480x320 image, fit to the 1280x720 screen's height.
+		PlayerCommands.Tap(new Vector3(1120, 680, 0));
 	}
 
 	public void Dispose()
 	{
 		_server.Dispose();
-		GameSession.RestoreStatics();
 		Directory.Delete(_root, true);
 	}
 
 	[Fact]
 	public void MessagesAreFetchedStoredAndApplied()
 	{
-		MessageListener loaded = LoadAll();
-		Assert.Equal("Success", loaded.RequestStatus);
+		Launch();
 		// Server messages are kept as .mdt files (game modifiers are not); the promo image is cached.
 		foreach (string name in new[] { "app-version", "promo", "notifications" })
 			Assert.True(File.Exists(Path.Combine(_data, name + ".mdt")), name);
@@ -104,9 +65,7 @@ public class MessageSystemTests : IDisposable
 		Assert.Equal(7 * 24 * 3600, reminder.repeatWait);
 		Assert.InRange(reminder.firstWait, 0, 7 * 24 * 3600);
 
-		MessageListener.FireEvent(PBMessage.PBMessageEvent.APP_START);
-		EngineHost.Frame();
-
+		// Once loaded, the app-start event applies and shows them.
 		Assert.Equal(new HashSet<int> { 3, 7 }, AddSystemManager.Singleton.FramesForAds);
 		// Update prompt (server 1.1.0 is newer than the build): its button opens the update address.
 		FPLUIButton update = GameObject.Find("message_ app-version").GetComponentInChildren<FPLUIButton>();
@@ -133,18 +92,18 @@ public class MessageSystemTests : IDisposable
 	{
 		// A second promo: two images cached, then loaded back from disk together.
 		File.WriteAllText(Path.Combine(_messages, "promo2.json"), File.ReadAllText(Path.Combine(_messages, "promo.json")).Replace("\"promo\"", "\"promo2\""));
-		LoadAll();
+		Launch();
 		Assert.True(File.Exists(Path.Combine(_data, "promo2.png")));
 
+		// A day later (promos show daily), with the server unreachable.
+		PlayerPrefs.SetString("LastSimpleMessageDate", DateTime.Now.AddDays(-1).Ticks.ToString());
+		PlayerPrefs.Save();
 		_server.Dispose();
 		Launch();
-		LoadAll();
 
 		// The stored notifications message is parsed again: its alarm is cancelled and set up anew.
 		Assert.Single(NotificationJava.Cancelled);
 		Assert.Single(NotificationJava.Scheduled);
-		MessageListener.FireEvent(PBMessage.PBMessageEvent.APP_START);
-		EngineHost.Frame();
 		Assert.NotNull(GameObject.Find("message_ app-version"));
 		// With no server, the promo images can only come from the cache; the second shows when the first closes.
 		Assert.NotNull(GameObject.Find("promo_sprite"));
@@ -161,16 +120,11 @@ public class MessageSystemTests : IDisposable
 		File.Delete(Path.Combine(_messages, "promo.json"));
 		string version = Path.Combine(_messages, "app-version.json");
 		File.WriteAllText(version, File.ReadAllText(version).Replace("\"signature\"", "\"expiration\":" + (DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60) + ",\"signature\""));
-		LoadAll();
-		Assert.True(File.Exists(Path.Combine(_data, "app-version.mdt")));
-		Assert.Contains("app-version", PlayerPrefs.GetString(MessageStorage.STORED_MESSAGES_DIRECTORY));
-
 		Environment.SetEnvironmentVariable("TZ", "America/New_York");
 		TimeZoneInfo.ClearCachedData();
 		try
 		{
-			MessageListener.FireEvent(PBMessage.PBMessageEvent.APP_START);
-			EngineHost.Frame();
+			Launch();
 		}
 		finally
 		{

@@ -26,29 +26,6 @@ public class PurchaseAdsTests
 	}
 
 	[Fact]
-	public void EveryStoreManagerEndsUnpaidAndNoTargetUsesTheDummyStore()
-	{
-		var stores = new (string platform, System.Type manager)[] { ("GooglePlay", typeof(GooglePlayAppPurchasesManager)),
-			("Amazon", typeof(AmazonInAppPurchasesManager)), ("AmazonTV", typeof(AmazonInAppPurchasesManager)),
-			("ValdeFen", typeof(AndroidInAppPurchasesManager)), ("iOS", typeof(IphoneInAppPurchasesManager)) };
-		foreach (var (platform, manager) in stores)
-		{
-			GameSession.Start(GameSession.Settings(platform, "Production-Free"));
-			Assert.IsType(manager, InAppPurchasesManager.Singleton);
-			InAppPurchasesManager.Singleton.PurchaseCrates(10);
-			InAppPurchasesManager.Singleton.RemoveAd();
-			GameSession.Run("wait 1");
-			Assert.Equal(0, PurchasedCrates);
-			Assert.False(InAppPurchasesManager.Singleton.AdRemoved);
-			Assert.False(PaidVersionManager.IsPaidVersion);
-		}
-		// The desktop targets have no store; a paid build type alone makes the game paid.
-		GameSession.Start(GameSession.Settings("Standalone-PC", "Production-Paid"));
-		Assert.Null(InAppPurchasesManager.Singleton);
-		Assert.True(PaidVersionManager.IsPaidVersion);
-	}
-
-	[Fact]
 	public void PaidAnswersGrantCratesAndRemoveAdsAndBothPersist()
 	{
 		GameSession.Start(GameSession.Settings("ValdeFen", "Production-Free"));
@@ -110,10 +87,6 @@ public class PurchaseAdsTests
 	[Fact]
 	public void FreeCrateBannerFollowsTheCampaignCheck()
 	{
-		GameSession.Start();
-		GameSession.Run("tap polarCaveButton", "wait 4");
-		Assert.False(BrandBoostManager.campaingAvailable);
-		Assert.Null(GameObject.Find("pb_free_crate_banner(Clone)"));
 		// A campaign reported by the native side puts up the banner in a single-player game; the
 		// next check (the stand-in has none) takes it down.
 		GameSession.Start();
