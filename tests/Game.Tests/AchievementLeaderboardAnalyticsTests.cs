@@ -1,6 +1,5 @@
-// Jobs 10, 11 and 17 (achievements, leaderboards and sign-in, analytics). Each roll is scored as the
-// bear's turn scores it (ScoreboardManager, then AchievementChecker) and the turn ends as the bear's
-// return ends it (RegularGameplayManager.BearReturnSceneEnded); screens are reached by tapping.
+// Jobs 10, 11 and 17 (achievements, leaderboards and sign-in, analytics). Games are played by throwing
+// the bear, whose turn scores the pins and runs its AchievementChecker; screens are reached by tapping.
 using System.Text.Json;
 using System.Web;
 using UnityEngine;
@@ -10,30 +9,28 @@ namespace Game.Tests;
 
 public class AchievementLeaderboardAnalyticsTests
 {
-	static readonly int[] Perfect = Enumerable.Repeat(10, 12).ToArray();
+	const string Perfect = "XXXXXXXXXXXX";
 
-	static AchievementChecker Play()
+	// A player past the tutorial (job 12) starts the game again.
+	static string StartPastTheTutorial(string settingsXml = null, string resources = null)
 	{
-		GameSession.Run("tap playButton", "wait 3");
-		Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
-		return new AchievementChecker { MainCharacter = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<RegularCharacter>() };
+		string data = GameSession.Start(settingsXml, resources);
+		PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP);
+		PlayerPrefs.Save();
+		return GameSession.Start(settingsXml, resources, data);
 	}
 
-	static void Roll(AchievementChecker checker, IEnumerable<int> rolls)
+	// Plays the bear's turns to the score card, each scored by the checker the bear runs: 'X' a strike (the
+	// HUD's cheat button downs the pins, then the bear is thrown), 'L' a ball steered hard left (3 pins of a
+	// full rack, none of what the first ball of the frame left).
+	static void Roll(string balls)
 	{
-		foreach (int pins in rolls)
+		foreach (char ball in balls)
 		{
-			Player player = RegularGameplayManager.Singleton.CurrentPlayer;
-			int round = player.PlayerGame.CurrentRound, turn = player.PlayerGame.CurrentTurn;
-			player.PlayerGame.CalculateAllBonus(pins);
-			ScoreboardManager.Singleton.CalculateScore(pins, player);
-			checker.Check(round, turn);
-			player.PlayerGame.ResetBonus();
-			RegularGameplayManager.Singleton.BearReturnSceneEnded();
-			EngineHost.Frame();
+			GamePlayTests.WaitForTheThrow();
+			GameSession.Run(ball == 'X' ? "tap cheatButton" : "wait 0", "drag Player 0 -150", ball == 'X' ? "wait 0.5" : "key LeftArrow 4");
 		}
-		Assert.True(RegularGameplayManager.Singleton.IsGameFinished());
-		GameSession.Run("wait 1");
+		GamePlayTests.WaitForTheThrow();
 		Assert.Equal(MenuManager.Screens.SINGLE_SCORECARD, MenuManager.saveScreen);
 	}
 
@@ -59,8 +56,9 @@ public class AchievementLeaderboardAnalyticsTests
 	[Fact]
 	public void PerfectGameUnlocksItsAchievementsWhichAreReportedAndSaved()
 	{
-		string data = GameSession.Start();
-		Roll(Play(), Perfect);
+		string data = StartPastTheTutorial();
+		GameSession.Run("tap playButton");
+		Roll(Perfect);
 		AchievementManager achievements = AchievementManager.Instance;
 		foreach (string id in new[] { "Strike_One", "Turkey", "Perfect_Game" })
 		{
@@ -82,28 +80,22 @@ public class AchievementLeaderboardAnalyticsTests
 	[Fact]
 	public void FinishedGamesEnterTheLocalTopThreeInOrderShownOnTheLeaderboardTab()
 	{
-		GameSession.Start();
-		AchievementChecker checker = Play();
-		// 93 with three strikes in the tenth, a gutter game, all spares (150), then 300.
-		int[][] games =
+		StartPastTheTutorial();
+		GameSession.Run("tap playButton");
+		// 57 with three strikes in the tenth, 40, 30, then 300.
+		string low = string.Concat(Enumerable.Repeat("LL", 9));
+		foreach (string game in new[] { low + "XXX", "X" + low, low + "LL", Perfect })
 		{
-			Enumerable.Repeat(new[] { 3, 4 }, 9).SelectMany(r => r).Concat(new[] { 10, 10, 10 }).ToArray(),
-			new int[20],
-			Enumerable.Repeat(5, 21).ToArray(),
-			Perfect,
-		};
-		foreach (int[] game in games)
-		{
-			Roll(checker, game);
+			Roll(game);
 			if (game != Perfect)
-				GameSession.Run("tap restartRegularButton", "wait 2");
+				GameSession.Run("tap restartRegularButton");
 		}
 		Home();
 		Assert.Equal(100, AchievementManager.Instance.GetAchievementProgress("Strong_Finish"));
 		Assert.Equal(100, AchievementManager.Instance.GetAchievementProgress("Lesson_Time"));
 		Assert.Equal(4, PlayerPrefs.GetInt("CompletedGames"));
 		AndroidGameCenterWrapper local = (AndroidGameCenterWrapper)GameCenterWrapperFactory.GetInstanceForCurrentDevice();
-		Assert.Equal(new[] { 300, 150, 93 }, local.BowlingScoreLeaderBoardManager.TopScores.Select(s => s.First));
+		Assert.Equal(new[] { 300, 57, 40 }, local.BowlingScoreLeaderBoardManager.TopScores.Select(s => s.First));
 
 		// The achievements button opens the game center screen: the list, then the leaderboards tab.
 		GameSession.Run("tap achievementButton", "wait 1");
@@ -112,7 +104,7 @@ public class AchievementLeaderboardAnalyticsTests
 		Assert.Equal("100%", listed.Single(a => a.TitleText == "Strong Finish").ProgressText);
 		Assert.Equal("0%", listed.Single(a => a.TitleText == "Crazy Driver").ProgressText);
 		GameSession.Run("tap leaderboardsTab", "wait 1");
-		Assert.Equal(new[] { "300", "150", "93" }, Enumerable.Range(1, 3).Select(i => Text("bowling_score_leaderboard/leaderboard_cell_" + i + "/scoreText")));
+		Assert.Equal(new[] { "300", "57", "40" }, Enumerable.Range(1, 3).Select(i => Text("bowling_score_leaderboard/leaderboard_cell_" + i + "/scoreText")));
 	}
 
 	// The player who accepts the platform's sign-in dialog.
@@ -131,8 +123,9 @@ public class AchievementLeaderboardAnalyticsTests
 	[Fact]
 	public void IOSReportsThroughTheSignInServiceOnceThePlayerSignsIn()
 	{
-		GameSession.Start(GameSession.Settings("iOS", "Production-Free"));
-		Roll(Play(), Perfect);
+		StartPastTheTutorial(GameSession.Settings("iOS", "Production-Free"));
+		GameSession.Run("tap playButton");
+		Roll(Perfect);
 		// Signed out: progress stays on the device, unreported, and the score is refused.
 		Assert.False(AchievementManager.Instance.PlayerAchievements["Perfect_Game"].Reported);
 		Assert.Empty(SignInService.Default.AchievementProgress);
@@ -153,31 +146,22 @@ public class AchievementLeaderboardAnalyticsTests
 		Assert.True(AchievementManager.Instance.PlayerAchievements["Perfect_Game"].Reported);
 		Assert.Equal(1, SignInService.Default.OverlaysShown);
 
-		Roll(Play(), new int[20]);
+		GameSession.Run("tap playButton");
+		Roll(string.Concat(Enumerable.Repeat("LL", 10)));
 		var score = Assert.Single(SignInService.Default.SubmittedScores);
 		Assert.Equal(Definitions.IPHONE_LEADER_BOARD_ID, score.Key);
-		Assert.Equal(RegularGameplayManager.Singleton.GetPlayer(0).PlayerGame.GetTotalPolarScoreBonus(), score.Value);
+		var game = RegularGameplayManager.Singleton.GetPlayer(0).PlayerGame;
+		Assert.Equal(game.PlayerScores[9].TotalScore + game.GetTotalPolarScoreBonus(), score.Value);
 		Assert.Equal(100f, SignInService.Default.AchievementProgress["Lesson_Time"]);
 	}
 
 	[Fact]
 	public void FinishedGameSendsItsAnalyticsEventsDecodedAtTheCollector()
 	{
-		string root = Directory.CreateTempSubdirectory("analytics-test").FullName;
-		using MessageServerHost server = MessageServerHost.Start(Directory.CreateDirectory(Path.Combine(root, "messages")).FullName);
-		string resources = Path.Combine(root, "Resources");
-		string shipped = Path.Combine(AppContext.BaseDirectory, "Resources");
-		foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
-		{
-			string target = Path.Combine(resources, Path.GetRelativePath(shipped, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(target));
-			File.Copy(file, target);
-		}
-		string config = Path.Combine(resources, "Xmls", "Build_configuration.xml");
-		File.WriteAllText(config, File.ReadAllText(config).Replace("http://127.0.0.1:8765/", server.BaseUrl));
-
-		GameSession.Start(null, resources);
-		Roll(Play(), Perfect);
+		using MessageServerHost server = MessageServerHost.Start(Directory.CreateTempSubdirectory("analytics-test").FullName);
+		StartPastTheTutorial(null, GameSession.Resources(server.BaseUrl));
+		GameSession.Run("tap playButton");
+		Roll(Perfect);
 		// The end of the game sends eight events (sent at once, they may arrive in any order).
 		(string, string)[] ending =
 		{
@@ -202,6 +186,5 @@ public class AchievementLeaderboardAnalyticsTests
 		Assert.Contains("\"round\",\"v\":9", events.Single(e => e.action == Definitions.GAME_STATS).text);
 		Assert.Equal(new[] { "Perfect_Game", "Strike_One", "Turkey" }, events.Where(e => e.action == Definitions.ACHIEVEMENTS)
 			.Select(e => JsonDocument.Parse(e.text).RootElement.GetProperty("c").GetProperty("dim").GetProperty("1").GetProperty("v").GetString()).Order());
-		Directory.Delete(root, true);
 	}
 }

@@ -26,7 +26,7 @@ public class GamePlayTests
 		or MenuManager.Screens.MULTIPLAYEER_WINNER_SCREEN;
 
 	// Until the bear waits on the lane for a throw: skips the scenes between throws and opens crates, as a player would.
-	static void WaitForTheThrow()
+	internal static void WaitForTheThrow()
 	{
 		for (int i = 0; i < 600 && !GameOver; i++)
 		{
