@@ -14,7 +14,6 @@ public class ControlsTutorialTests
 	}
 
 	static Character Bear => GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>();
-	static MenuManager Menu => GameObject.FindGameObjectWithTag(Definitions.MENU_CONTROLLER_TAG).GetComponent<MenuManager>();
 
 	// Presses at a point, moves dx pixels, holds for some seconds and lets go (a finger on the slide control).
 	static void Hold(Vector3 at, float dx, float seconds)
@@ -50,13 +49,13 @@ public class ControlsTutorialTests
 	[InlineData("slideButton", HudControlsScreen.ControlsScheme.SLIDE)]
 	public void SchemeChosenOnTheControlsScreenSteersTheBearLeftAndRight(string checkBox, HudControlsScreen.ControlsScheme scheme)
 	{
-		GameSession.Start();
-		// As the boost screen's controls button does.
-		Menu.Goto(MenuManager.Screens.CONTROL_SELECTION);
-		GameSession.Run("wait 1", "tap " + checkBox, "tap backButton", "wait 3");
+		string data = PlayTheTutorialToItsBoostScreen();
+		GameSession.Run("tap controlsButton", "wait 1", "tap " + checkBox, "tap backButton", "wait 3");
 		Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
 		Assert.Equal((int)scheme, PlayerPrefs.GetInt(PlayerPrefsKeys.SELECTED_CONTROL_KEY));
 
+		// The next start steers by the saved scheme.
+		GameSession.Start(null, null, data);
 		GameSession.Run("tap playButton", "wait 3", "drag Player 0 -150", "wait 1");
 		Assert.Equal(0f, Bear.transform.forward.x, 2);
 		Steer(scheme, -1, 0.6f);
@@ -82,10 +81,10 @@ public class ControlsTutorialTests
 		WaitUntil(() => MenuManager.saveScreen == MenuManager.Screens.INGAME_REGULAR && Bear.transform.position.z == 0, 40);
 	}
 
-	[Fact]
-	public void FirstGameWalksTheTutorialToItsSavedFinish()
+	// A first game's tutorial up to its boost step: the boost screen, whose controls button leads to the controls screen.
+	internal static string PlayTheTutorialToItsBoostScreen()
 	{
-		GameSession.Start();
+		string data = GameSession.Start();
 		GameSession.Run("wait 3", "tap playButton", "wait 3");
 		TutorialManager tutorial = TutorialManager.Singleton;
 		Assert.Equal(TutorialManager.TUTORIAL_STEPS.PULL_BACK_STEP, tutorial.CurrentPhase);
@@ -108,7 +107,16 @@ public class ControlsTutorialTests
 		GameSession.Run("wait 1", "tap CrateTap", "wait 0.5", "tap CrateTap", "wait 0.5", "tap CrateTap", "wait 3", "tap PlayButton");
 		Assert.Equal(TutorialManager.TUTORIAL_STEPS.BOOST_STEP, tutorial.CurrentPhase);
 		WaitUntil(() => MenuManager.saveScreen == MenuManager.Screens.BOOST_SELECT, 20);
-		GameSession.Run("wait 1", "tap BoostButton_BALLON_POP_TYPE", "wait 2");
+		GameSession.Run("wait 1");
+		return data;
+	}
+
+	[Fact]
+	public void FirstGameWalksTheTutorialToItsSavedFinish()
+	{
+		PlayTheTutorialToItsBoostScreen();
+		TutorialManager tutorial = TutorialManager.Singleton;
+		GameSession.Run("tap BoostButton_BALLON_POP_TYPE", "wait 2");
 		Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
 		Roll();
 		Assert.Equal(TutorialManager.TUTORIAL_STEPS.BUY_CRATE_STEP, tutorial.CurrentPhase);

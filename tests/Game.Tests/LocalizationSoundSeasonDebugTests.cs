@@ -110,10 +110,9 @@ public class LocalizationSoundSeasonDebugTests
 	[Fact]
 	public void TuningSavedOnTheDebugPanelIsReadByTheGameAndTheCheatKnocksThePinsDown()
 	{
-		GameSession.Start();
-		// As the HUD's choose-boost button does (it shows once the player holds a boost).
-		GameObject.FindGameObjectWithTag(Definitions.MENU_CONTROLLER_TAG).GetComponent<MenuManager>().Goto(MenuManager.Screens.BOOST_SELECT);
-		GameSession.Run("wait 1", "tap controlsButton", "wait 1", "tap nextButton", "wait 0.5");
+		// The debug panel follows the controls on the controls screen, reached from the boost screen.
+		string data = ControlsTutorialTests.PlayTheTutorialToItsBoostScreen();
+		GameSession.Run("tap controlsButton", "wait 1", "tap nextButton", "wait 0.5");
 		DebugPairParameter power = GameObject.Find(DebugPanel.PREF_KEY.SLINGSHOOT_POWER.ToString()).GetComponent<DebugPairParameter>();
 		Assert.Equal("3.5", power.inputText.Text);
 		power.inputText.Text = "5";
@@ -121,6 +120,8 @@ public class LocalizationSoundSeasonDebugTests
 		Assert.Equal(5f, PlayerPrefs.GetFloat(DebugPanel.PREF_KEY.SLINGSHOOT_POWER.ToString()));
 		Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
 
+		// The next start's bear is thrown with the saved power.
+		GameSession.Start(null, null, data);
 		GameSession.Run("tap playButton", "wait 4");
 		Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
 		Character bear = GameObject.Find(Definitions.PLAYER_TAG).GetComponent<RegularCharacter>();
