@@ -45,6 +45,7 @@ public class MessageSystemTests : IDisposable
 	{
 		_server.Dispose();
 		Directory.Delete(_root, true);
+		Directory.Delete(_resources, true);
 	}
 
 	[Fact]
