@@ -43,11 +43,9 @@ public class AchievementLeaderboardAnalyticsTests
 		Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
 	}
 
-	// The popup stands in front of the 2D camera.
 	static void ClosePopup()
 	{
-		PlayerCommands.Tap(Camera.main.WorldToScreenPoint(GameObject.Find("pb_popup_close_button").transform.position));
-		GameSession.Run("wait 1");
+		GameSession.Run("tap pb_popup_close_button", "wait 1");
 		Assert.Null(GameObject.Find("pb_popup"));
 	}
 
