@@ -96,23 +96,24 @@ public class CrateBoostPauseTests
 	public void ChosenBoostFiresInTheRollIsUsedUpAndItsPinsGiveTheBonus()
 	{
 		StartGame();
-		CurrentPlayer.AddBoost(Boost.POWER_TYPE.BALLON_POP_TYPE);
+		CurrentPlayer.AddBoost(Boost.POWER_TYPE.SNOW_BALL_THROW_TYPE);
 		GameObject.Find("pb_hud_regular(Clone)").GetComponent<HudControlRegularScreen>().SearchPlayerPowerUps();
+		EngineHost.LogLines.Clear();
 		GameSession.Run("tap chooseBoostButton", "wait 1");
 		Assert.Equal(MenuManager.Screens.BOOST_SELECT, MenuManager.saveScreen);
-		Assert.Contains("BoostAmount_BALLON_POP_TYPE: x1", PlayerCommands.Look());
+		Assert.Contains("BoostAmount_SNOW_BALL_THROW_TYPE: x1", PlayerCommands.Look());
 		GameSession.Run("tap BoostButton_JET_PACK_TYPE", "wait 0.5");
 		Assert.Equal(MenuManager.Screens.BOOST_SELECT, MenuManager.saveScreen); // not held: stays
-		GameSession.Run("tap BoostButton_BALLON_POP_TYPE", "wait 1");
+		GameSession.Run("tap BoostButton_SNOW_BALL_THROW_TYPE", "wait 1");
 		Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
-		Assert.Equal(Boost.POWER_TYPE.BALLON_POP_TYPE, BoostManager.Singleton.SelectedBoost.boostID);
+		Assert.Equal(Boost.POWER_TYPE.SNOW_BALL_THROW_TYPE, BoostManager.Singleton.SelectedBoost.boostID);
 
-		GameSession.Run("key DownArrow 1.5");
+		GameSession.Run("drag Player 0 -150");
 		WaitFor(() => MenuManager.saveScreen != MenuManager.Screens.INGAME_REGULAR, 30);
-		Assert.False(CurrentPlayer.HasBoost(Boost.POWER_TYPE.BALLON_POP_TYPE));
+		Assert.False(CurrentPlayer.HasBoost(Boost.POWER_TYPE.SNOW_BALL_THROW_TYPE));
 		Assert.Equal(1, RegularGameplayManager.Singleton.NumberOfBoostUsed);
-		Assert.Equal(1, PlayerPrefs.GetInt("PoppedBalloons"));
 		Assert.True(CurrentPlayer.PlayerGame.GetTotalPolarScore()["boostBonus"] > 0);
+		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
 	}
 
 	[Fact]

@@ -153,7 +153,10 @@ public class GamePlayTests
 		Assert.Equal(BowlingScore(rolls), game.PlayerScores[9].TotalScore);
 		Assert.True(game.GetTotalPolarScoreBonus() >= 100 * rolls.Sum());
 		GameSession.Run("wait 2");
-		Assert.Contains("totalPolarScore: " + (game.PlayerScores[9].TotalScore + game.GetTotalPolarScoreBonus()), PlayerCommands.Look());
+		string card = PlayerCommands.Look();
+		Assert.Contains("  score: " + game.PlayerScores[9].TotalScore + "\n", card);
+		Assert.Contains("  polarScore: " + game.GetTotalPolarScoreBonus() + "\n", card);
+		Assert.Contains("totalPolarScore: " + (game.PlayerScores[9].TotalScore + game.GetTotalPolarScoreBonus()), card);
 		Assert.Equal(1, PlayerPrefs.GetInt("CompletedGames"));
 
 		GameSession.Run("tap restartRegularButton");

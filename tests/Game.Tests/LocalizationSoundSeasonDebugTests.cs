@@ -50,10 +50,12 @@ public class LocalizationSoundSeasonDebugTests
 		Assert.Equal(0.5f, click.Channel.volume);
 
 		// The options sliders set the volumes; they are kept and read again on the next start.
-		sound.GeneralVolume = 0.2f;
-		sound.MusicVolume = 0.8f;
-		Assert.Equal(0.2f, click.Channel.volume);
-		Assert.Equal(0.8f, music.volume);
+		GameSession.Run("drag effectsSlider -40 0", "drag musicSlider 60 0");
+		float effects = sound.GeneralVolume, musicVolume = sound.MusicVolume;
+		Assert.InRange(effects, 0.01f, 0.49f);
+		Assert.InRange(musicVolume, 0.51f, 0.99f);
+		Assert.Equal(effects, click.Channel.volume);
+		Assert.Equal(musicVolume, music.volume);
 
 		// Muted while an ad shows, for new sounds too, and back after.
 		sound.IsMuted = true;
@@ -70,8 +72,8 @@ public class LocalizationSoundSeasonDebugTests
 
 		PlayerCommands.Boot(data);
 		GameSession.Run("wait 2");
-		Assert.Equal(0.2f, BELVONIASoundManager.Instance.GeneralVolume);
-		Assert.Equal(0.8f, GameObject.Find(BELVONIASoundManager.BACKGROUND_MUSIC_AUDIO_SOURCE_NAME).GetComponent<AudioSource>().volume);
+		Assert.Equal(effects, BELVONIASoundManager.Instance.GeneralVolume);
+		Assert.Equal(musicVolume, GameObject.Find(BELVONIASoundManager.BACKGROUND_MUSIC_AUDIO_SOURCE_NAME).GetComponent<AudioSource>().volume);
 	}
 
 	[Fact]
