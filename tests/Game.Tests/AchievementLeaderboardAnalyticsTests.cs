@@ -69,7 +69,8 @@ public class AchievementLeaderboardAnalyticsTests
 		}
 		Assert.Equal(0, achievements.GetAchievementProgress("Lesson_Time"));
 		Assert.Equal(0, achievements.GetAchievementProgress("Strong_Finish"));
-		// One banner at a time, each unlock's in turn.
+		// One banner at a time, each unlock's in turn, three seconds each.
+		GameSession.Run("wait 9");
 		Assert.Equal(3, EngineHost.LogLines.Count(l => l == "Finished showing!"));
 
 		// Saved on the device: a fresh read of the data folder's preferences has them.

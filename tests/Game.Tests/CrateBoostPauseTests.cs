@@ -60,7 +60,7 @@ public class CrateBoostPauseTests
 		OnlyPrize(BoostManager.Singleton.GetBoost(Boost.POWER_TYPE.INFLATE_TYPE));
 
 		GameSession.Run("key DownArrow 1.5");
-		WaitFor(() => MenuManager.saveScreen != MenuManager.Screens.INGAME_REGULAR, 30);
+		WaitFor(() => MenuManager.saveScreen == MenuManager.Screens.CRATES_SCREEN, 30);
 		Assert.Equal(1, PlayerPrefs.GetInt(Definitions.COLLECTED_CRATES_KEY));
 		Assert.Equal(MenuManager.Screens.CRATES_SCREEN, MenuManager.saveScreen);
 		CrateSelector.numberOfCrates++; // a second crate waits behind this one
