@@ -119,9 +119,10 @@ public class LocalizationSoundSeasonDebugTests
 		GameSession.Run("tap controlsButton", "wait 1", "tap nextButton", "wait 0.5");
 		DebugPairParameter power = GameObject.Find(DebugPanel.PREF_KEY.SLINGSHOOT_POWER.ToString()).GetComponent<DebugPairParameter>();
 		Assert.Equal("3.5", power.inputText.Text);
-		power.inputText.Text = "5";
-		GameSession.Run("tap backButton", "wait 2");
+		// A number is saved; a value that is no number is refused.
+		GameSession.Run("type SLINGSHOOT_POWER 5", "type PURE_ICE_KEY abc", "wait 0.1", "tap backButton", "wait 2");
 		Assert.Equal(5f, PlayerPrefs.GetFloat(DebugPanel.PREF_KEY.SLINGSHOOT_POWER.ToString()));
+		Assert.False(PlayerPrefs.HasKey(DebugPanel.PREF_KEY.PURE_ICE_KEY.ToString()));
 		Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
 
 		// The next start's bear is thrown with the saved power.
