@@ -130,14 +130,10 @@ public class ControlsTutorialTests
 	public void GenericGamepadMovesTheFocusAndPressesTheFocusedButton()
 	{
 		GameSession.Start();
-		EngineHost.JoystickNames = new[] { "Controller (XBOX 360 For Windows)" };
 		// The pad controller looks for pads every five seconds.
-		GameSession.Run("wait 5");
+		GameSession.Run("pad Controller (XBOX 360 For Windows)", "wait 5");
 		// The stick finds a focus (play) and moves it right (options); A presses it, B goes back.
-		EngineHost.SetAxis("LeftHorizontal", 1);
-		EngineHost.Frame();
-		EngineHost.SetAxis("LeftHorizontal", 0);
-		GameSession.Run("button XinputButtonA", "wait 1");
+		GameSession.Run("axis LeftHorizontal 1", "axis LeftHorizontal 0", "button XinputButtonA", "wait 1");
 		Assert.Equal(MenuManager.Screens.OPTIONS_GAMEPAD_MENU, MenuManager.saveScreen);
 		GameSession.Run("button XinputButtonB", "wait 1");
 		Assert.Equal(MenuManager.Screens.MAIN_MENU, MenuManager.saveScreen);
@@ -177,7 +173,7 @@ public class ControlsTutorialTests
 	public void AmazonTvRemoteNavigatesTheMenusAndTheControlsScreen()
 	{
 		GameSession.Start(GameSession.Settings("AmazonTV", "Production-Free"));
-		AmazonInputBinding.RemoteConnected = true;
+		GameSession.Run("amazon remote");
 		try
 		{
 			Assert.Equal(MenuManager.Screens.AMAZON_TV_MAIN_MENU_SCREEN, MenuManager.saveScreen);
@@ -191,13 +187,13 @@ public class ControlsTutorialTests
 			// Remote glyphs and tutorial gestures; with the gamepad the pad's own.
 			Assert.Equal(UIComponentControllerLabel.AvailableLabels.FastForward, UIComponentControllerLabelFactory.LabelForComponentWithId(UIComponentControllerLabelFactory.USE_BOOSTS_ID));
 			Assert.Equal(TutorialManager.TUTORIAL_STEPS.AMAZON_LEFT_RIGHT_STEP, AmazonTutorialManagerHelper.AmazonStepForTutorialStep(TutorialManager.TUTORIAL_STEPS.STEER_STEP));
-			AmazonInputBinding.ControllerConnected = true;
+			GameSession.Run("amazon gamepad");
 			Assert.Equal(UIComponentControllerLabel.AvailableLabels.X, UIComponentControllerLabelFactory.LabelForComponentWithId(UIComponentControllerLabelFactory.BUY_CRATES_ID));
 			Assert.Equal(TutorialManager.TUTORIAL_STEPS.AMAZON_SLINGSHOT_GAMEPAD_STEP, AmazonTutorialManagerHelper.AmazonStepForTutorialStep(TutorialManager.TUTORIAL_STEPS.PULL_BACK_STEP));
 		}
 		finally
 		{
-			AmazonInputBinding.RemoteConnected = AmazonInputBinding.ControllerConnected = false;
+			GameSession.Run("amazon off");
 		}
 	}
 
