@@ -11,15 +11,6 @@ public class AchievementLeaderboardAnalyticsTests
 {
 	const string Perfect = "XXXXXXXXXXXX";
 
-	// A player past the tutorial (job 12) starts the game again.
-	static string StartPastTheTutorial(string settingsXml = null, string resources = null)
-	{
-		string data = GameSession.Start(settingsXml, resources);
-		PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP);
-		PlayerPrefs.Save();
-		return GameSession.Start(settingsXml, resources, data);
-	}
-
 	// Plays the bear's turns to the score card, each scored by the checker the bear runs: 'X' a strike (the
 	// HUD's cheat button downs the pins, then the bear is thrown), 'L' a ball steered hard left (3 pins of a
 	// full rack, none of what the first ball of the frame left).
@@ -54,7 +45,7 @@ public class AchievementLeaderboardAnalyticsTests
 	[Fact]
 	public void PerfectGameUnlocksItsAchievementsWhichAreReportedAndSaved()
 	{
-		string data = StartPastTheTutorial();
+		string data = GameSession.StartPastTheTutorial();
 		GameSession.Run("tap playButton");
 		Roll(Perfect);
 		AchievementManager achievements = AchievementManager.Instance;
@@ -79,7 +70,7 @@ public class AchievementLeaderboardAnalyticsTests
 	[Fact]
 	public void FinishedGamesEnterTheLocalTopThreeInOrderShownOnTheLeaderboardTab()
 	{
-		StartPastTheTutorial();
+		GameSession.StartPastTheTutorial();
 		GameSession.Run("tap playButton");
 		// 57 with three strikes in the tenth, 40, 30, then 300.
 		string low = string.Concat(Enumerable.Repeat("LL", 9));
@@ -122,7 +113,7 @@ public class AchievementLeaderboardAnalyticsTests
 	[Fact]
 	public void IOSReportsThroughTheSignInServiceOnceThePlayerSignsIn()
 	{
-		StartPastTheTutorial(GameSession.Settings("iOS", "Production-Free"));
+		GameSession.StartPastTheTutorial(GameSession.Settings("iOS", "Production-Free"));
 		GameSession.Run("tap playButton");
 		Roll(Perfect);
 		// Signed out: progress stays on the device, unreported, and the score is refused.
@@ -158,7 +149,7 @@ public class AchievementLeaderboardAnalyticsTests
 	public void FinishedGameSendsItsAnalyticsEventsDecodedAtTheCollector()
 	{
 		using MessageServerHost server = MessageServerHost.Start(Directory.CreateTempSubdirectory("analytics-test").FullName);
-		StartPastTheTutorial(null, GameSession.Resources(server.BaseUrl));
+		GameSession.StartPastTheTutorial(null, GameSession.Resources(server.BaseUrl));
 		GameSession.Run("tap playButton");
 		Roll(Perfect);
 		// The end of the game sends eight events (sent at once, they may arrive in any order).

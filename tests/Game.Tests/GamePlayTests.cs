@@ -7,16 +7,6 @@ namespace Game.Tests;
 
 public class GamePlayTests
 {
-	// A player who finished the tutorial starts the game again (the tutorial is job 12).
-	static void StartPastTheTutorial()
-	{
-		string data = GameSession.Start();
-		PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP);
-		PlayerPrefs.Save();
-		PlayerCommands.Boot(data, GameSession.Offline);
-		PlayerCommands.Run("wait 2");
-	}
-
 	static RegularCharacter Bear => GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<RegularCharacter>();
 
 	static List<Pin> StandingPins() =>
@@ -114,7 +104,7 @@ public class GamePlayTests
 	[Fact]
 	public void AThrowRollsTheSteeredBearIntoThePinsWhichAreCountedThenTheBearIsBack()
 	{
-		StartPastTheTutorial();
+		GameSession.StartPastTheTutorial();
 		GameSession.Run("tap playButton");
 		WaitForTheThrow();
 		Vector3 start = Bear.transform.position;
@@ -143,7 +133,7 @@ public class GamePlayTests
 	[Fact]
 	public void ASinglePlayerGameScoresTheFramesByTheBowlingRulesAndRestarts()
 	{
-		StartPastTheTutorial();
+		GameSession.StartPastTheTutorial();
 		GameSession.Run("tap playButton");
 		List<int> rolls = PlayToTheEnd(1, 0, 60, 45, 6)[0];
 
@@ -170,7 +160,7 @@ public class GamePlayTests
 	[Fact]
 	public void TheScoreCardScoresStrikesSparesAndTheTenthFrame()
 	{
-		StartPastTheTutorial();
+		GameSession.StartPastTheTutorial();
 		GameSession.Run("tap playButton");
 		int[][] games =
 		{
@@ -198,7 +188,7 @@ public class GamePlayTests
 	[Fact]
 	public void ATwoPlayerGameAlternatesTurnsAndNamesTheWinnerOrATie()
 	{
-		StartPastTheTutorial();
+		GameSession.StartPastTheTutorial();
 		GameSession.Run("tap polarCaveButton");
 		List<int>[] rolls = PlayToTheEnd(2, 0, 60, 45, 6);
 

@@ -33,6 +33,15 @@ public static class GameSession
 		return data;
 	}
 
+	// A player past the tutorial (job 12) starts the game again.
+	public static string StartPastTheTutorial(string settingsXml = null, string resources = null)
+	{
+		string data = Start(settingsXml, resources);
+		PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP);
+		PlayerPrefs.Save();
+		return Start(settingsXml, resources, data);
+	}
+
 	static Socket _closedPort;
 	static string _offline;
 

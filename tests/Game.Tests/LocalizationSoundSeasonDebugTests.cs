@@ -72,8 +72,7 @@ public class LocalizationSoundSeasonDebugTests
 		Assert.False(click.IsPlaying);
 		Assert.True(music.isPlaying);
 
-		PlayerCommands.Boot(data, GameSession.Offline);
-		GameSession.Run("wait 2");
+		GameSession.Start(null, null, data);
 		Assert.Equal(effects, BELVONIASoundManager.Instance.GeneralVolume);
 		Assert.Equal(musicVolume, GameObject.Find(BELVONIASoundManager.BACKGROUND_MUSIC_AUDIO_SOURCE_NAME).GetComponent<AudioSource>().volume);
 	}
