@@ -26,7 +26,7 @@ public class F2UUIAnimatedButton : F2UUIButtonBase, SelectableComponent
     protected BELVONIAAnimatedSprite _animatedSprite;
     protected Vector3 _normalButtonScale = new Vector3(1f, 1f, 1f);
     public SelectableComponentHighlight[] _highlightSprites;
-    private Color _previousColor;
+    private Color[] _previousColors;
     public bool _shouldSubscribeToNavigator = true;
     private bool _isSelected = false;
     private bool _wasSelected = false;
@@ -217,8 +217,12 @@ public class F2UUIAnimatedButton : F2UUIButtonBase, SelectableComponent
     {
         if (!_isSelected)
         {
-            _previousColor = GetDefaultColor();
-            transform.localScale = transform.localScale * INCREASE_SCALE_FACTOR;
+            if (!_wasSelected)
+            {
+                _previousColors = GetDefaultColors();
+            }
+            _normalButtonScale = transform.localScale;
+            transform.localScale = _normalButtonScale * INCREASE_SCALE_FACTOR;
             _isSelected = true;
             _wasSelected = true;
         }
@@ -227,10 +231,7 @@ public class F2UUIAnimatedButton : F2UUIButtonBase, SelectableComponent
     {
         if (_isSelected)
         {
-            if (transform.localScale.x > 1)
-            {
-                transform.localScale = transform.localScale / INCREASE_SCALE_FACTOR;
-            }
+            transform.localScale = _normalButtonScale;
             _isSelected = false;
         }
     }
@@ -251,38 +252,41 @@ public class F2UUIAnimatedButton : F2UUIButtonBase, SelectableComponent
     {
 
     }
-    private Color GetDefaultColor()
+    private Color[] GetDefaultColors()
     {
         if (_highlightSprites == null || _highlightSprites.Length == 0)
         {
-            return Sprite.Color;
+            return new Color[] { Sprite.Color };
         }
-        foreach (SelectableComponentHighlight uiHighlight in _highlightSprites)
+        Color[] colors = new Color[_highlightSprites.Length];
+        for (int i = 0; i < colors.Length; i++)
         {
-            if (uiHighlight.Sprite.enabled && uiHighlight.Sprite.Texture != null)
+            if (_highlightSprites[i].Sprite != null)
             {
-                return uiHighlight.Sprite.Color;
+                colors[i] = _highlightSprites[i].Sprite.Color;
             }
         }
-        return Sprite.Color;
+        return colors;
     }
     private void HandleColor()
     {
         if (_highlightSprites == null || _highlightSprites.Length == 0)
         {
-            HandleColorForSingleSprite(Sprite, 1.8f);
+            HandleColorForSingleSprite(Sprite, 1.8f, 0);
         }
         else
         {
             int index = 0;
             foreach (SelectableComponentHighlight uiHighlights in _highlightSprites)
             {
-                HandleColorForSingleSprite(uiHighlights.Sprite, uiHighlights.HighlightIntensity);
+                HandleColorForSingleSprite(uiHighlights.Sprite, uiHighlights.HighlightIntensity, index);
                 index++;
             }
         }
+        // The saved colours are given back once after the exit; then the button's states set its colours again.
+        _wasSelected = _isSelected;
     }
-    private void HandleColorForSingleSprite(BELVONIASprite pSprite, float pBrightness)
+    private void HandleColorForSingleSprite(BELVONIASprite pSprite, float pBrightness, int pIndex)
     {
         if (pSprite == null || !pSprite.enabled || pSprite.Texture == null)
         {
@@ -290,16 +294,16 @@ public class F2UUIAnimatedButton : F2UUIButtonBase, SelectableComponent
         }
         if (_isSelected && !IsDisable)
         {
-            if (pSprite.Color == _previousColor)
+            if (pSprite.Color == _previousColors[pIndex])
             {
                 pSprite.Color = pSprite.Color * pBrightness;
             }
         }
         else
         {
-            if (pSprite.Color != _previousColor && _wasSelected)
+            if (_wasSelected && pSprite.Color != _previousColors[pIndex])
             {
-                pSprite.Color = _previousColor;
+                pSprite.Color = _previousColors[pIndex];
             }
         }
     }

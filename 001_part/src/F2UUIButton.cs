@@ -22,7 +22,7 @@ public class F2UUIButton : F2UUIButtonBase, SelectableComponent
     public Color pressedTextColor = BELVONIASprite.DEFAULT_SPRITE_COLOR;
     public Color disableTextColor = BELVONIASprite.DEFAULT_SPRITE_COLOR;
     public SelectableComponentHighlight[] _highlightSprites;
-    private Color _previousColor;
+    private Color[] _previousColors;
     public bool enableTextTransformations;
     public bool _shouldSubscribeToNavigator = true;
     private bool _isSelected = false;
@@ -43,7 +43,6 @@ public class F2UUIButton : F2UUIButtonBase, SelectableComponent
         {
             _sprite = GetComponent<BELVONIASprite>();
         }
-        rolloverColor = DEFAULT_ROLLOVER_COLOR;
         InitializeFSM();
         if (_shouldSubscribeToNavigator)
         {
@@ -207,7 +206,7 @@ public class F2UUIButton : F2UUIButtonBase, SelectableComponent
         {
             if (!_wasSelected)
             {
-                _previousColor = GetDefaultColor();
+                _previousColors = GetDefaultColors();
             }
             transform.localScale = transform.localScale * INCREASE_SCALE_FACTOR;
             _isSelected = true;
@@ -248,38 +247,41 @@ public class F2UUIButton : F2UUIButtonBase, SelectableComponent
     {
 
     }
-    private Color GetDefaultColor()
+    private Color[] GetDefaultColors()
     {
         if (_highlightSprites == null || _highlightSprites.Length == 0)
         {
-            return Sprite.Color;
+            return new Color[] { Sprite.Color };
         }
-        foreach (SelectableComponentHighlight uiHighlight in _highlightSprites)
+        Color[] colors = new Color[_highlightSprites.Length];
+        for (int i = 0; i < colors.Length; i++)
         {
-            if (uiHighlight.Sprite.enabled && uiHighlight.Sprite.Texture != null)
+            if (_highlightSprites[i].Sprite != null)
             {
-                return uiHighlight.Sprite.Color;
+                colors[i] = _highlightSprites[i].Sprite.Color;
             }
         }
-        return Sprite.Color;
+        return colors;
     }
     private void HandleColor()
     {
         if (_highlightSprites == null || _highlightSprites.Length == 0)
         {
-            HandleColorForSingleSprite(Sprite, 1.8f);
+            HandleColorForSingleSprite(Sprite, 1.8f, 0);
         }
         else
         {
             int index = 0;
             foreach (SelectableComponentHighlight uiHighlights in _highlightSprites)
             {
-                HandleColorForSingleSprite(uiHighlights.Sprite, uiHighlights.HighlightIntensity);
+                HandleColorForSingleSprite(uiHighlights.Sprite, uiHighlights.HighlightIntensity, index);
                 index++;
             }
         }
+        // The saved colours are given back once after the exit; then the button's states set its colours again.
+        _wasSelected = _isSelected;
     }
-    private void HandleColorForSingleSprite(BELVONIASprite pSprite, float pBrightness)
+    private void HandleColorForSingleSprite(BELVONIASprite pSprite, float pBrightness, int pIndex)
     {
         if (pSprite == null || !pSprite.enabled || pSprite.Texture == null)
         {
@@ -287,16 +289,16 @@ public class F2UUIButton : F2UUIButtonBase, SelectableComponent
         }
         if (_isSelected && this.Visible)
         {
-            if (pSprite.Color == _previousColor)
+            if (pSprite.Color == _previousColors[pIndex])
             {
                 pSprite.Color = pSprite.Color * pBrightness;
             }
         }
         else
         {
-            if (pSprite.Color != _previousColor && _wasSelected)
+            if (_wasSelected && pSprite.Color != _previousColors[pIndex])
             {
-                pSprite.Color = _previousColor;
+                pSprite.Color = _previousColors[pIndex];
             }
         }
     }

@@ -143,6 +143,30 @@ public class ControlsTutorialTests
 	}
 
 	[Fact]
+	public void ButtonsTheFocusLeavesGetBackTheirSizeAndTheirStateColours()
+	{
+		GameSession.Start();
+		GameSession.Run("pad Controller (XBOX 360 For Windows)", "wait 5");
+		// A button drawn below full size grows while focused and shrinks back when the focus moves on.
+		Transform options = GameObject.Find("optionsButton").transform;
+		options.localScale = new Vector3(0.8f, 0.8f, 1);
+		GameSession.Run("button XinputButtonRight", "button XinputButtonLeft", "button XinputButtonRight");
+		Assert.Equal(0.88f, options.localScale.x, 3);
+		GameSession.Run("button XinputButtonLeft");
+		Assert.Equal(0.8f, options.localScale.x, 3);
+		// On the options the focus goes up to info and on to back; info pressed by the mouse then shows its pressed colour.
+		GameSession.Run("button XinputButtonRight", "button XinputButtonA", "wait 1", "button XinputButtonUp", "button XinputButtonLeft");
+		FPLUIButton info = GameObject.Find("infoButton").GetComponent<FPLUIButton>();
+		EngineHost.SetMousePosition(PlayerCommands.At("infoButton"));
+		EngineHost.SetMouseButton(0, true);
+		EngineHost.Frame();
+		EngineHost.Frame();
+		Assert.Equal(info.pressedColor, info.Sprite.Color);
+		EngineHost.SetMouseButton(0, false);
+		EngineHost.Frame();
+	}
+
+	[Fact]
 	public void ReaderFollowsTheConnectedPadAndReadsItsNamedInputs()
 	{
 		GameSession.Start();
