@@ -281,6 +281,7 @@ public class SelectableComponentNavigator {
 			FindNewFocus();
 		}
 		else if(_isComponentSelected) {
+			_isComponentSelected = false;
 			_focusedComponent.Deselect();
 		}
 	}
