@@ -146,6 +146,10 @@ public class FPLUISlider : FPLUIComponent, SelectableComponent
 			_scrollAnimatedSprite = (BELVONIAAnimatedSprite)_animatedSprite.GetChildByName(SCROLL_SPRITE_NAME);
 		}
 
+		if (_scrollAnimatedSprite && !_scrollSprite) {
+			_scrollSprite = _scrollAnimatedSprite.GetComponentInChildren<BELVONIASprite>();
+		}
+
 		if (_scrollAnimatedSprite) {
 			_scrollAnimatedSprite.IsPositionUpdateDisabled = true;
 		}
