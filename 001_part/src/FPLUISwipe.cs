@@ -67,7 +67,7 @@ public class FPLUISwipe : FPLUIComponent
 			}
 			else
 			{
-				_isPressed = !F2UUIUtils.IsScreenPressed();
+				_isPressed = F2UUIUtils.IsScreenPressed();
 				
 				if( _isPressed == false )
 				{
