@@ -47,7 +47,7 @@ public class ScrollManager : MonoBehaviour {
 			_endDragPosition = FPLUIUtils.GetMousePosition();
 			_endTime = Time.time;
 			_isMovingWithVelocity = true;
-			_velocity = Mathf.Abs(_startDragPositionForVelocity.x - _endDragPosition.x) / Mathf.Abs(_endTime - _startTime);
+			_velocity = _endTime != _startTime ? Mathf.Abs(_startDragPositionForVelocity.x - _endDragPosition.x) / Mathf.Abs(_endTime - _startTime) : 0f;
 			if(Mathf.Lerp(_velocity, 0, (Time.time - _endTime) / _inertiaDuration) < .9f){
 				_isMovingWithVelocity = false;
 				_isMoving = true;
@@ -74,7 +74,7 @@ public class ScrollManager : MonoBehaviour {
 				_endDragPosition = FPLUIUtils.GetMousePosition();
 				_endTime = Time.time;
 				_isMovingWithVelocity = true;
-				_velocity = Mathf.Abs(_startDragPositionForVelocity.x - _endDragPosition.x) / Mathf.Abs(_endTime - _startTime);
+				_velocity = _endTime != _startTime ? Mathf.Abs(_startDragPositionForVelocity.x - _endDragPosition.x) / Mathf.Abs(_endTime - _startTime) : 0f;
 				if(Mathf.Lerp(_velocity, 0, (Time.time - _endTime) / _inertiaDuration) < .9f){
 					_isMovingWithVelocity = false;
 					_isMoving = true;
