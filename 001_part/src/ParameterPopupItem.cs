@@ -5,7 +5,7 @@ using UnityEngine;
 /// Everytime the scroll is on cero the scroll item is populated.
 /// When this occurs the scroll item is populated and then these method is called.
 /// When our scroll is at false, well we'll take care of the scripting for visibility.
-/// Here I will just tell the checkbox to render again
+/// Here I will also tell the checkbox to render again
 /// </summary>
 public class ParameterPopupItem : FPLUIScrollItem 
 {
@@ -28,9 +28,9 @@ public class ParameterPopupItem : FPLUIScrollItem
 		}
 		set
 		{
+			base.IsVisible = value;
 			// If the scroll is rendering, give the order to update the animation of the button
 			if(value) _checkBox.SetCheckboxState(_checkBox.IsChecked);
-			else base.IsVisible = value;
 		}
 	}
 }
