@@ -173,11 +173,15 @@ public class FPLUIPopup : MonoBehaviour
 
 	protected virtual void OnDisable()
 	{
-		Resume ();
+		if (_state != PopupState.Hidden) {
+			Resume ();
+		}
 	}
 
 	protected virtual void OnDestroy()
 	{
-		Resume ();
+		if (_state != PopupState.Hidden) {
+			Resume ();
+		}
 	}
 }
