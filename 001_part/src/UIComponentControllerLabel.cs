@@ -46,13 +46,13 @@ public class UIComponentControllerLabel : MonoBehaviour {
     private void Start ()
     {
         UpdateLabel(false);
-        StartCoroutine(RefreshLabel());
     }
     private void OnEnable() {
         // On the first activation OnEnable runs before Start. This forced call therefore plays the
         // initial animation even when the label is None, and Start's unforced call only acts if
         // the label has changed since.
         UpdateLabel(true);
+        StartCoroutine(RefreshLabel());
     }
 	private void UpdateLabel(bool pForce) {
         AvailableLabels lNewLabel = UIComponentControllerLabelFactory.LabelForComponentWithId(_componentId);
