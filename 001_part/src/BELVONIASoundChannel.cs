@@ -111,6 +111,11 @@ public class BELVONIASoundChannel
 				Stop();
 			}
 		}
+		else if (_channel.clip == null)
+		{
+			// None of the sounds could be loaded: the playback is over at once.
+			NotifyOnSoundPlaybackComplete();
+		}
 	}
 
     void NotifyOnSoundPlaybackComplete()
