@@ -190,6 +190,11 @@ public class BELVONIASoundManager : MonoBehaviour
 		AddSoundGroup(DEFAULT_SOUND_GROUP_NAME, simultaneousSoundsInDefaultGroup, defaultSoundGroupCriteria);
 		
 		InitializeBackgroundMusicAudioSource();
+		
+		if (PlayerPrefs.HasKey(MUSIC_MUTED_KEY))
+			SetMuted(true);
+		if (PlayerPrefs.HasKey(BG_MUSIC_MUTED_KEY))
+			SetMusicMuted(true);
 	}
 
 	public void FadeInNewBackgroundMusic(AudioClip pTargetMusic, float pTime)
