@@ -71,10 +71,24 @@ public class LocalizationSoundSeasonDebugTests
 		GameSession.Run("wait 1.5");
 		Assert.False(click.IsPlaying);
 		Assert.True(music.isPlaying);
+		// A sound that cannot be loaded still ends, and says so.
+		bool ended = false;
+		sound.PlaySFX("sounds/sfx/no_such_sound", BELVONIASoundChannel.Priorities.Normal, c => ended = true);
+		GameSession.Run("wait 0.1");
+		Assert.True(ended);
 
+		// Stopped while muted: muted again on the next start, until unmuted.
+		sound.IsMuted = true;
+		sound.IsMusicMuted = true;
 		GameSession.Start(null, null, data);
-		Assert.Equal(effects, BELVONIASoundManager.Instance.GeneralVolume);
-		Assert.Equal(musicVolume, GameObject.Find(BELVONIASoundManager.BACKGROUND_MUSIC_AUDIO_SOURCE_NAME).GetComponent<AudioSource>().volume);
+		sound = BELVONIASoundManager.Instance;
+		music = GameObject.Find(BELVONIASoundManager.BACKGROUND_MUSIC_AUDIO_SOURCE_NAME).GetComponent<AudioSource>();
+		Assert.Equal(effects, sound.GeneralVolume);
+		Assert.Equal(musicVolume, music.volume);
+		Assert.True(music.mute && sound.IsMuted && sound.IsMusicMuted);
+		sound.IsMuted = false;
+		sound.IsMusicMuted = false;
+		Assert.False(music.mute || sound.IsMuted || sound.IsMusicMuted);
 	}
 
 	[Fact]
