@@ -49,7 +49,7 @@ public class ControlsManager : MonoBehaviour {
 		// and nothing gets saved.
 		RegularGameplayManager.Singleton.IsAltControlActive = false;
 		
-		if(HudControlsScreen.selectedControl != HudControlsScreen.ControlsScheme.SLIDE){
+		if(HudControlsScreen.selectedControl == HudControlsScreen.ControlsScheme.TAP){
 			return;
 		}
 		BELVONIASoundManager.Instance.PlaySFX(Definitions.BUTTON_CLICK);
@@ -65,7 +65,7 @@ public class ControlsManager : MonoBehaviour {
 		// and nothing is saved.
 		RegularGameplayManager.Singleton.IsAltControlActive = true;
 		
-		if(HudControlsScreen.selectedControl != HudControlsScreen.ControlsScheme.TAP){
+		if(HudControlsScreen.selectedControl == HudControlsScreen.ControlsScheme.SLIDE){
 			return;
 		}
 		BELVONIASoundManager.Instance.PlaySFX(Definitions.BUTTON_CLICK);

@@ -62,6 +62,10 @@ public class ControlsTutorialTests
 		Assert.True(Bear.transform.forward.x < -0.05f, "steered left: " + Bear.transform.forward);
 		Steer(scheme, 1, 1.5f);
 		Assert.True(Bear.transform.forward.x > 0.05f, "steered right: " + Bear.transform.forward);
+
+		// The options' slide box, from any scheme, is saved too.
+		GameSession.Run("tap pauseButton", "wait 1", "tap optionsButton", "wait 1", "tap sliderButton");
+		Assert.Equal((int)HudControlsScreen.ControlsScheme.SLIDE, PlayerPrefs.GetInt(PlayerPrefsKeys.SELECTED_CONTROL_KEY));
 	}
 
 	// Runs frames until the condition holds (at most the given game seconds).
