@@ -81,6 +81,7 @@ public class GameCenterScreen:PolarBowlerMenuScreen
     {
         for (int i = 0; i < MenuButtons.Length; i ++)
         {
+            MenuButtons[i].OnTap -= OnCreateMenuButtonTapped;
             MenuButtons[i].OnTap += OnCreateMenuButtonTapped;
         }
         if ((((_startFinished && Input.GetKeyUp(KeyCode.Escape)) && BackButton.gameObject.active) && BackButton.enabled) && ! BackButton.IsDisable)

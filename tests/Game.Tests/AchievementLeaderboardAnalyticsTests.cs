@@ -94,6 +94,8 @@ public class AchievementLeaderboardAnalyticsTests
 		Assert.Equal("100%", listed.Single(a => a.TitleText == "Strong Finish").ProgressText);
 		Assert.Equal("0%", listed.Single(a => a.TitleText == "Crazy Driver").ProgressText);
 		GameSession.Run("tap leaderboardsTab", "wait 1");
+		// Each tab answers a tap once, however many frames the screen has been up.
+		Assert.Single(GameObject.Find("leaderboardsTab").GetComponent<FPLUITap>().OnTap.GetInvocationList());
 		Assert.Equal(new[] { "300", "57", "40" }, Enumerable.Range(1, 3).Select(i => Text("bowling_score_leaderboard/leaderboard_cell_" + i + "/scoreText")));
 	}
 
