@@ -248,6 +248,8 @@ public class AchievementManager
 				// delete the saved file
 				PlayerPrefs.DeleteKey( ACHIEVEMENTS_SAVE_FILE );
 			}
+			// the progress in memory goes too, so the next save does not write it back
+			LoadPlayerData();
 		}
 		else {
 			Debug.Log( "Could not reset online achievements!" );
@@ -365,7 +367,10 @@ public class AchievementManager
 			GameCenterWrapperFactory
 				.GetInstanceForCurrentDevice()
 					.RegisterAchievementProgressToServer(
-							achievementId, progress, ReportAchievementComplete );
+							achievementId, progress, delegate( bool success ) {
+								_currentAchievementBeingReported = achievementId;
+								ReportAchievementComplete( success );
+							} );
 		}
 		else {
 			ReportAchievementComplete( false );
@@ -391,7 +396,10 @@ public class AchievementManager
 				.RegisterAchievementProgressToServer(
 						achievement.Id,
 						achievement.Progress,
-						ReportAchievementInSequenceComplete );
+						delegate( bool success ) {
+							_currentAchievementBeingReported = achievement.Id;
+							ReportAchievementInSequenceComplete( success );
+						} );
 	}
 	
 	/// marks the achievement as reported and saves the player data
