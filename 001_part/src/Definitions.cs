@@ -178,7 +178,7 @@ public class Definitions {
     public static string COIN = "sounds/sfx/sound_grab_coin";
 
     //MUSIC
-    public static string MUSIC_MENU = "sounds/sfx/sounds_snowball_hit";
+    public static string MUSIC_MENU = "sounds/sfx/music_PolarBowler_Menu_v2";
     public static string MUSIC_INGAME = "sounds/sfx/music_PolarBowler_Menu_v2";
     
     #endregion
