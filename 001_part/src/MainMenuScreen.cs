@@ -50,6 +50,7 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 	private bool _waitingForMessageSystem = false;
 	private int _timeoutsReceived = 0;
 	private float _outOfFocusTime = 0;
+	private float _pauseStartTime;
 	private float _startTime;
 	private bool _shouldFireAppStartEvent = false;
 	
@@ -251,9 +252,9 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 		
 		if(pause)
 		{
-			_outOfFocusTime = Time.timeSinceLevelLoad;
+			_pauseStartTime = Time.timeSinceLevelLoad;
 		}else{
-			_outOfFocusTime = Time.timeSinceLevelLoad - _outOfFocusTime;
+			_outOfFocusTime += Time.timeSinceLevelLoad - _pauseStartTime;
 		}
 		
 		PolarBowlerUtils.PrintMessage("OnApplicationPause");
