@@ -101,7 +101,7 @@ public class BELVONIAText : MonoBehaviour
 	
 	private Vector3[] _vertices;
 	private Vector2[] _uvs;
-	private Color[] _colors;
+	private Color[] _colors = new Color[0];
 	private int[] _triangles;
 	private List<int> _newLineIndexes = new List<int>();
 
@@ -185,6 +185,7 @@ public class BELVONIAText : MonoBehaviour
 				{
 					x = 0;
 					y -= _font.lineHeight;
+					spaceCharIndex = 0;
 				}
 				else
 				{
@@ -215,15 +216,17 @@ public class BELVONIAText : MonoBehaviour
 									break;
 					
 								case OverflowType.Clamp:
-									return;
+									v = _text.Length;
+									continue;
 								
 								case OverflowType.NewLine:									
 									if(spaceCharIndex > 0)
 									{
 										_newLineIndexes.Add(spaceCharIndex);
 										UpdateText();
+										return;
 									}									
-									return;
+									break;
 								
 								default:
 									break;
@@ -348,7 +351,7 @@ public class BELVONIAText : MonoBehaviour
 			
 			for(int v=0; v<text.Length; v++)
 			{
-				if(text[v] == NEW_LINE_CHAR)
+				if(text[v] == NEW_LINE_CHAR || _newLineIndexes.Contains(v))
 				{
 					lines++;
 					maxX = Mathf.Max(maxX, x);

@@ -141,7 +141,7 @@ public class CurriculumAndReaderTests
 
 		// Font: BMFont text.
 		File.WriteAllText(Path.Combine(folder, "font.fnt"), "info face=x size=32\ncommon lineHeight=32 base=26 scaleW=256 scaleH=128 pages=1\n"
-			+ "char id=65   x=16 y=32 width=16 height=20 xoffset=1 yoffset=2 xadvance=18\nkerning first=65 second=86 amount=-2\n");
+			+ "char id=65   x=16 y=32 width=16 height=20 xoffset=1 yoffset=2 xadvance=18\nchar id=32 x=0 y=0 width=0 height=0 xoffset=0 yoffset=0 xadvance=8\nkerning first=65 second=86 amount=-2\n");
 		BELVONIAFont font = BELVONIAFontReader.LoadFont((TextAsset)UnityEngine.Resources.Load("font"));
 		float scale = 2f / 640;
 		Assert.Equal(32 * scale, font.lineHeight, 5);
@@ -149,6 +149,25 @@ public class CurriculumAndReaderTests
 		Assert.Equal(new Vector3(16f / 256, 1 - 32f / 128, 0), font.chars['A'].uv0);
 		Assert.Equal(0, font.chars['B'].advance);
 		Assert.Equal(-2 * scale, font.kerning[0].amount, 5);
+
+		// A text in that font, centred in a box 64 px wide: clamped, it stops at the box's edge; wrapped, its lines stay centred,
+		// and a word too long for any break overflows without moving the line breaks before it.
+		BELVONIASprite box = new GameObject("box").AddComponent<BELVONIASprite>();
+		box.Texture = texture;
+		box.transform.localScale = new Vector3(2, 1, 1);
+		BELVONIAText label = new GameObject("label").AddComponent<BELVONIAText>();
+		label.containerSprite = box;
+		label.Font = font;
+		label.Init("AAAAA", TextAnchor.MiddleCenter, false, Vector3.zero, Vector3.one, Vector3.zero, Color.white, false, Color.white);
+		Mesh mesh = label.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(20, mesh.vertices.Length);
+		Assert.Equal(new int[12], mesh.triangles[18..]);
+		typeof(BELVONIAText).GetField("_overflowType", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(label, BELVONIAText.OverflowType.NewLine);
+		label.Text = "AA AA";
+		Assert.Equal(-mesh.vertices[0].x, mesh.vertices[19].x, 5);
+		label.Text = "A A\nAAAAA";
+		Assert.Equal(36, mesh.vertices.Length);
+		Assert.Equal(mesh.vertices[0].y, mesh.vertices[8].y);
 
 		// Animated sprite: version, "FPA", frames, name, labels, actions, sounds, layers with key frames.
 		File.WriteAllBytes(Path.Combine(folder, "anim.bytes"), Binary(w =>
@@ -173,6 +192,7 @@ public class CurriculumAndReaderTests
 		Assert.Equal("sounds/sfx/pop", sprite.Sounds[3]);
 		Assert.Equal(2, sprite.Timelines["layer1"].Keyframes.Count);
 		Assert.Same(texture.material, ((BELVONIASprite)sprite.Timelines["layer1"].AnimatedObject).Texture.material);
+
 
 		// Data in another format is refused with an error.
 		File.WriteAllBytes(Path.Combine(folder, "bad.bytes"), new byte[] { 1, 0, 0, 0, 0, 0, 0, 0 });
