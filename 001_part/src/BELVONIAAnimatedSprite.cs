@@ -184,6 +184,7 @@ public class BELVONIAAnimatedSprite : BELVONIAAnimatedObject
 		{
 			if(useFixedFrameRate)
 			{
+				_lastDeltaTime = Time.deltaTime;
 				_deltaTimeSinceLastAnimationsUpdate += _lastDeltaTime;
 				while (_deltaTimeSinceLastAnimationsUpdate >= _requiredUpdateAnimationsDeltaTime)
 				{

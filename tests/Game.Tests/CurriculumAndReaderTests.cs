@@ -193,6 +193,17 @@ public class CurriculumAndReaderTests
 		Assert.Equal(2, sprite.Timelines["layer1"].Keyframes.Count);
 		Assert.Same(texture.material, ((BELVONIASprite)sprite.Timelines["layer1"].AnimatedObject).Texture.material);
 
+		// Played in Update at a fixed rate of 10 frames a second, it moves 2 frames in 7 updates of 1/30 s.
+		GameObject slow = new GameObject("slow");
+		slow.SetActive(false);
+		BELVONIAAnimatedSprite slowSprite = slow.AddComponent<BELVONIAAnimatedSprite>();
+		slowSprite.animatedSpriteBinary = (TextAsset)UnityEngine.Resources.Load("anim");
+		slowSprite.animationsFPS = 10;
+		slowSprite.useUpdate = slowSprite.useFixedFrameRate = true;
+		slow.SetActive(true);
+		slowSprite.GotoAndPlay(0);
+		EngineHost.RunFrames(7);
+		Assert.Equal(2, slowSprite.CurrentFrame);
 
 		// Data in another format is refused with an error.
 		File.WriteAllBytes(Path.Combine(folder, "bad.bytes"), new byte[] { 1, 0, 0, 0, 0, 0, 0, 0 });
