@@ -41,13 +41,13 @@ public class AnimatedTile : MonoBehaviour
 			int _u, _v;
 			if (verticalPath)
 			{
-				_u = _index / textureWidth;
+				_u = _index / textureHeight;
 				_v = _index % textureHeight;
 			}
 			else
 			{
 				_u = _index % textureWidth;
-				_v = _index / textureHeight;
+				_v = _index / textureWidth;
 			}
 			
 			// Rows count from the top of the texture, so the row offset is subtracted from 1 -
