@@ -46,7 +46,11 @@ public class BELVONIATransformData
 	
 	private float CalculateNewRotation(BELVONIATransformData other, float time)
 	{
-		if(Mathf.Abs(other.rotation - rotation) < Mathf.Abs(other.rotation + 360 - rotation))
+		if(Mathf.Abs(other.rotation - 360 - rotation) < Mathf.Abs(other.rotation - rotation))
+		{
+			return Mathf.Lerp(rotation, other.rotation - 360, time);
+		}
+		else if(Mathf.Abs(other.rotation - rotation) < Mathf.Abs(other.rotation + 360 - rotation))
 		{
 			return Mathf.Lerp(rotation, other.rotation, time);
 		}
