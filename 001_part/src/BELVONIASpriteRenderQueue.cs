@@ -3,16 +3,17 @@ using UnityEngine;
 public class BELVONIASpriteRenderQueue : MonoBehaviour {
 	
 	public int queueNumber;
+	private Material _newMaterial;
 
 	void Start () 
 	{
 		BELVONIASprite sprite = GetComponent<BELVONIASprite>();
 		
 		BELVONIATexture texture = sprite.Texture.Clone();
-		Material newMaterial = new Material(texture.material); 
+		_newMaterial = new Material(texture.material); 
 		
-		newMaterial.renderQueue = queueNumber;
-		texture.material = newMaterial;
+		_newMaterial.renderQueue = queueNumber;
+		texture.material = _newMaterial;
 		
 		sprite.Texture = texture;
 	}
@@ -20,5 +21,10 @@ public class BELVONIASpriteRenderQueue : MonoBehaviour {
 	void Update () 
 	{
 	
+	}
+	
+	void OnDestroy ()
+	{
+		Destroy(_newMaterial);
 	}
 }
