@@ -118,11 +118,11 @@ public class DateHelper
 			}
 			else if (pDistance == DateInterval.MONTHLY)
 			{
-				// A target day later than the base day stays in the base month, clamped to that
+				// A target day on or after the base day stays in the base month, clamped to that
 				// month's length; for example, day 31 becomes day 30 in a 30-day month. Otherwise
 				// the next month is used with the same clamp. If the result is still before the
 				// base, AddMonths(1) keeps the clamped day.
-				if (pMoveDate.Day > pBaseDate.Day)
+				if (pMoveDate.Day >= pBaseDate.Day)
 				{
 					result = new DateTime(pBaseDate.Year, pBaseDate.Month, Math.Min(pMoveDate.Day, DateTime.DaysInMonth(pBaseDate.Year, pBaseDate.Month)),
 					                      pMoveDate.Hour, pMoveDate.Minute, pMoveDate.Second);

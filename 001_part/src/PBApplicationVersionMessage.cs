@@ -68,7 +68,7 @@ public class PBApplicationVersionMessage : PBMessage
 	public override bool ShouldBeDisplayed (PBMessageEvent currentEvent)
 	{
 		bool result = false;
-		if( base.ShouldBeDisplayed(currentEvent) && currentEvent == PBMessageEvent.APP_START )
+		if( base.ShouldBeDisplayed(currentEvent) && currentEvent == PBMessageEvent.APP_START && _latestVersionNumber != null )
 		{
 			Version localAppVersion = new Version(BuildDefinitions.AppVersion);
 			Version remoteAppVersion = new Version(_latestVersionNumber);

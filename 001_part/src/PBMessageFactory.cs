@@ -19,6 +19,9 @@ public class PBMessageFactory {
         Hashtable messagePayLoad = BELVONIAMiniJsonExtensions.hashtableFromJson(payloadString);
 
         PBMessage returnMessage = null;
+		if (messageEnvelope == null) {
+			return returnMessage;
+		}
 		switch (messageEnvelope.Type) {
 			case PBMessageEnvelope.PayloadType.NEW_APP_VERSION:
                 returnMessage = new PBApplicationVersionMessage(messageName, messageEnvelope, messagePayLoad);

@@ -115,6 +115,24 @@ public class MessageSystemTests : IDisposable
 	}
 
 	[Fact]
+	public void OddMessagesLeaveTheOthersWorking()
+	{
+		// A message whose envelope has none of its fields, an update prompt with no version, and a monthly
+		// reminder whose day of the month is today, due ten minutes from now.
+		File.WriteAllText(Path.Combine(_messages, "broken.json"), "{\"name\":\"broken\",\"envelope\":{},\"payload\":\"{}\"}");
+		string version = Path.Combine(_messages, "app-version.json"), reminder = Path.Combine(_messages, "notifications.json");
+		File.WriteAllText(version, File.ReadAllText(version).Replace("\\\"latest_version\\\":\\\"1.1.0\\\",", ""));
+		string due = DateTime.Now.AddMinutes(10).AddYears(-1).ToString("ddd, dd MMM yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+		File.WriteAllText(reminder, File.ReadAllText(reminder).Replace("Sat, 04 Jan 2025 18:00:00", due).Replace("weekly", "monthly"));
+		Launch();
+
+		Assert.True(File.Exists(Path.Combine(_data, "notifications.mdt")));
+		Assert.InRange(Assert.Single(NotificationJava.Scheduled).firstWait, 0, 3600);
+		Assert.Null(GameObject.Find("message_ app-version"));
+		Assert.True(GameObject.Find("promo_sprite").activeSelf);
+	}
+
+	[Fact]
 	public void ExpiredMessageIsDeleted()
 	{
 		// Expired a minute ago (the envelope's expiry is in Unix seconds, UTC), seen from a zone behind UTC.
