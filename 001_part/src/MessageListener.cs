@@ -103,12 +103,12 @@ public class MessageListener : MonoBehaviour
 		
 		if (_messagesReady && _eventQueue.Count > 0)
 		{
-			// Replayed events are not queued again, because FireEvent now finds the listener
-			// initialized and displays directly.
+			// Replayed events are displayed directly, not through FireEvent, so a replayed game
+			// start does not clear the events queued after it.
 			while(_eventQueue.Count > 0)
 			{
 				PBMessage.PBMessageEvent eventTrigger = _eventQueue.Dequeue();
-				FireEvent(eventTrigger);
+				DisplayPendingMessagesForEvent(eventTrigger);
 			}
 		}
 		
@@ -265,6 +265,7 @@ public class MessageListener : MonoBehaviour
 			}
 			
 			ml._activeMessages.Clear ();
+			ml._messagesToDisplay.Clear ();
 			
 			// Runs after the list is cleared, so textures held only by the cleaned-up messages can
 			// be released.
@@ -495,6 +496,7 @@ public class MessageListener : MonoBehaviour
 					// Any failure, including a non-array response that leaves arrayList null,
 					// marks the listener ready without loading the stored messages.
 					Debug.LogError("Invalid JSON received from server. Details: " + exception.Message);
+					_requestStatus = "Fail";
 					
 					_messagesReady = true;
 					if (_onMessagesLoaded != null)
@@ -518,6 +520,7 @@ public class MessageListener : MonoBehaviour
 				RemoveScheduledNotifications();
 				
 				_totalMessages = storedPBMessages.Count;
+				_requestStatus = "Fail";
 				
 				for (int ctr = 0; ctr < storedPBMessages.Count; ctr++)
 				{						
