@@ -23,7 +23,7 @@ public class Scheduler : MonoBehaviour
 	{
 		long currentTimeTicks = DateTime.Now.Ticks;
 
-		foreach ( SchedulerObject periodicAction in _objectsToCall )
+		foreach ( SchedulerObject periodicAction in _objectsToCall.ToArray() )
 		{
 			long timeForNextCall = periodicAction.TimeForNextCall;
 
@@ -31,15 +31,15 @@ public class Scheduler : MonoBehaviour
 			{
 				periodicAction.ScheduledAction();
 
-				// A late action runs only once. The next time moves forward by as many whole
-				// intervals as the call was late, or by one interval if it was less than one
-				// interval late. Example: interval 10, due at 100 and run at 104, gives 110.
+				// A late action runs only once. The next time moves forward by one interval more
+				// than the whole intervals the call was late, so it lands after now. Example:
+				// interval 10, due at 100 and run at 104, gives 110; run at 115, gives 120.
 				// ActionInterval is a divisor here, so it must not be zero.
 				long difference = Math.Abs( timeForNextCall - currentTimeTicks );
 
 				long numberOfSkips = difference / periodicAction.ActionInterval;
 
-				long timeAdvanced = numberOfSkips > 0 ? numberOfSkips * periodicAction.ActionInterval : periodicAction.ActionInterval;
+				long timeAdvanced = ( numberOfSkips + 1 ) * periodicAction.ActionInterval;
 
 				Debug.Log( "skip times: " + numberOfSkips );
 
