@@ -104,6 +104,7 @@ public class MessageStorage
 					PolarBowlerUtils.PrintWarning("Could not delete the file at path: " + filePath + ", " + e.ToString());
 				}
 				messages.Remove(messageToDelete);
+				_storedMessages.RemoveAll(delegate(string storedName) { return storedName == fileName; });
 			}
 		}
 

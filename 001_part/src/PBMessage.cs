@@ -244,7 +244,7 @@ public class PBMessage
 	
 	public override int GetHashCode ()
 	{
-		return base.GetHashCode ();
+		return Name == null ? 0 : Name.GetHashCode ();
 	}
 	
 	
