@@ -9,6 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using System.Text;
 using System.IO;
@@ -136,9 +137,9 @@ public class BELVONIATag {
 		{
 			XmlNode childNode = nodeList[i];
 			
-			// Text nodes ("#text") and the XML declaration ("xml") are skipped; other nodes become
-			// child tags.
-			if (isValidNodeName(childNode.Name))
+			// Only elements become child tags; text, comments, CDATA and the XML declaration are
+			// skipped.
+			if (childNode.NodeType == XmlNodeType.Element)
 			{
 				BELVONIATag childElement = new BELVONIATag(childNode);
 				// A repeated name goes through ChildrenList, whose getter first creates the list
@@ -221,9 +222,10 @@ public class BELVONIATag {
 	
 	public void AddChild(BELVONIATag child)
 	{
-		// Replaces any earlier child of the same name in _children and leaves _childrenList
-		// untouched.
+		// Replaces any earlier child of the same name, and drops that name's list so the new child
+		// is the one saved.
 		_children[child.Name] = child;	
+		_childrenList.Remove(child.Name);
 	}
 	
 	/// <summary>
@@ -322,9 +324,9 @@ public class BELVONIATag {
 			string _tupleString = _attributes [attributeName];
 			string[] _values = _tupleString.Split (SEPARATOR);
 			
-			float _x = (_values.Length > 0 ? float.Parse (_values [0]) : defaultValue.x);
-			float _y = (_values.Length > 1 ? float.Parse (_values [1]) : defaultValue.y);
-			float _z = (_values.Length > 2 ? float.Parse (_values [2]) : defaultValue.z); 
+			float _x = (_values.Length > 0 ? float.Parse (_values [0], CultureInfo.InvariantCulture) : defaultValue.x);
+			float _y = (_values.Length > 1 ? float.Parse (_values [1], CultureInfo.InvariantCulture) : defaultValue.y);
+			float _z = (_values.Length > 2 ? float.Parse (_values [2], CultureInfo.InvariantCulture) : defaultValue.z); 
 			
 			return new Vector3 (_x, _y, _z);
 		}
@@ -340,10 +342,10 @@ public class BELVONIATag {
 			string[] _values = _tupleString.Split (SEPARATOR);
 
 			// Same scheme with four parts, so "1,0,0" keeps the default's alpha.
-			float _r = (_values.Length > 0 ? float.Parse (_values [0]) : defaultValue.r);
-			float _g = (_values.Length > 1 ? float.Parse (_values [1]) : defaultValue.g);
-			float _b = (_values.Length > 2 ? float.Parse (_values [2]) : defaultValue.b);
-			float _a = (_values.Length > 3 ? float.Parse (_values [3]) : defaultValue.a);
+			float _r = (_values.Length > 0 ? float.Parse (_values [0], CultureInfo.InvariantCulture) : defaultValue.r);
+			float _g = (_values.Length > 1 ? float.Parse (_values [1], CultureInfo.InvariantCulture) : defaultValue.g);
+			float _b = (_values.Length > 2 ? float.Parse (_values [2], CultureInfo.InvariantCulture) : defaultValue.b);
+			float _a = (_values.Length > 3 ? float.Parse (_values [3], CultureInfo.InvariantCulture) : defaultValue.a);
 			
 			return new Color (_r, _g, _b, _a);
 		}
@@ -382,15 +384,15 @@ public class BELVONIATag {
 	{
 		// Writes x, y and z joined by SEPARATOR, the form GetVectorAttribute splits; (1,2,0)
 		// becomes "1,2,0".
-		_attributes [attributeName] = value.x.ToString() + SEPARATOR + value.y.ToString() + SEPARATOR + value.z.ToString();
+		_attributes [attributeName] = value.x.ToString(CultureInfo.InvariantCulture) + SEPARATOR + value.y.ToString(CultureInfo.InvariantCulture) + SEPARATOR + value.z.ToString(CultureInfo.InvariantCulture);
 	}
 	
 	public void SetColorAttribute (string attributeName, Color color)
 	{
-		_attributes [attributeName] = color.r.ToString() + SEPARATOR 
-									+ color.g.ToString() + SEPARATOR 
-									+ color.b.ToString() + SEPARATOR
-									+ color.a.ToString();
+		_attributes [attributeName] = color.r.ToString(CultureInfo.InvariantCulture) + SEPARATOR 
+									+ color.g.ToString(CultureInfo.InvariantCulture) + SEPARATOR 
+									+ color.b.ToString(CultureInfo.InvariantCulture) + SEPARATOR
+									+ color.a.ToString(CultureInfo.InvariantCulture);
 	}
 }
 

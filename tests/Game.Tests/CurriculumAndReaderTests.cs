@@ -1,5 +1,6 @@
 // Jobs 21 and 22: a curriculum of two questions run through right and wrong answers, and the XML
 // trees, settings and sprite/font/texture readers on small data made here.
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -75,23 +76,39 @@ public class CurriculumAndReaderTests
 	public void XmlTreesAndSettingsSaveAndReload()
 	{
 		string folder = Resources();
-		F2UXML xml = new F2UXML("<Root a=\"3\" on=\"True\" v=\"1,2\"><Item n=\"x\" /><Item n=\"y\" /><Leaf>hi</Leaf></Root>");
+		F2UXML xml = new F2UXML("<Root a=\"3\" on=\"True\" v=\"1,2\"><!-- items --><Item n=\"x\" /><Item n=\"y\" /><Leaf><![CDATA[hi]]></Leaf></Root>");
 		F2UTag root = xml.Children["Root"];
 		Assert.Equal(3, root.GetIntAttribute("a"));
 		Assert.True(root.GetBoolAttribute("on"));
 		Assert.Equal(new Vector3(1, 2, 5), root.GetVectorAttribute("v", new Vector3(0, 0, 5)));
 		Assert.Equal("hi", root.Children["Leaf"].Text);
 		Assert.Equal(new[] { "x", "y" }, root.ChildrenList["Item"].Select(t => t.GetStringAttribute("n")));
+		Assert.Equal(2, root.Children.Count);
+		root.AddChild(new F2UTag("Leaf", "bye"));
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");	// decimal comma
+			root.SetVectorAttribute("p", new Vector3(1.5f, 2, 0));
+			root.SetColorAttribute("c", new Color(0.25f, 1, 0, 0.5f));
+			F2UTag copy = new F2UXML(xml.GetXMLString()).Children["Root"];
+			Assert.Equal(new Vector3(1.5f, 2, 0), copy.GetVectorAttribute("p", Vector3.zero));
+			Assert.Equal(new Color(0.25f, 1, 0, 0.5f), copy.GetColorAttribute("c", Color.black));
+			FPLXML vector = new FPLXML("<V />");
+			vector.Children["V"].SetVectorAttribute("p", new Vector3(1.5f, 2, 0));
+			Assert.Equal(new Vector3(1.5f, 2, 0), new FPLXML(vector.GetStringXML()).Children["V"].GetVectorAttribute("p", Vector3.zero));
+		}
+		finally { CultureInfo.CurrentCulture = culture; }
 		string file = Path.Combine(folder, "tree.xml");
 		xml.SaveToFile(file);
 		F2UXML reloaded = new F2UXML();
 		reloaded.LoadFromFile(file);
 		F2UTag root2 = reloaded.Children["Root"];
 		Assert.Equal(root.Attributes, root2.Attributes);
-		Assert.Equal("hi", root2.Children["Leaf"].Text);
+		Assert.Equal("bye", root2.Children["Leaf"].Text);
 		Assert.Equal(new[] { "x", "y" }, root2.ChildrenList["Item"].Select(t => t.GetStringAttribute("n")));
 
-		FPLXML fpl = new FPLXML("<Root on=\"True\"><Item /><Item /></Root>");
+		FPLXML fpl = new FPLXML("<Root on=\"True\"><!-- two --><Item /><Item /></Root>");
 		Assert.False(fpl.Children["Root"].GetBoolAttribute("on"));
 		Assert.Equal(string.Empty, fpl.Children["Root"].GetStringAttribute("missing"));
 		fpl.SavePreferences("tree");
