@@ -165,7 +165,7 @@ public class F2UUIUtils
         }
         else
         {
-            return parent.parent;
+            return (hierarchy.Count > 0) ? FindChildRecursively(hierarchy, parent.parent) : parent.parent;
         }
 
         return null;
@@ -178,7 +178,7 @@ public class F2UUIUtils
         List<String> hierarchy = new List<String>(strArray);
         hierarchy.RemoveAt(0);
 
-        return FindChildRecursively(hierarchy, GameObject.Find(name).transform);
+        return (hierarchy.Count > 0) ? FindChildRecursively(hierarchy, GameObject.Find(name).transform) : GameObject.Find(name).transform;
     }
 
     public static float GetFitScale(Vector2 originalSize, Vector2 fitSize, FitAxes fitAxes = FitAxes.Both, FitMode fitMode = FitMode.FitIn)

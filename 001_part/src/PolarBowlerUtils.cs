@@ -72,11 +72,9 @@ public class PolarBowlerUtils
     {
         pObject.active = pVisible;
 
-        // The array holds pObject and all of its descendants, and each entry is passed back into
-        // this method, so every object in the hierarchy ends with the same active flag.
-        Transform[] trans = pObject.GetComponentsInChildren<Transform>();
-
-        foreach (Transform tran in trans)
+        // Each direct child is passed back into this method, so every object in the hierarchy ends
+        // with the same active flag.
+        foreach (Transform tran in pObject.transform)
         {
             tran.gameObject.active = pVisible;
             SetActivatedObject(tran.gameObject, pVisible);
