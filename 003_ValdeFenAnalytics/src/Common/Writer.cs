@@ -196,10 +196,10 @@ namespace ValdeFen.Analytics.Common {
             var transactionItems = "";
 
             // Items are joined by commas with none after the final one, so three items give a,b,c;
-            // the last item is found by reference comparison.
-            foreach (var item in items) {
-                transactionItems += Write(item);
-                if (item != items.Last()) {
+            // the last item is found by its position.
+            for (var i = 0; i < items.Count; i++) {
+                transactionItems += Write(items[i]);
+                if (i < items.Count - 1) {
                     transactionItems += Separator();
                 }
             }
