@@ -404,6 +404,8 @@ public class RegularGameplayManager : MonoBehaviour
 			
 			// Save the trackable value to PlayerPrefs
 			PlayerPrefs.SetInt("CompletedGames", gamesCompleted);	
+			ScoreboardManager.Singleton.IsRoundFinished = false;
+			return;
 		}
 		
 		else if(TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.BOOST_STEP)

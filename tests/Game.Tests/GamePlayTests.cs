@@ -154,6 +154,9 @@ public class GamePlayTests
 		Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
 		Assert.All(RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores, frame => Assert.Equal(-1, frame.TotalScore));
 		Assert.Equal(10, StandingPins().Count);
+		int down = Throw(60);
+		WaitForTheThrow();
+		Assert.Equal(10 - down, StandingPins().Count); // the new game's first frame goes on to its second throw
 	}
 
 	// The score card as PinManager feeds it, one count per throw: strikes, spares, open frames and the tenth frame's extra throws.
@@ -193,6 +196,7 @@ public class GamePlayTests
 		List<int>[] rolls = PlayToTheEnd(2, 0, 60, 45, 6);
 
 		Assert.Equal(MenuManager.Screens.MULTIPLAYER_SCORECARD, MenuManager.saveScreen);
+		Assert.Equal(1, RegularGameplayManager.Singleton.CurrentPlayerIndex); // no turn is handed on once the game is over
 		int[] totals = Enumerable.Range(0, 2).Select(i => RegularGameplayManager.Singleton.GetPlayer(i).PlayerGame).Select(g => g.PlayerScores[9].TotalScore + g.GetTotalPolarScoreBonus()).ToArray();
 		for (int i = 0; i < 2; i++)
 		{
