@@ -238,6 +238,7 @@ public class BearTube : MonoBehaviour
 				}
                 _currentBear = balloonPopBear;
                 _currentBearRenderer = balloonPopBearRenderer;
+                _currentBearRenderer.enabled = true;
 				
 				_currentBearAnimationNames =  _balloonPopAnimationsNames;
 				
@@ -294,6 +295,7 @@ public class BearTube : MonoBehaviour
 				}
                 _currentBear = inflateBear;
                 _currentBearRenderer = inflateBearRenderer;
+                _currentBearRenderer.enabled = true;
 				
 				_currentBearAnimationNames = _inflateBearAnimationNames;
 				
@@ -313,6 +315,7 @@ public class BearTube : MonoBehaviour
 				_currentTube = regularTube;
                 _currentBear = snowThrowBear;
                 _currentBearRenderer = snowThrowBearRenderer;
+                _currentBearRenderer.enabled = true;
                 _currentBearAnimationNames = _snowBallThrowBearAnimationNames;
 				MenuManager.SetVisible(_currentTube.gameObject, true);
 			}

@@ -116,6 +116,23 @@ public class CrateBoostPauseTests
 		Assert.DoesNotContain(EngineHost.LogLines, line => line.Contains("Exception"));
 	}
 
+	// A boost chosen again after the jet pack shows its own bear.
+	[Fact]
+	public void EachChosenBoostShowsItsBear()
+	{
+		StartGame();
+		CurrentPlayer.AddBoost(Boost.POWER_TYPE.INFLATE_TYPE);
+		CurrentPlayer.AddBoost(Boost.POWER_TYPE.JET_PACK_TYPE);
+		GameObject.Find("pb_hud_regular(Clone)").GetComponent<HudControlRegularScreen>().SearchPlayerPowerUps();
+		BearTube bear = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG).GetComponent<Character>().GetBear();
+		foreach (string boost in new[] { "INFLATE_TYPE", "JET_PACK_TYPE", "INFLATE_TYPE" })
+		{
+			GameSession.Run("tap chooseBoostButton", "wait 1", "tap BoostButton_" + boost, "wait 1");
+			Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
+		}
+		Assert.True(bear.inflateBearRenderer.enabled);
+	}
+
 	[Fact]
 	public void PauseResumesOpensOptionsAndQuitsHomeOnlyAfterConfirmation()
 	{
