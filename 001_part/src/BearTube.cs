@@ -554,6 +554,7 @@ public class BearTube : MonoBehaviour
 			{
 				splashPaticlesAnimation.SetActiveRecursively(false);
 			}
+			_splashEffectRunning = false;
 		}
 	}
 
