@@ -91,7 +91,7 @@ public class BumperManager : MonoBehaviour
             _loadState = false;
         }
 
-        if (_regularChar != null && _regularChar.isInGutter)
+        if (bumpersOn && _regularChar != null && _regularChar.isInGutter)
         {
             bumpersOff.IsDisable = true;
             bumpersOn.IsDisable = true;
@@ -156,10 +156,10 @@ public class BumperManager : MonoBehaviour
         _bumpersAnimation = GameObject.FindGameObjectWithTag(Definitions.BUMPERS_ANIMATION_TAG);
         if (!isBumpersOn)
         {
-            _bumpersAnimation.animation[BUMPER_UP_ANIM_NAME].speed = 1.0f;
-            _bumpersAnimation.animation[BUMPER_UP_ANIM_NAME].time = 0;
             if (_bumpersAnimation)
             {
+                _bumpersAnimation.animation[BUMPER_UP_ANIM_NAME].speed = 1.0f;
+                _bumpersAnimation.animation[BUMPER_UP_ANIM_NAME].time = 0;
                 _bumpersAnimation.animation.Play(BUMPER_UP_ANIM_NAME);
             }
             if (bumpersEffect)
