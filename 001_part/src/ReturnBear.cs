@@ -49,13 +49,13 @@ public class ReturnBear : MonoBehaviour
 		RoundScore.SHOOT_PERFORMANCE performance = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.GetLastShootPerformance ();
 		if (performance == RoundScore.SHOOT_PERFORMANCE.BAD_SHOOT) {
 
-			SetAnimation (_badShootAnimations, _badAnimationIndex % _badShootAnimations.Length);
+			SetAnimation (_badShootAnimations, _badAnimationIndex);
 			_badAnimationIndex++;
 		} else if (performance == RoundScore.SHOOT_PERFORMANCE.GOOD_SHOOT) {
-			SetAnimation (_goodShootAnimations, _goodAnimationIndex % _goodShootAnimations.Length);
+			SetAnimation (_goodShootAnimations, _goodAnimationIndex);
 			_goodAnimationIndex++;
 		} else if (performance == RoundScore.SHOOT_PERFORMANCE.EXCELLENT_SHOOT) {
-			SetAnimation (_excellentShootAnimation, _excelentAnimationIndex % _excellentShootAnimation.Length);
+			SetAnimation (_excellentShootAnimation, _excelentAnimationIndex);
 			_excelentAnimationIndex++;
 		}
 
@@ -109,7 +109,7 @@ public class ReturnBear : MonoBehaviour
 	private void SetAnimation(string[] pAnimationNames, int pIndex)
 	{
 		if (pAnimationNames != null && pAnimationNames.Length > 0) {
-			int randomAnim = pIndex;
+			int randomAnim = pIndex % pAnimationNames.Length;
 			if(regularBear.animation.GetClip(pAnimationNames[randomAnim]))
 			{
 				_currentAnimationName = pAnimationNames[randomAnim];
