@@ -10,17 +10,19 @@ public class CratePrizeManager
 			{
 				_prize = new CratePrize[BoostManager.Singleton.GetAmountOfBoosts() + MultiplierManager.Singleton.GetAmountOfMultipliers()];
 				Boost tempBoost = null;
+				int amountOfBoosts = 0;
 				for(int i = 0;i < BoostManager.Singleton.GetAmountOfBoosts();i++)
 				{
 					tempBoost = BoostManager.Singleton.GetBoostByIndex(i);
 					if(tempBoost.boostID != Boost.POWER_TYPE.NONE)
 					{
-						_prize[i] = BoostManager.Singleton.GetBoostByIndex(i);
+						_prize[amountOfBoosts++] = BoostManager.Singleton.GetBoostByIndex(i);
 					}
 				}
+				System.Array.Resize(ref _prize, amountOfBoosts + MultiplierManager.Singleton.GetAmountOfMultipliers());
 				for(int i = 0;i < MultiplierManager.Singleton.GetAmountOfMultipliers();i++)
 				{
-					_prize[i + BoostManager.Singleton.GetAmountOfBoosts()] = MultiplierManager.Singleton.GetMultiplierByIndex(i);
+					_prize[i + amountOfBoosts] = MultiplierManager.Singleton.GetMultiplierByIndex(i);
 				}
 			}
 			return _prize;
