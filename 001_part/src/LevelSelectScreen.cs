@@ -30,6 +30,8 @@ public class LevelSelectScreen : PolarBowlerMenuScreen {
         this.level2Button.OnClick = this.OnLevelButtonPressed;
         this.level3Button.OnClick = this.OnLevelButtonPressed;
         this.level4Button.OnClick = this.OnLevelButtonPressed;
+        this.level5Button.OnClick = this.OnLevelButtonPressed;
+        this.level6Button.OnClick = this.OnLevelButtonPressed;
         this.backButton.OnClick = this.OnBackButtonPress;
     }
 
