@@ -413,7 +413,7 @@ public override void Restore()
 		_controls.DeactivateControls();
 		if(_didCollectCrater){
 			this._didCollectCrater = false;
-			RegularGameplayManager.Singleton.PlayerTurnDidEnd(_didCollectCrater, this);
+			RegularGameplayManager.Singleton.PlayerTurnDidEnd(true, this);
 		} else {
 			_controls.ChangeBoost ();
 		}
