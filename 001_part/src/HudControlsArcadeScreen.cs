@@ -41,12 +41,15 @@ public class HudControlsArcadeScreen : HudControlsScreen
 		}
 		
 		HudControlsScreen.numberOfPins = _pins.Length;
-		levelProperties = MenuManager.selectedLevelInstance.GetComponent<LevelProperties>();
+		levelProperties = MenuManager.selectedLevelInstance ? MenuManager.selectedLevelInstance.GetComponent<LevelProperties>() : null;
 		staticEnviroment = GameObject.Find(Definitions.STATIC_ENVIROMENT_NAME).transform;
-		staticEnviroment.position = levelProperties.scenePosition;		
-		staticEnviroment.rotation = Quaternion.Euler(levelProperties.sceneRotation);
-		shootsCounterText.Text = levelProperties.numberShoots.ToString();
-		HudControlsScreen.numberShoots = levelProperties.numberShoots;
+		if(levelProperties)
+		{
+			staticEnviroment.position = levelProperties.scenePosition;		
+			staticEnviroment.rotation = Quaternion.Euler(levelProperties.sceneRotation);
+			shootsCounterText.Text = levelProperties.numberShoots.ToString();
+			HudControlsScreen.numberShoots = levelProperties.numberShoots;
+		}
 		
 		if(restartButton)
 		{
