@@ -81,7 +81,10 @@ public class RegularCharacter : Character
         _initialFieldOfView = followBallCamera.GetCamera().fieldOfView;
 
         _trayectoryLine = gameObject.GetComponent<LineRenderer>( );
-        _trayectoryLine.enabled = false;
+        if (_trayectoryLine)
+        {
+          _trayectoryLine.enabled = false;
+        }
 
         SetMainPlayerName();
 
