@@ -248,7 +248,7 @@ public class ScoreboardManager : MonoBehaviour
 		}
 		else if(currentTurn == 2)
 		{
-			if(playerScores[currentRound].GetShotScore(0)+ droppedPins == 10)
+			if(!playerScores[currentRound].IsStrike && playerScores[currentRound].GetShotScore(0)+ droppedPins == 10)
 			{
 				playerScores[currentRound].IsSpare = true;
 			}
