@@ -257,7 +257,7 @@ public class CrateSelector : PolarBowlerMenuScreen
                     closeButtonLabel.Text = BELVONIALocalizer.LocalizeText(CLOSE_BTN_TXT);
                 }
             }
-            else
+            else if (_currentCrateState < _maxCrateState)
             {
                 _currentCrateState++;
                 Crate.GotoAndPlay(_currentCrateState);
