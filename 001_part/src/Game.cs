@@ -133,13 +133,13 @@ public class Game {
 			availableRounds.Add(i);
 		}
 
-		do {
+		while(crateCount < BoostsPerRound && availableRounds.Count > 0) {
 			randomRound = UnityEngine.Random.Range(0, availableRounds.Count);
 			_boostsRound[availableRounds[randomRound]]= true;
 			Debug.Log ("BOOST: " + availableRounds[randomRound]);
 			availableRounds.RemoveAt(randomRound);
 			crateCount++;
-		} while(crateCount < BoostsPerRound && availableRounds.Count > 0);
+		}
 	}
 
 	public bool IsRoundWithBoost()
