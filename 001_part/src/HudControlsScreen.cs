@@ -239,10 +239,10 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 			if(_sliderControl.GetBasicMultiplier() > 0.4f)
 			{
 				return lookPoints[2].position;
-			}else if(_sliderControl.GetMultiplier() > 0.2f)
+			}else if(_sliderControl.GetBasicMultiplier() > 0.2f)
 			{
 				return lookPoints[1].position;
-			}else if(_sliderControl.GetMultiplier() > 0.0f)
+			}else if(_sliderControl.GetBasicMultiplier() > 0.0f)
 			{
 				return lookPoints[0].position;
 			}
