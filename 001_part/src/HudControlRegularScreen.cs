@@ -143,7 +143,7 @@ public class HudControlRegularScreen : HudControlsScreen
 
 	public override void DestroyFreeCrate()
 	{
-		Destroy(freeCrateAnimation.gameObject);
+		Destroy(_promoCrateInstance);
 	}
 	
 	public override void Update () 

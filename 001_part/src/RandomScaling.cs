@@ -30,13 +30,10 @@ public class RandomScaling : MonoBehaviour {
             }
         }
 
-        if (transform.localScale.x < 0.4f)
+        // Hidden through its renderers, so the object stays active and keeps scaling.
+        foreach (Renderer scaledRenderer in GetComponentsInChildren<Renderer>())
         {
-            gameObject.SetActiveRecursively(false);
-        }
-        else
-        {
-            gameObject.SetActiveRecursively(true);
+            scaledRenderer.enabled = transform.localScale.x >= 0.4f;
         }
     }
 
