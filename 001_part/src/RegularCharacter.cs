@@ -83,7 +83,7 @@ public class RegularCharacter : Character
         _trayectoryLine = gameObject.GetComponent<LineRenderer>( );
         if (_trayectoryLine)
         {
-          _trayectoryLine.enabled = false;
+            _trayectoryLine.enabled = false;
         }
 
         SetMainPlayerName();

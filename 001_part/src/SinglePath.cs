@@ -391,7 +391,7 @@ public class SinglePath : MonoBehaviour {
         // The second pair of points captures camera_3d's current position, plus its forward
         // direction scaled by 100.
         lNewMovePoint2.transform.position = GameObject.Find("camera_3d").transform.position;
-        lNewLookPoint2.transform.position = GameObject.Find("camera_3d").transform.position + GameObject.Find("camera_3d").transform.forward * 100;
+        lNewLookPoint2.transform.position = lNewMovePoint2.transform.position + GameObject.Find("camera_3d").transform.forward * 100;
         lMovePath[1] = lNewMovePoint2.transform;
         lLookPath[1] = lNewLookPoint2.transform;
 
