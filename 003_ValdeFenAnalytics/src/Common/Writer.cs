@@ -263,15 +263,12 @@ namespace ValdeFen.Analytics.Common {
         /// unquoted and the strings quoted.
         /// </summary>
         internal static string Write(TransactionItem item) {
-            var itemObject = string.Empty;
-            itemObject += ConcatElements(
+            return Pair(Write(item.Sku), CreateObject(ConcatElements(
                 Pair(Write("inm"), Write(item.Name))
                 , Pair(Write("ict"), Write(item.Category))
                 , Pair(Write("ip"), Write(item.Price))
                 , Pair(Write("iq"), Write(item.Quantity))
-                , Pair(Write("icur"), Write(item.CurrencyCode)));
-
-            return Pair(Write(item.Sku), CreateObject(itemObject));
+                , Pair(Write("icur"), Write(item.CurrencyCode)))));
         }
 
         /// <summary>
