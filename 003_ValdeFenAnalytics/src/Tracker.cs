@@ -76,7 +76,7 @@ namespace ValdeFen.Analytics {
         /// </exception>
         /// <example>
         /// <code>
-        /// auto _eventTracker = Tracker.CreateEventTracker("category", "action");
+        /// var _eventTracker = Tracker.CreateEventTracker("category", "action");
         /// _eventTracker.AddVisitorDimension(_visitorKey, _visitorValue);
         /// _eventTracker.AddDimension(_key, _value);
         /// _eventTracker.AddMeasure(_key, _value);
