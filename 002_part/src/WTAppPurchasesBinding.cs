@@ -3,7 +3,7 @@ using System;
 
 public class WTAppPurchasesBinding
 {
-	private static string CLASS_NAME_ANDROID_BRAND_BOOST = "com.valdefen.purchases.WTIAPWrapper";
+	private static string CLASS_NAME_ANDROID_PURCHASES = "com.valdefen.purchases.WTIAPWrapper";
 	private const string CONFIRM_PURCHASE = "ConfirmPurchase";
 	private const string ITEM_NOT_GRANTED = "ItemNotGranted";
 	
@@ -37,7 +37,7 @@ public class WTAppPurchasesBinding
 	{
 		if (null == classHandler)
 		{
-			classHandler = new AndroidJavaClass(CLASS_NAME_ANDROID_BRAND_BOOST);
+			classHandler = new AndroidJavaClass(CLASS_NAME_ANDROID_PURCHASES);
 			classHandler.CallStatic(START_SERVICE, partner, site, game, string.Empty, signature, callbackHandlerName);
 		}
 		
