@@ -72,10 +72,7 @@ public class AchievementManager
 				// explicitely 
 				LoadAllAchievements();
 			}
-			List<AchievementData> achievementList =
-					new List<AchievementData>( _achievementsTable.Values );
-			
-			return achievementList;
+			return new List<AchievementData>( _achievementsTable.Values );
 		}
 	}
 	
@@ -295,7 +292,7 @@ public class AchievementManager
 	/// returns true if the progress was accepted and saved, false otherwise
 	public bool RegisterAchievementProgress( string achievementID, int newProgressValue )
 	{
-		bool proggressSaved = false;
+		bool progressSaved = false;
 		
 		// we need both the player's data and the details of the achievements
 		if ( ( null != _playerAchievements ) && ( null != _achievementsTable ) ) {
@@ -321,7 +318,7 @@ public class AchievementManager
 						Debug.Log( "Achievement progress saved for " + achievementID );
 					}
 					
-					proggressSaved = true;
+					progressSaved = true;
 					
 					// Send to GameCenter
 					ReportAchievementProgressToWeb( achievementID, newProgressValue );
@@ -338,7 +335,7 @@ public class AchievementManager
 			}
 		}
 				
-		return proggressSaved;
+		return progressSaved;
 	}
 		
 	
