@@ -11,7 +11,7 @@ using UnityEngine;
 /// </summary>
 public class AdSystemDefinitions
 {
-	private const string BRANDBOOST_ID = "AdSystem";
+	private const string AD_SYSTEM_ID = "AdSystem";
 	
 	private const string ACTIVE_KEY = "Active";
 	private const string GAME_NAME_KEY = "GameName";
@@ -72,10 +72,10 @@ public class AdSystemDefinitions
 	{
 		// A missing Active entry yields false, which keeps StartAdSystem and CheckForNextAd inert.
 		// Missing names come back as null.
-		_active = BuildConfigurationReader.Instance.ReadBoolConfiguration(BRANDBOOST_ID,ACTIVE_KEY);
-		_gameName = BuildConfigurationReader.Instance.ReadStringConfiguration(BRANDBOOST_ID,GAME_NAME_KEY);
-		_partnerName = BuildConfigurationReader.Instance.ReadStringConfiguration(BRANDBOOST_ID,PARTNER_NAME_KEY);
-		_siteName = BuildConfigurationReader.Instance.ReadStringConfiguration(BRANDBOOST_ID,SITE_NAME_KEY);
+		_active = BuildConfigurationReader.Instance.ReadBoolConfiguration(AD_SYSTEM_ID,ACTIVE_KEY);
+		_gameName = BuildConfigurationReader.Instance.ReadStringConfiguration(AD_SYSTEM_ID,GAME_NAME_KEY);
+		_partnerName = BuildConfigurationReader.Instance.ReadStringConfiguration(AD_SYSTEM_ID,PARTNER_NAME_KEY);
+		_siteName = BuildConfigurationReader.Instance.ReadStringConfiguration(AD_SYSTEM_ID,SITE_NAME_KEY);
 
 		_didReadConfiguration = true;
 	}
