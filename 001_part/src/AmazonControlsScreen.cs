@@ -5,7 +5,7 @@ public class AmazonControlsScreen : PolarBowlerMenuScreen
     private const string GAMEPAD_LABEL = "gamepad";
     private const string REMOTE_LABEL = "remote";
     private const string SELECTED = "selected";
-    private const string NOT_SELECETED = "deselected";
+    private const string NOT_SELECTED = "deselected";
     [SerializeField] private BELVONIAAnimatedSprite _menuAnimatedSprite;
     [SerializeField] private FPLUIButton _gamepadButton;
     [SerializeField] private BELVONIAAnimatedSprite _gamepadButtonAnimatedSprite;
