@@ -444,7 +444,7 @@ public override void Restore()
 	
 	string cameraParentName = cameraParent.gameObject.name;
 	string visualBearName = visualBear.gameObject.name;
-	string slingShootInstnaceName = slingShootInstance.gameObject.name;
+	string slingShootInstanceName = slingShootInstance.gameObject.name;
 	
 	// Old instances are destroyed and fresh copies are instantiated from prefabs. Unity defers
 	// Destroy until the end of the frame.
@@ -462,7 +462,7 @@ public override void Restore()
 	
 	cameraParent.gameObject.name = cameraParentName;
 	visualBear.gameObject.name = visualBearName;
-	slingShootInstance.gameObject.name = slingShootInstnaceName;
+	slingShootInstance.gameObject.name = slingShootInstanceName;
 	
 	
 	// The slingshot is parented under dynamicComponents before its saved world position is
