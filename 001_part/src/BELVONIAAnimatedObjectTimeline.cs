@@ -120,8 +120,7 @@ public class BELVONIAAnimatedObjectTimeline
 		_animatedObject.IsVisible = _currentKeyFrame != null;
 		if(_animatedObject.IsVisible)
 		{				
-			BELVONIATransformData transformData = _currentKeyFrame.transformData;
-			_animatedObject.Transformations = transformData;
+			_animatedObject.Transformations = _currentKeyFrame.transformData;
 			_nextKeyFrame = FindKeyFrame(_currentKeyFrame.frame + _currentKeyFrame.length);
 			if(_sprite && !_sprite.IsTextureIndexUpdateDisabled) _sprite.TextureIndex = _currentKeyFrame.textureIndex;				
 		}
