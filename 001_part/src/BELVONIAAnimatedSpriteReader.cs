@@ -162,13 +162,13 @@ public class BELVONIAAnimatedSpriteReader
 	
 	private static void LoadLayer(BELVONIAAnimatedSprite animatedSprite, BinaryReader binaryReader)
 	{
-		string type = GetStringFromBytes(binaryReader, 64);
+		string layerName = GetStringFromBytes(binaryReader, 64);
 		string itemName = GetStringFromBytes(binaryReader, 256);
 		int iType = binaryReader.ReadInt32();
 		
 		LayerTypes layerType = (LayerTypes)iType;
 		
-		BELVONIAAnimatedObject layerAnimatedObject = GetChildAnimatedObject(layerType, type, itemName, animatedSprite);
+		BELVONIAAnimatedObject layerAnimatedObject = GetChildAnimatedObject(layerType, layerName, itemName, animatedSprite);
 		BELVONIAAnimatedObjectTimeline spriteTimeline = new BELVONIAAnimatedObjectTimeline(layerAnimatedObject);
 		
 		int totalKeyframes = binaryReader.ReadInt32();
