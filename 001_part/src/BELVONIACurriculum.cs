@@ -26,7 +26,7 @@ public class BELVONIACurriculum
 	private float _inactivitySequenceTime;
 	private int _currentInactivity;
 	
-	private bool _isWaitingForResposeSequence;
+	private bool _isWaitingForResponseSequence;
 	private bool _isWaitingForInactivitySequence;
 	
 	private List<BELVONIATag> _executingActions = new List<BELVONIATag>();
@@ -268,7 +268,7 @@ public class BELVONIACurriculum
 			_currentCA++;
 			if(_curriculumTag.Children.ContainsKey("OnCAs"))
 			{
-				_isWaitingForResposeSequence = true;
+				_isWaitingForResponseSequence = true;
 				ExecuteActions(_curriculumController.GetCAActions(_curriculumTag.Children["OnCAs"]));
 			}
 			else
@@ -285,7 +285,7 @@ public class BELVONIACurriculum
 			_currentWA++;
 			if(_curriculumTag.Children.ContainsKey("OnWAs"))
 			{
-				_isWaitingForResposeSequence = true;
+				_isWaitingForResponseSequence = true;
 				ExecuteActions(_curriculumController.GetWAActions(_curriculumTag.Children["OnWAs"]));
 			}
 			else
@@ -303,10 +303,10 @@ public class BELVONIACurriculum
 	{
 		if(!_isWaitingForVOInstructions)
 		{
-			if(_isWaitingForResposeSequence && _currentQuestion.IsComplete())
+			if(_isWaitingForResponseSequence && _currentQuestion.IsComplete())
 			{
 				MoveNextQuestion();
-				_isWaitingForResposeSequence = false;
+				_isWaitingForResponseSequence = false;
 			}
 			
 			if(_isWaitingForInactivitySequence)
