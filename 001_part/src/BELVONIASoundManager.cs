@@ -44,7 +44,7 @@ public class BELVONIASoundManager : MonoBehaviour
 	private bool _startFadeIn = false;
 	private bool _startFadeOut = false;
 	private float _fadeTime = 0;
-	private AudioClip _targetBackgoundMusic;
+	private AudioClip _targetBackgroundMusic;
 		
 	//	PROPERTIES
 	public static BELVONIASoundManager Instance
@@ -206,7 +206,7 @@ public class BELVONIASoundManager : MonoBehaviour
 		else if (_backgroundMusicSource.clip != pTargetMusic)
 		{	
 			_fadeTime = pTime;
-			_targetBackgoundMusic = pTargetMusic;
+			_targetBackgroundMusic = pTargetMusic;
 			_startFadeOut = true;
 		}
 	}
@@ -241,7 +241,7 @@ public class BELVONIASoundManager : MonoBehaviour
 			if (_backgroundMusicSource.volume < 0.1)
 			{
 				_startFadeOut = false;
-				BackgroundMusicAudioClip = _targetBackgoundMusic;
+				BackgroundMusicAudioClip = _targetBackgroundMusic;
 				_backgroundMusicSource.volume = 0;
 				_startFadeIn = true;
 			}
