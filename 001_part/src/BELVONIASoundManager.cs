@@ -408,9 +408,9 @@ public class BELVONIASoundManager : MonoBehaviour
 		return AddSoundGroup(soundGroupName, simultaneousSoundsInDefaultGroup, defaultSoundGroupCriteria);
 	}
 	
-	public BELVONIASoundGroup AddSoundGroup(string pName, int simultaneousSounds, BELVONIASoundGroup.Criterias priorityType)
+	public BELVONIASoundGroup AddSoundGroup(string pName, int simultaneousSounds, BELVONIASoundGroup.Criterias criteria)
 	{
-		BELVONIASoundGroup group = new BELVONIASoundGroup(pName, simultaneousSounds, priorityType);	
+		BELVONIASoundGroup group = new BELVONIASoundGroup(pName, simultaneousSounds, criteria);	
 		_soundGroups.Add(pName, group);
 		return group;
 	}
