@@ -355,8 +355,7 @@ public class BELVONIASoundManager : MonoBehaviour
 		{	
 			string[] names = soundScript.Split(new char[]{SOUND_SCRIPT_SEPARATOR}, System.StringSplitOptions.RemoveEmptyEntries);
 			BELVONIASoundGroup group = GetSoundGroupByName(pSoundGroup);
-			BELVONIASoundChannel channel = group.PlaySoundList(names, priority, callback);
-			return channel;
+			return group.PlaySoundList(names, priority, callback);
 		}
 		
 		return null;
@@ -382,8 +381,7 @@ public class BELVONIASoundManager : MonoBehaviour
 		if (_isEnabled)
 		{
 			BELVONIASoundGroup group = GetSoundGroupByName(pSoundGroup);
-			BELVONIASoundChannel channel = group.PlaySoundList(pSounds, priority, callback);
-			return channel;
+			return group.PlaySoundList(pSounds, priority, callback);
 		}
 		return null;
 	}
