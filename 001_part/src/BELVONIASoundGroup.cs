@@ -82,9 +82,9 @@ public class BELVONIASoundGroup
     public BELVONIASoundChannel PlaySound(string pLocation, BELVONIASoundChannel.Priorities pPriority, 
 										BELVONIASoundChannel.OnPlaybackCompleteDelegate pCallback)
     {
-		List<string> pList = new List<string>();
-		pList.Add(pLocation);
-		return PlaySoundList(pList, pPriority, pCallback);
+		List<string> locations = new List<string>();
+		locations.Add(pLocation);
+		return PlaySoundList(locations, pPriority, pCallback);
 	}
 
     public BELVONIASoundChannel PlaySoundList(List<string> pList, BELVONIASoundChannel.Priorities pPriority, 
