@@ -299,14 +299,14 @@ public class BELVONIASprite : BELVONIAAnimatedObject
 	public bool HitTest(BELVONIASprite other)
 	{
 		//	compare both world bounds on the same depth
-		Bounds thisLocalBounds = GetWorldBounds();
-		Bounds otherLocalBounds = other.GetWorldBounds();
+		Bounds thisWorldBounds = GetWorldBounds();
+		Bounds otherWorldBounds = other.GetWorldBounds();
 		
-		Vector3 pos = thisLocalBounds.center;
-		pos.z =  otherLocalBounds.center.z;
-		thisLocalBounds.center = pos;
+		Vector3 pos = thisWorldBounds.center;
+		pos.z =  otherWorldBounds.center.z;
+		thisWorldBounds.center = pos;
 	
-		return thisLocalBounds.Intersects(otherLocalBounds);
+		return thisWorldBounds.Intersects(otherWorldBounds);
 
 	}
 	
