@@ -129,13 +129,13 @@ public class BELVONIAText : MonoBehaviour
 		}
 	}
 
-	public void Init(string text, TextAnchor anchor, bool kerning, Vector3 position, Vector3 scale, Vector3 rotation, Color color, bool useBottonColorGradient, Color bottomColor)
+	public void Init(string text, TextAnchor anchor, bool kerning, Vector3 position, Vector3 scale, Vector3 rotation, Color color, bool useBottomColorGradient, Color bottomColor)
 	{
 		_text = text;
 		_anchor = anchor;
 		_kerning = kerning;
 		_color = color;
-		_useBottonColorGradient = useBottonColorGradient;
+		_useBottonColorGradient = useBottomColorGradient;
 		_bottomColor = bottomColor;		
 		transform.localPosition = position;		
 		transform.localScale = scale;
