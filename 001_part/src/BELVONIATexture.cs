@@ -261,7 +261,7 @@ public class BELVONIATexture
 					indices.Add(pointer + 2);
 					indices.Add(pointer + 3);
 					indices.Add(pointer);
-					pointer += 4;
+					pointer += VERTICES_PER_RECTANGLE;
 				}
 			}
 			
