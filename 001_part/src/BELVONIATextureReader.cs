@@ -32,7 +32,7 @@ public class BELVONIATextureReader : MonoBehaviour
 		if(F == 'F' && P == 'P' && T == 'T')
 		{
 			int textureSize = binaryReader.ReadInt32();
-			textureSize = (int) (1 * textureSize);
+			textureSize = 1 * textureSize;
 			
 			string materialName = binaryReader.ReadString();
 			materialName = BELVONIALocalizer.LocalizeTexture(materialName);
