@@ -29,7 +29,7 @@ public class BearReturnScreen : PolarBowlerMenuScreen
 	public override void Initialize()
 	{
         ScoreboardManager.Singleton.DisableScoreBoard();
-        GameObject player = (GameObject) GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG);
+        GameObject player = GameObject.FindGameObjectWithTag(Definitions.PLAYER_TAG);
         if (player)
         {
             _mainCharacter = player.GetComponent<RegularCharacter>();
