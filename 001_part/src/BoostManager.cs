@@ -65,9 +65,8 @@ public class BoostManager: MonoBehaviour {
 			typeBoosts = ArcadeGameBoosts;
 		if(pIndex >= typeBoosts.Length)
 			Debug.LogError("Received out of bounds index parameter in GetBoostByIndex in BoostManager");
-		Boost returnBoost = typeBoosts[pIndex];
 		
-		return returnBoost;
+		return typeBoosts[pIndex];
 	}
 	
 	
