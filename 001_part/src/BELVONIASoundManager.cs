@@ -44,7 +44,7 @@ public class BELVONIASoundManager : MonoBehaviour
 	private bool _startFadeIn = false;
 	private bool _startFadeOut = false;
 	private float _fadeTime = 0;
-	private AudioClip _targetBackgoundMusic;
+	private AudioClip _targetBackgroundMusic;
 		
 	//	PROPERTIES
 	public static BELVONIASoundManager Instance
@@ -206,7 +206,7 @@ public class BELVONIASoundManager : MonoBehaviour
 		else if (_backgroundMusicSource.clip != pTargetMusic)
 		{	
 			_fadeTime = pTime;
-			_targetBackgoundMusic = pTargetMusic;
+			_targetBackgroundMusic = pTargetMusic;
 			_startFadeOut = true;
 		}
 	}
@@ -241,7 +241,7 @@ public class BELVONIASoundManager : MonoBehaviour
 			if (_backgroundMusicSource.volume < 0.1)
 			{
 				_startFadeOut = false;
-				BackgroundMusicAudioClip = _targetBackgoundMusic;
+				BackgroundMusicAudioClip = _targetBackgroundMusic;
 				_backgroundMusicSource.volume = 0;
 				_startFadeIn = true;
 			}
@@ -355,8 +355,7 @@ public class BELVONIASoundManager : MonoBehaviour
 		{	
 			string[] names = soundScript.Split(new char[]{SOUND_SCRIPT_SEPARATOR}, System.StringSplitOptions.RemoveEmptyEntries);
 			BELVONIASoundGroup group = GetSoundGroupByName(pSoundGroup);
-			BELVONIASoundChannel channel = group.PlaySoundList(names, priority, callback);
-			return channel;
+			return group.PlaySoundList(names, priority, callback);
 		}
 		
 		return null;
@@ -382,8 +381,7 @@ public class BELVONIASoundManager : MonoBehaviour
 		if (_isEnabled)
 		{
 			BELVONIASoundGroup group = GetSoundGroupByName(pSoundGroup);
-			BELVONIASoundChannel channel = group.PlaySoundList(pSounds, priority, callback);
-			return channel;
+			return group.PlaySoundList(pSounds, priority, callback);
 		}
 		return null;
 	}
@@ -408,9 +406,9 @@ public class BELVONIASoundManager : MonoBehaviour
 		return AddSoundGroup(soundGroupName, simultaneousSoundsInDefaultGroup, defaultSoundGroupCriteria);
 	}
 	
-	public BELVONIASoundGroup AddSoundGroup(string pName, int simultaneousSounds, BELVONIASoundGroup.Criterias priorityType)
+	public BELVONIASoundGroup AddSoundGroup(string pName, int simultaneousSounds, BELVONIASoundGroup.Criterias criteria)
 	{
-		BELVONIASoundGroup group = new BELVONIASoundGroup(pName, simultaneousSounds, priorityType);	
+		BELVONIASoundGroup group = new BELVONIASoundGroup(pName, simultaneousSounds, criteria);	
 		_soundGroups.Add(pName, group);
 		return group;
 	}
