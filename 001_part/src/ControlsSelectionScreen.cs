@@ -1,6 +1,6 @@
 /*
  * Pages through a set of DebugPanel prefabs and keeps one instantiated copy on screen. Next and
- * previous move an index that InstatiateCurrentPanel wraps around; it applies and destroys the old
+ * previous move an index that InstantiateCurrentPanel wraps around; it applies and destroys the old
  * copy before creating the new one. Back applies the shown panel and leaves. Reset restores
  * defaults on every panel and leaves without applying. Both exits go to boost selection in arcade
  * play and to the main menu otherwise.
@@ -47,12 +47,12 @@ public class ControlsSelectionScreen : PolarBowlerMenuScreen
 			Debug.Log ("The reset button of the screen has not been assigneed");
 		}
 		
-		InstatiateCurrentPanel ();
+		InstantiateCurrentPanel ();
 		
 		base.Start ();
 	}
 	
-	private void InstatiateCurrentPanel ()
+	private void InstantiateCurrentPanel ()
 	{
 		// Wraps the index in both directions: with 3 panels, 3 becomes 0 and -1 becomes 2. With no
 		// panels, nothing is created.
@@ -90,10 +90,10 @@ public class ControlsSelectionScreen : PolarBowlerMenuScreen
 	{
 		if (sender == nextButton) {
 			_currentPanelIndex++;
-			InstatiateCurrentPanel ();
+			InstantiateCurrentPanel ();
 		} else if (sender == prevButton) {
 			_currentPanelIndex--;
-			InstatiateCurrentPanel ();
+			InstantiateCurrentPanel ();
 		} else if (sender == backButton) {
 			_currentPanel.ApplyChanges ();
 			Destroy (_currentPanel.gameObject);
