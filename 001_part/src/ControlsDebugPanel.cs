@@ -40,7 +40,7 @@ public class ControlsDebugPanel : DebugPanel
 		if (tiltSensitivityText)
 			tiltSensitivityText.Text = TiltControl.TILT_STEER_POWER.ToString();
 		
-		SetTitleText();
+		SyncCheckGroup();
 	}
 
 	public void OnButtonPressedDelegate (FPLUITap sender)
@@ -81,7 +81,7 @@ public class ControlsDebugPanel : DebugPanel
 		// Saved on every tap. If the sender matches none of the three checkboxes, the unchanged
 		// selection is written again.
 		PlayerPrefsKeys.SaveInt(PlayerPrefsKeys.SELECTED_CONTROL_KEY, (int)HudControlsScreen.selectedControl);
-		SetTitleText();
+		SyncCheckGroup();
 	}
 
 	/// <summary>
@@ -127,7 +127,7 @@ public class ControlsDebugPanel : DebugPanel
 	/// This only syncs the check group's selection, and only when the inherited titleText is set; a
 	/// scheme outside the three cases leaves the group as it is.
 	/// </summary>
-	private void SetTitleText()
+	private void SyncCheckGroup()
 	{
 		if(titleText)
 		{
@@ -146,6 +146,6 @@ public class ControlsDebugPanel : DebugPanel
 	/// </summary>
 	void Update()
 	{
-		SetTitleText();
+		SyncCheckGroup();
 	}
 }
