@@ -631,7 +631,7 @@ public abstract class Character : MonoBehaviour
 	{
 		if (RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.IsRoundWithBoost())
 		{
-			cratesController.CreateRamdomCrater();
+			cratesController.CreateRandomCrater();
 		}
 	}
 	#endregion

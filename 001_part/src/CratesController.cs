@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class CratesController : MonoBehaviour
 {
     private const int CRATE_TUTORIAL_SPOT = 22;
-    private const int MAXIMUS_NUMBER_OF_TUTORIAL_CRATES = 1;
+    private const int MAXIMUM_NUMBER_OF_TUTORIAL_CRATES = 1;
 
     public GameObject[] craterSpots;
     public GameObject[] cratersPrefabs;
@@ -54,15 +54,15 @@ public class CratesController : MonoBehaviour
         _purchasedCrate = CreateCrate(UnityEngine.Random.Range(0, cratersPrefabs.Length), spotIndex);
     }
 
-    public void CreateRamdomCrater()
+    public void CreateRandomCrater()
     {
         if (!IsCrateOnLane())
         {
-            CreateRamdomCrater(1);
+            CreateRandomCrater(1);
         }
     }
 
-    public void CreateRamdomCrater(int pQuantity)
+    public void CreateRandomCrater(int pQuantity)
     {
         DestroyCurrentCraters();
         if (!IsCrateOnLane() && craterSpots.Length > 0 && cratersPrefabs.Length > 0)
@@ -86,7 +86,7 @@ public class CratesController : MonoBehaviour
 
     public void GenerateTutorialCrate()
     {
-        if (_currentNumberOfTutorialCrates < MAXIMUS_NUMBER_OF_TUTORIAL_CRATES)
+        if (_currentNumberOfTutorialCrates < MAXIMUM_NUMBER_OF_TUTORIAL_CRATES)
         {
             _currentSpots.Add(CreateCrate(0, CRATE_TUTORIAL_SPOT));
             _currentNumberOfTutorialCrates++;
