@@ -246,7 +246,7 @@ public class CrateSelector : PolarBowlerMenuScreen
                     textPanelContainer.enabled = true;
                 }
                 numberOfCrates--;
-                MovePrizaAnimation();
+                MovePrizeAnimation();
                 BELVONIASoundManager.Instance.PlaySFX(Definitions.UNLOCK_BOX_TAP);
                 if (promoCrateButton && BrandBoostManager.campaingAvailable && !RegularGameplayManager.Singleton.GameType.Equals("mp")
                                                                              && TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP)
@@ -355,11 +355,11 @@ public class CrateSelector : PolarBowlerMenuScreen
         int amountOfPrizes = CratePrizeManager.GetAmountOfPrizes();
         float[] probabilityArray = new float[amountOfPrizes];
         float totalProbability = 0.0f;
-        CratePrize crateAtual = null;
+        CratePrize currentPrize = null;
         for (int i = 0; i < CratePrizeManager.GetAmountOfPrizes(); ++i)
         {
-            crateAtual = CratePrizeManager.GetPrizeByIndex(i);
-            probabilityArray[i] = crateAtual.ProbabilityOfAppearance;
+            currentPrize = CratePrizeManager.GetPrizeByIndex(i);
+            probabilityArray[i] = currentPrize.ProbabilityOfAppearance;
             totalProbability += probabilityArray[i];
         }
 
@@ -377,7 +377,7 @@ public class CrateSelector : PolarBowlerMenuScreen
     /// <summary>
     /// met to move the animation to demonstrate the prize
     /// </summary>
-    protected void MovePrizaAnimation()
+    protected void MovePrizeAnimation()
     {
         CratePrizeManager.GetPrizeByIndex(_randomPrizeIndex).AddToPlayerInventory(RegularGameplayManager.Singleton.CurrentPlayer);
         iTween.MoveTo(currentCrate.prizeContainer.gameObject, iTween.Hash("position", endAnimationPoint.transform.position, "time", 1f, "oncomplete", "OnCompleteAnimation", "oncompletetarget", gameObject));
