@@ -103,13 +103,13 @@ public class DateHelper
 				// Walks forward at most six days to the first day, on or after the base, with the
 				// target's weekday. If that is the base day and the time has already passed, the
 				// +7 below moves it to the next week.
-				DateTime dateToFirstCard = pBaseDate;
-				while (dateToFirstCard.DayOfWeek != pMoveDate.DayOfWeek)
+				DateTime firstMatchingDay = pBaseDate;
+				while (firstMatchingDay.DayOfWeek != pMoveDate.DayOfWeek)
 				{
-					dateToFirstCard = dateToFirstCard.AddDays(1);
+					firstMatchingDay = firstMatchingDay.AddDays(1);
 				}
 
-				result = new DateTime(dateToFirstCard.Year, dateToFirstCard.Month, dateToFirstCard.Day, pMoveDate.Hour, pMoveDate.Minute, pMoveDate.Second);
+				result = new DateTime(firstMatchingDay.Year, firstMatchingDay.Month, firstMatchingDay.Day, pMoveDate.Hour, pMoveDate.Minute, pMoveDate.Second);
 				
 				if (result < pBaseDate)
 				{
