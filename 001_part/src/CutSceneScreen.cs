@@ -53,7 +53,7 @@ public class CutSceneScreen : PolarBowlerMenuScreen
         {
             if (_colorArray == null)
             {
-                _colorArray = new Color[2];
+                _colorArray = new Color[AMOUNT_OF_COLORS];
                 _colorArray[0] = Color.blue;
                 _colorArray[1] = Color.green;
             }
