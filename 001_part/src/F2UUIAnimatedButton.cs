@@ -272,7 +272,7 @@ public class F2UUIAnimatedButton : F2UUIButtonBase, SelectableComponent
     {
         if (_highlightSprites == null || _highlightSprites.Length == 0)
         {
-            HandleColorForSingleSprite(Sprite, 1.8f, 0);
+            HandleColorForSingleSprite(Sprite, SelectableComponentHighlight.DEFAULT_HIGHLIGHT, 0);
         }
         else
         {
