@@ -183,8 +183,8 @@ public class F2UUIUtils
 
     public static float GetFitScale(Vector2 originalSize, Vector2 fitSize, FitAxes fitAxes = FitAxes.Both, FitMode fitMode = FitMode.FitIn)
     {
-        float wRatio = fitSize.x / ((float)originalSize.x);
-        float hRatio = fitSize.y / ((float)originalSize.y);
+        float wRatio = fitSize.x / originalSize.x;
+        float hRatio = fitSize.y / originalSize.y;
 
         float scale = 1;
 
