@@ -438,15 +438,13 @@ public class F2UXML : F2UTag {
 	
 	public void SaveToPlayerPrefs(string key)
 	{
-		string xmlString = GetXMLString();
 		// Stores the whole XML text under key, the entry LoadFromPlayerPrefs reads back.
-		PlayerPrefs.SetString(key, xmlString);
+		PlayerPrefs.SetString(key, GetXMLString());
 	}
 	
 	public void LoadFromPlayerPrefs(string key)
 	{
 		// A missing key gives the empty string, which LoadXml rejects, so Load throws.
-		string xmlString = PlayerPrefs.GetString(key);
-		Load(xmlString);
+		Load(PlayerPrefs.GetString(key));
 	}
 }
