@@ -21,7 +21,7 @@ public class Definitions {
     public const string NEWEST_CREATED_DATE = "NewestCreatedDate";
     public const string COMPLETED_GAMES_KEY = "CompletedGames";
     public const string COLLECTED_CRATES_KEY = "CollectedCrates";
-    public const string POPPED_BALLONS_KEY = "PoppedBalloons";
+    public const string POPPED_BALLOONS_KEY = "PoppedBalloons";
     public const string HAS_FALLEN_IN_GUTTER_KEY = "FellInGutter";
     public const string FIRST_APPLICATION_LAUNCH = "FirstAppLaunch";
     public const string APPLICATION_ON_HOLD_TIME = "ApplicationOnHoldTime";
