@@ -31,7 +31,7 @@ public class FPLUIAnchor : BELVONIAAnimatedObject
 	{
 		if (_sprite == null)
 		{
-			_sprite = (BELVONIASprite)GetComponent<BELVONIASprite>();
+			_sprite = GetComponent<BELVONIASprite>();
 		}
 		
 		UpdateAnchor ();

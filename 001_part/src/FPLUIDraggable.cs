@@ -94,7 +94,7 @@ public class FPLUIDraggable : FPLUIComponent
 
 	protected virtual void Awake() {
 		if (!_sprite) {
-			_sprite = (BELVONIASprite)GetComponent<BELVONIASprite>();
+			_sprite = GetComponent<BELVONIASprite>();
 		}
 	}
 

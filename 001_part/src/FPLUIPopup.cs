@@ -58,7 +58,7 @@ public class FPLUIPopup : MonoBehaviour
 	{
 		if (!_popupAnimatedSprite)
 		{
-			_popupAnimatedSprite = (BELVONIAAnimatedSprite)GetComponent<BELVONIAAnimatedSprite>();
+			_popupAnimatedSprite = GetComponent<BELVONIAAnimatedSprite>();
 		}
 		
 		if (_popupAnimatedSprite && _state == PopupState.Hidden) {

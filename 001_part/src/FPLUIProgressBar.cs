@@ -38,7 +38,7 @@ public class FPLUIProgressBar : MonoBehaviour
 	private void Awake()
 	{
 		if (!_animatedSprite) {
-			_animatedSprite = (BELVONIAAnimatedSprite)GetComponent<BELVONIAAnimatedSprite>();
+			_animatedSprite = GetComponent<BELVONIAAnimatedSprite>();
 			_animatedSprite.resetAnimationWhenBecameVisible = false;
 		}
 	}

@@ -135,7 +135,7 @@ public class FPLUISlider : FPLUIComponent, SelectableComponent
 	{
 		if (!_animatedSprite)
 		{
-			_animatedSprite = (BELVONIAAnimatedSprite)GetComponent<BELVONIAAnimatedSprite>();
+			_animatedSprite = GetComponent<BELVONIAAnimatedSprite>();
 		}
 		
 		if (_animatedSprite && !_hitArea) {
