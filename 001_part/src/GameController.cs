@@ -22,7 +22,7 @@ public class GameController : MonoBehaviour
 
     public GameObject CreateMenuManager()
     {
-        GameObject menuController = (GameObject)GameObject.FindGameObjectWithTag(Definitions.MENU_CONTROLLER_TAG);
+        GameObject menuController = GameObject.FindGameObjectWithTag(Definitions.MENU_CONTROLLER_TAG);
         if (menuController == null)
         {
             menuController = GameObject.Instantiate(this.menuManager) as GameObject;
