@@ -9,14 +9,14 @@ public class FPLUIResolutionController : MonoBehaviour
 	private void Start ()
 	{
 		if (background) {
-			Vector2 leftTop = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 0.0f));
-			Vector2 rightBottom = Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 1.0f));
+			Vector2 leftBottom = Camera.main.ViewportToWorldPoint(new Vector3(0.0f, 0.0f));
+			Vector2 rightTop = Camera.main.ViewportToWorldPoint(new Vector3(1.0f, 1.0f));
 			
-			float worldLeftBorder = leftTop.x;
-			float worldBottomBorder = leftTop.y;
+			float worldLeftBorder = leftBottom.x;
+			float worldBottomBorder = leftBottom.y;
 			
-			float worldRightBorder = rightBottom.x;
-			float worldTopBorder = rightBottom.y;
+			float worldRightBorder = rightTop.x;
+			float worldTopBorder = rightTop.y;
 			
 			float worldWidth = worldRightBorder - worldLeftBorder;
 			float worldHeight = worldTopBorder - worldBottomBorder;
