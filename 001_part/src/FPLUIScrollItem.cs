@@ -24,11 +24,11 @@ public class FPLUIScrollItem : MonoBehaviour
 	{
 		if ( !_sprite )
 		{
-			Transform spriteTranform = transform.Find( HIT_AREA_SPRITE_NAME );
+			Transform spriteTransform = transform.Find( HIT_AREA_SPRITE_NAME );
 			
-			if ( spriteTranform )
+			if ( spriteTransform )
 			{
-				_sprite = spriteTranform.GetComponent<BELVONIASprite>();
+				_sprite = spriteTransform.GetComponent<BELVONIASprite>();
 			}
 		}
 	}
