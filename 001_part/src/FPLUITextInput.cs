@@ -98,7 +98,7 @@ public class FPLUITextInput : FPLUIComponent
 			
 			Vector2 position = new Vector2( _sprite.transform.position.x - scale.x/2, _sprite.transform.position.y + scale.y /2 );
 			Vector3 worldPosition = FPLUIUtils.WorldPointToScreenPoint( position );
-			Vector3 worldSize = FPLUIUtils.WordSizeToScreenSize( scale );
+			Vector3 worldSize = FPLUIUtils.WorldSizeToScreenSize( scale );
 			Rect rect = new Rect( worldPosition.x, worldPosition.y, worldSize.x, worldSize.y );
 			
 			//set skin

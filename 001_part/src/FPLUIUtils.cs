@@ -38,7 +38,7 @@ public class FPLUIUtils
 	}
 
 	
-	public static Vector2 WordSizeToScreenSize( Vector2 worldSize )
+	public static Vector2 WorldSizeToScreenSize( Vector2 worldSize )
 	{
 		Vector3 screenSize = Camera.main.WorldToScreenPoint( worldSize );
 		
