@@ -97,9 +97,9 @@ public class FPLUITextInput : FPLUIComponent
 			scale.Scale( _sprite.transform.lossyScale );
 			
 			Vector2 position = new Vector2( _sprite.transform.position.x - scale.x/2, _sprite.transform.position.y + scale.y /2 );
-			Vector3 worldPosition = FPLUIUtils.WorldPointToScreenPoint( position );
-			Vector3 worldSize = FPLUIUtils.WorldSizeToScreenSize( scale );
-			Rect rect = new Rect( worldPosition.x, worldPosition.y, worldSize.x, worldSize.y );
+			Vector3 screenPosition = FPLUIUtils.WorldPointToScreenPoint( position );
+			Vector3 screenSize = FPLUIUtils.WorldSizeToScreenSize( scale );
+			Rect rect = new Rect( screenPosition.x, screenPosition.y, screenSize.x, screenSize.y );
 			
 			//set skin
 			if ( _guiSkin != null )
