@@ -32,9 +32,7 @@ public class FPLUIUtils
 	{
 		Vector3 worldPointES = new Vector3( worldPoint.x, -worldPoint.y, 0 );
 		
-		Vector3 result = (Vector2)Camera.main.WorldToScreenPoint( worldPointES );
-		
-		return result;
+		return (Vector2)Camera.main.WorldToScreenPoint( worldPointES );
 	}
 
 	
@@ -48,9 +46,7 @@ public class FPLUIUtils
 	
 	public static Vector2 GetMousePosition()
 	{
-		Vector3 position = Camera.main.ScreenToWorldPoint( F2UUIUtils.GetScreenMousePosition() );
-		
-		return (Vector2) position;
+		return (Vector2) Camera.main.ScreenToWorldPoint( F2UUIUtils.GetScreenMousePosition() );
 	}
 	
 
@@ -129,11 +125,8 @@ public class FPLUIUtils
 		
 		animationGameObject = new GameObject( "BELVONIAAnimatedSprite", BELVONIA_ANIMATED_SPRITE_COMPONENTS ) { transform = { position = new Vector3( 0, 0, DEFAULT_OBJECTS_Z ) } };
 		
-		//initialize animated sprite component
-		BELVONIAAnimatedSprite animationComponent = animationGameObject.GetComponent<BELVONIAAnimatedSprite>();
-		
 		//returns the AnimatedSprite component
-		return animationComponent;
+		return animationGameObject.GetComponent<BELVONIAAnimatedSprite>();
 	}
 	
 	
