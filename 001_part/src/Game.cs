@@ -14,7 +14,7 @@ public class Game {
 	private int _currentMultiplier 			= 1;
 	private int _polarScore					= 0;
 	private int _currentpinHitBonus			= 0;
-	private int _currentStrikeMultiplier	= 0;
+	private int _currentStrikeBonus			= 0;
 	private int _currentBoostBonus			= 0;
 	private int _currentSpareBonus			= 0;
 	private int _currentTipItBonus			= 0;
@@ -32,9 +32,9 @@ public class Game {
 	Dictionary<int, string> scoreDetailsReversed 	= new Dictionary<int, string>();
 
 	public static int PIN_BONUS 			= 	10;
-	public static int	STTRIKE_BONUS		=	5000;
+	public static int	STRIKE_BONUS		=	5000;
 	public static int BONUS_PER_BUMPER_HIT	=	500;
-	public static int BONUS_PER_TIP_TI_PIN	=	1000;
+	public static int BONUS_PER_TIP_IT_PIN	=	1000;
 	private int _boostPerRound				= 	-1;
 
 
@@ -173,7 +173,7 @@ public class Game {
 		PolarBowlerUtils.PrintMessage ("multiplierBonus" + _multiplierBonus);
 		PolarBowlerUtils.PrintMessage ("velocityBonus" + _velocityBonus);
 		PolarBowlerUtils.PrintMessage ("pinHitBonus" + _currentpinHitBonus);
-		PolarBowlerUtils.PrintMessage ("strikeBonus" + _currentStrikeMultiplier);				
+		PolarBowlerUtils.PrintMessage ("strikeBonus" + _currentStrikeBonus);				
 		PolarBowlerUtils.PrintMessage ("tipItBonus" + _currentTipItBonus);
 		PolarBowlerUtils.PrintMessage ("spareBonus" + _currentSpareBonus);
 		PolarBowlerUtils.PrintMessage ("bumperBonus" + _currentBumperBonus);
@@ -182,7 +182,7 @@ public class Game {
 		scoreDetails.Add ("multiplier", 		_multiplierBonus);
 		scoreDetails.Add ("boostBonus", 		_currentBoostBonus);
 		scoreDetails.Add ("pinHitBonus", 		_currentpinHitBonus);
-		scoreDetails.Add ("strikeBonus", 		_currentStrikeMultiplier);
+		scoreDetails.Add ("strikeBonus", 		_currentStrikeBonus);
 		scoreDetails.Add ("spareBonus", 		_currentSpareBonus);
 		scoreDetails.Add ("tipItBonus", 		_currentTipItBonus);
 		scoreDetails.Add ("velocityMultiplier", _velocityBonus);
@@ -203,14 +203,14 @@ public class Game {
 	{
 		if (_currentRound != 0 && _currentTurn == 1 && pNumberOfPins == MAX_PINS && _playerScores[_currentRound - 1].IsStrike) 
 		{
-			_playerScores[_currentRound].StrikeBonus = _playerScores[_currentRound - 1 ].StrikeBonus + STTRIKE_BONUS;
+			_playerScores[_currentRound].StrikeBonus = _playerScores[_currentRound - 1 ].StrikeBonus + STRIKE_BONUS;
 		} 
 		else if (_currentTurn == 1 && pNumberOfPins == MAX_PINS) 
 		{
-			_playerScores [_currentRound].StrikeBonus = STTRIKE_BONUS;
+			_playerScores [_currentRound].StrikeBonus = STRIKE_BONUS;
 		}
 
-		_currentStrikeMultiplier = _currentStrikeMultiplier + _playerScores[_currentRound].StrikeBonus;
+		_currentStrikeBonus = _currentStrikeBonus + _playerScores[_currentRound].StrikeBonus;
 	}
 
 	public void AddPinHitByPinBonus(int pNumberOfHits)
@@ -325,7 +325,7 @@ public class Game {
 			{
 				_pinsWithTipItBonus.Add(pPin);
 			}
-			_currentTipItBonus = _currentTipItBonus + (_pinsWithTipItBonus.Count) *BONUS_PER_TIP_TI_PIN;
+			_currentTipItBonus = _currentTipItBonus + (_pinsWithTipItBonus.Count) *BONUS_PER_TIP_IT_PIN;
 		} else
 		{
 			_currentTipItBonus = _currentTipItBonus;
@@ -340,7 +340,7 @@ public class Game {
 			_currentBumperBonus = pBumperHits * BONUS_PER_BUMPER_HIT;
 		}
 		scoreDetails.Add ("bumperBonus", 		_currentBumperBonus);
-		finalScore = _velocityBonus + _multiplierBonus + _currentStrikeMultiplier + _currentpinHitBonus + _currentBoostBonus + _currentSpareBonus + _currentBumperBonus + _currentTipItBonus;
+		finalScore = _velocityBonus + _multiplierBonus + _currentStrikeBonus + _currentpinHitBonus + _currentBoostBonus + _currentSpareBonus + _currentBumperBonus + _currentTipItBonus;
 		_polarScore = finalScore;
 		scoreDetails ["roundScore"] = finalScore;
 		scoreDetails ["totalScore"] = _polarScore;
