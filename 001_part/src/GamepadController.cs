@@ -57,7 +57,7 @@ public class GamepadController : MonoBehaviour
     {
         while(true)
         {
-            yield return new WaitForSeconds(5f);
+            yield return new WaitForSeconds(TIME_TO_CHECK_FOR_CONTROLLER_CHANGE);
             _controllerReader = ControllerReaderFactory.Instance.ControllerReaderForCurrentController();
         }
     }
@@ -144,11 +144,11 @@ public class GamepadController : MonoBehaviour
         {
             verticalAxisValue = _controllerReader.GetButtonConsideringTimeScale(15, -1f);
         }
-        if(horizontalAxisValue < -0.2f)
+        if(horizontalAxisValue < -MINIMUM_AXIS_VALUE)
         {
             CallDelegate(1);
         }
-        else if(horizontalAxisValue > 0.2f)
+        else if(horizontalAxisValue > MINIMUM_AXIS_VALUE)
         {
             CallDelegate(0);
         }
@@ -156,11 +156,11 @@ public class GamepadController : MonoBehaviour
         {
             ClearHorizontal();
         }
-        if(verticalAxisValue < -0.2f)
+        if(verticalAxisValue < -MINIMUM_AXIS_VALUE)
         {
             CallDelegate(3);
         }
-        else if(verticalAxisValue > 0.2f)
+        else if(verticalAxisValue > MINIMUM_AXIS_VALUE)
         {
             CallDelegate(2);
         }
