@@ -14,14 +14,14 @@ public class HudControlRegularScreen : HudControlsScreen
 	private FPLUIButton _bumpersUIButton;
 	private bool _updateBoostNumber;
 	private GameObject _promoCrateInstance;
-	private bool _showFreeCreate = true;
+	private bool _showFreeCrate = true;
 	private bool _boostSelected;
 	private bool _startFinished;
 
 	public override void Start()
 	{		
 		BrandBoostManager.Singleton.CheckForCampaign();		
-		_showFreeCreate = true;
+		_showFreeCrate = true;
 		Physics.gravity = new Vector3(0, _regularBowlingGravity, 0);		
 		base.Start();
 		
@@ -148,11 +148,11 @@ public class HudControlRegularScreen : HudControlsScreen
 	
 	public override void Update () 
 	{	
-		if(BrandBoostManager.campaingAvailable && _showFreeCreate && !BrandBoostManager.Singleton.HideBannerThisSession 
+		if(BrandBoostManager.campaingAvailable && _showFreeCrate && !BrandBoostManager.Singleton.HideBannerThisSession 
 			&& TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP
 			&& RegularGameplayManager.Singleton.GameType.Equals("sp") && !RegularGameplayManager.Singleton.BearShot)
 		{
-			_showFreeCreate = false;
+			_showFreeCrate = false;
 			Debug.Log("Instantiante banner");
 			_promoCrateInstance = (GameObject)Instantiate(freeCrateAnimation);
 		}	
