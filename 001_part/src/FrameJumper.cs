@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class FrameJumper : MonoBehaviour 
 {
-    private ScoreboardManager _singleton;
+    private ScoreboardManager _scoreboardManager;
     public Texture[] _texturesArray;
     void Start()
     {
-        _singleton = ScoreboardManager.Singleton;
+        _scoreboardManager = ScoreboardManager.Singleton;
     }
     void Update()
     {
-        gameObject.renderer.material.mainTexture = _texturesArray[_singleton.CurrentFrame];
+        gameObject.renderer.material.mainTexture = _texturesArray[_scoreboardManager.CurrentFrame];
     }
 }
