@@ -120,16 +120,16 @@ public class MessageListener : MonoBehaviour
 	{
 		// Returns null when no tagged object exists. Every static method then does nothing, except
 		// FireEvent, which queues the event.
-		GameObject mlo = GameObject.FindGameObjectWithTag(Definitions.MESSAGE_LISTENER_TAG);
+		GameObject listenerObject = GameObject.FindGameObjectWithTag(Definitions.MESSAGE_LISTENER_TAG);
 		
-		MessageListener ml = null;
+		MessageListener listener = null;
 				
-		if (mlo)
-			ml = mlo.GetComponent<MessageListener>();
+		if (listenerObject)
+			listener = listenerObject.GetComponent<MessageListener>();
 		else if(Debug.isDebugBuild)
 			Debug.Log("MessageListener game object not found on the scene. No object was found with the tag " + Definitions.MESSAGE_LISTENER_TAG);
 		
-		return ml;
+		return listener;
 	}
 	
 	/// <summary>
@@ -137,10 +137,10 @@ public class MessageListener : MonoBehaviour
 	/// </summary>
 	public static void CancelCallBack ()
 	{
-		MessageListener mkt = GetInstanceFromScene();
-		if (mkt != null) 
+		MessageListener listener = GetInstanceFromScene();
+		if (listener != null) 
 		{
-			mkt._onMessagesLoaded = null;
+			listener._onMessagesLoaded = null;
 		}
 	}
 	
@@ -150,10 +150,10 @@ public class MessageListener : MonoBehaviour
 	/// </summary>
 	public static void HideMessages ()
 	{
-		MessageListener mkt = GetInstanceFromScene();
-		if (mkt != null) 
+		MessageListener listener = GetInstanceFromScene();
+		if (listener != null) 
 		{
-			mkt.HideActiveMessages ();
+			listener.HideActiveMessages ();
 		}
 	}
 	
@@ -165,11 +165,11 @@ public class MessageListener : MonoBehaviour
 	/// </param>
 	public static void LoadAllMessages (OnMessagesLoaded callback)
 	{
-		MessageListener mkt = GetInstanceFromScene();
-		if (mkt != null) 
+		MessageListener listener = GetInstanceFromScene();
+		if (listener != null) 
 		{
-			mkt.RetrieveMessages ();
-			mkt._onMessagesLoaded = callback;
+			listener.RetrieveMessages ();
+			listener._onMessagesLoaded = callback;
 		}
 	}
 	
@@ -237,10 +237,10 @@ public class MessageListener : MonoBehaviour
 			_eventQueue.Clear();
 		}
 		
-		MessageListener mkt = GetInstanceFromScene();
-		if (mkt != null && mkt.Initialized)
+		MessageListener listener = GetInstanceFromScene();
+		if (listener != null && listener.Initialized)
 		{
-			mkt.DisplayPendingMessagesForEvent(trigger);
+			listener.DisplayPendingMessagesForEvent(trigger);
 		}
 		else
 		{
@@ -256,23 +256,23 @@ public class MessageListener : MonoBehaviour
 		if(Debug.isDebugBuild)
 			Debug.Log("Deleting previous messages");
 		
-		MessageListener ml = GetInstanceFromScene();
-		if (ml != null)
+		MessageListener listener = GetInstanceFromScene();
+		if (listener != null)
 		{
-			foreach (PBMessage message in ml._activeMessages)
+			foreach (PBMessage message in listener._activeMessages)
 			{
 				message.Cleanup ();
 			}
 			
-			ml._activeMessages.Clear ();
-			ml._messagesToDisplay.Clear ();
+			listener._activeMessages.Clear ();
+			listener._messagesToDisplay.Clear ();
 			
 			// Runs after the list is cleared, so textures held only by the cleaned-up messages can
 			// be released.
 			Resources.UnloadUnusedAssets();
 			
 			// Marks the listener not ready, so later events queue until the next load completes.
-			ml._messagesReady = false;
+			listener._messagesReady = false;
 		}
 	}
 	
