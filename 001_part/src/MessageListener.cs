@@ -203,7 +203,7 @@ public class MessageListener : MonoBehaviour
 			
 				float timeInterval = (float)ts.TotalSeconds;
 			
-				if(timeInterval >= 86400f)
+				if(timeInterval >= Definitions.TIME_INTERVAL_FOR_CHECKING_MESSAGES)
 				{
 					expired = true;	
 				}
