@@ -305,8 +305,7 @@ public class MessageListener : MonoBehaviour
 			deviceSpecificSuffix = deviceSpecificSuffix + "&" + Definitions.MESSAGE_SYSTEM_SCREEN_HEIGHT_PARAMETER + "=" + Screen.height + "&" +
 															Definitions.MESSAGE_SYSTEM_SCREEN_WIDTH_PARAMETER + "=" + Screen.width;
 		}
-		string url = MessageSystemURLHelperDefinitions.BaseURL + deviceSpecificSuffix; 
-		return url;
+		return MessageSystemURLHelperDefinitions.BaseURL + deviceSpecificSuffix; 
 	}
 	
 	/// <summary>
@@ -447,9 +446,7 @@ public class MessageListener : MonoBehaviour
 					List<PBMessage> retrievedMessages = new List<PBMessage>();
 					for(int i = 0; i < arrayList.Count; ++i)
 					{
-						object jsonobject = arrayList[i];
-					
-						Hashtable hashtable = jsonobject as Hashtable;
+						Hashtable hashtable = arrayList[i] as Hashtable;
 						
 						PBMessage newMessage = PBMessageFactory.CreateMessageWithHashtable (hashtable);
 						if (newMessage != null)
