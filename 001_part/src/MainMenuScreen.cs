@@ -209,7 +209,7 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 		if(_waitingForGameCenterAuthentication)
 		{
 			
-			if(CheckForTimeout(60, _gameCenterStartTime))
+			if(CheckForTimeout(Definitions.GAME_CENTER_AUTHENTICATION_TIMEOUT, _gameCenterStartTime))
 			{
 				_waitingForGameCenterAuthentication = false;
 				_authenticatingFromButton = false;
@@ -222,11 +222,11 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
 			}
 		}else if(_waitingForMessageSystem) {
 			
-			if(CheckForTimeout(60, _messageSystemStartTime)) {
+			if(CheckForTimeout(Definitions.MESSAGE_SYSTEM_TIMEOUT, _messageSystemStartTime)) {
 
 				_waitingForMessageSystem = false;
 				OnMessagesLoaded(null);
-				PolarBowlerUtils.PrintWarning("Message System timeout! Main Menu waited more than " + 60f + " seconds!");
+				PolarBowlerUtils.PrintWarning("Message System timeout! Main Menu waited more than " + Definitions.MESSAGE_SYSTEM_TIMEOUT + " seconds!");
 			}
 		}
 
