@@ -482,9 +482,9 @@ public class MainMenuScreen : PolarBowlerMenuScreen {
         if ( _uiEnabled ) {
             
 			if(!PlayerPrefs.HasKey(Definitions.TUTORIAL_STATE) || PlayerPrefs.GetInt(Definitions.TUTORIAL_STATE)
-				< 14){
+				< (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP){
 				
-				PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, 14);
+				PlayerPrefs.SetInt(Definitions.TUTORIAL_STATE, (int)TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP);
 				
 				TutorialManager.Singleton.CurrentPhase = TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP;
 				TutorialManager.Singleton.GamePaused = true;
