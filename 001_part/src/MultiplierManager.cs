@@ -23,8 +23,7 @@ public class MultiplierManager : MonoBehaviour {
 		if(index >= multipliers.Length) {
 			Debug.LogError("Received out of bounds index parameter in GetMultiplierByIndex in MultiplierManager");
 		}
-		Multiplier multiplier = multipliers[index];
-		return multiplier;
+		return multipliers[index];
 	}
 	
 	public int GetAmountOfMultipliers() {
