@@ -113,11 +113,11 @@ public class MultiplayerScorecardMenuScreen : PolarBowlerMenuScreen
 	
 	private string _bestScoreP1 = string.Empty;
 	private string _secondScoreP1 = string.Empty;
-	private string _thirtScoreP1 = string.Empty;
+	private string _thirdScoreP1 = string.Empty;
 	
 	private string _bestScoreP2 = string.Empty;
 	private string _secondScoreP2 = string.Empty;
-	private string _thirtScoreP2 = string.Empty;
+	private string _thirdScoreP2 = string.Empty;
 	
 	private Dictionary<string, int> dictionaryP1;
 	private Dictionary<string, int> dictionaryP2;
@@ -128,7 +128,7 @@ public class MultiplayerScorecardMenuScreen : PolarBowlerMenuScreen
 	private bool _animationEndedP1 = false;
 	private bool _animationEndedP2 = false;
 	
-	private bool _countAudioStoped = false;
+	private bool _countAudioStopped = false;
 	#endregion
 	#region PUBLIC METHODS
 	public override void Start()
@@ -293,7 +293,7 @@ public class MultiplayerScorecardMenuScreen : PolarBowlerMenuScreen
 			
 				animatedDataPlayer1Text1.Text = BELVONIALocalizer.LocalizeText(_bestScoreP1);
 				animatedDataPlayer1Text2.Text = BELVONIALocalizer.LocalizeText(_secondScoreP1);
-				animatedDataPlayer1Text3.Text = BELVONIALocalizer.LocalizeText(_thirtScoreP1);
+				animatedDataPlayer1Text3.Text = BELVONIALocalizer.LocalizeText(_thirdScoreP1);
 				animatedDataPlayer1Text4.Text = BELVONIALocalizer.LocalizeText(OTHER_B_TXT);
 				
 				animatedScoreDataPlayer1Text1.Text = _itemsScoreP1[_itemsScoreP1.Count-1].ToString();
@@ -324,7 +324,7 @@ public class MultiplayerScorecardMenuScreen : PolarBowlerMenuScreen
 				
 				animatedDataPlayer2Text1.Text = BELVONIALocalizer.LocalizeText(_bestScoreP2);
 				animatedDataPlayer2Text2.Text = BELVONIALocalizer.LocalizeText(_secondScoreP2);
-				animatedDataPlayer2Text3.Text = BELVONIALocalizer.LocalizeText(_thirtScoreP2);
+				animatedDataPlayer2Text3.Text = BELVONIALocalizer.LocalizeText(_thirdScoreP2);
 				animatedDataPlayer2Text4.Text = BELVONIALocalizer.LocalizeText(OTHER_B_TXT);
 				
 				animatedScoreDataPlayer2Text1.Text = _itemsScoreP2[_itemsScoreP2.Count-1].ToString();
@@ -382,9 +382,9 @@ public class MultiplayerScorecardMenuScreen : PolarBowlerMenuScreen
 			_animationEndedP2 = true;
 		}
 
-		if(_countAudioChannel != null && _animationEndedP1 && _animationEndedP2 && !_countAudioStoped)
+		if(_countAudioChannel != null && _animationEndedP1 && _animationEndedP2 && !_countAudioStopped)
 		{
-			_countAudioStoped = true;
+			_countAudioStopped = true;
 			stopSFXs();
 		}
 	}
@@ -574,13 +574,13 @@ public class MultiplayerScorecardMenuScreen : PolarBowlerMenuScreen
 			{
 				_bestScoreP1 = strBest;
 				_secondScoreP1 = strSecond;
-				_thirtScoreP1 = strThird;
+				_thirdScoreP1 = strThird;
 			}
 			else
 			{
 				_bestScoreP2 = strBest;
 				_secondScoreP2 = strSecond;
-				_thirtScoreP2 = strThird;
+				_thirdScoreP2 = strThird;
 			}
 		}
 	}	
