@@ -20,16 +20,16 @@ public class HudControlsArcadeScreen : HudControlsScreen
 		
 		if(MenuManager.selectedLevelInstance)
 		{			
-			PathActivator[] pathActivator = MenuManager.selectedLevelInstance.GetComponentsInChildren<PathActivator>();			
-			PathDeactivator[] pathDeactivator = MenuManager.selectedLevelInstance.GetComponentsInChildren<PathDeactivator>();	
+			PathActivator[] pathActivators = MenuManager.selectedLevelInstance.GetComponentsInChildren<PathActivator>();			
+			PathDeactivator[] pathDeactivators = MenuManager.selectedLevelInstance.GetComponentsInChildren<PathDeactivator>();	
 			
-			foreach(PathActivator pathActivated in pathActivator)
+			foreach(PathActivator pathActivator in pathActivators)
 			{
-				pathActivated.available = true;				
+				pathActivator.available = true;				
 			}
-			foreach(PathDeactivator pathDeactivated in pathDeactivator)
+			foreach(PathDeactivator pathDeactivator in pathDeactivators)
 			{
-				pathDeactivated.available = true;	
+				pathDeactivator.available = true;	
 			}
 		}
 
