@@ -50,11 +50,11 @@ public class LocalLeaderBoardManager {
 			}
 		}
 
-		string scoreFromFile = string.Empty;
+		string topScoresText = string.Empty;
 		for (int i = 0; i < TopScores.Count; i++) {
-			scoreFromFile += TopScores[i].First + " ";
+			topScoresText += TopScores[i].First + " ";
 		}
-		Debug.LogWarning(scoreFromFile);
+		Debug.LogWarning(topScoresText);
 		SaveScoresToFile();
 	}
 	
