@@ -120,16 +120,16 @@ public class MessageListener : MonoBehaviour
 	{
 		// Returns null when no tagged object exists. Every static method then does nothing, except
 		// FireEvent, which queues the event.
-		GameObject mlo = GameObject.FindGameObjectWithTag(Definitions.MESSAGE_LISTENER_TAG);
+		GameObject listenerObject = GameObject.FindGameObjectWithTag(Definitions.MESSAGE_LISTENER_TAG);
 		
-		MessageListener ml = null;
+		MessageListener listener = null;
 				
-		if (mlo)
-			ml = mlo.GetComponent<MessageListener>();
+		if (listenerObject)
+			listener = listenerObject.GetComponent<MessageListener>();
 		else if(Debug.isDebugBuild)
 			Debug.Log("MessageListener game object not found on the scene. No object was found with the tag " + Definitions.MESSAGE_LISTENER_TAG);
 		
-		return ml;
+		return listener;
 	}
 	
 	/// <summary>
@@ -137,10 +137,10 @@ public class MessageListener : MonoBehaviour
 	/// </summary>
 	public static void CancelCallBack ()
 	{
-		MessageListener mkt = GetInstanceFromScene();
-		if (mkt != null) 
+		MessageListener listener = GetInstanceFromScene();
+		if (listener != null) 
 		{
-			mkt._onMessagesLoaded = null;
+			listener._onMessagesLoaded = null;
 		}
 	}
 	
@@ -150,10 +150,10 @@ public class MessageListener : MonoBehaviour
 	/// </summary>
 	public static void HideMessages ()
 	{
-		MessageListener mkt = GetInstanceFromScene();
-		if (mkt != null) 
+		MessageListener listener = GetInstanceFromScene();
+		if (listener != null) 
 		{
-			mkt.HideActiveMessages ();
+			listener.HideActiveMessages ();
 		}
 	}
 	
@@ -165,11 +165,11 @@ public class MessageListener : MonoBehaviour
 	/// </param>
 	public static void LoadAllMessages (OnMessagesLoaded callback)
 	{
-		MessageListener mkt = GetInstanceFromScene();
-		if (mkt != null) 
+		MessageListener listener = GetInstanceFromScene();
+		if (listener != null) 
 		{
-			mkt.RetrieveMessages ();
-			mkt._onMessagesLoaded = callback;
+			listener.RetrieveMessages ();
+			listener._onMessagesLoaded = callback;
 		}
 	}
 	
@@ -203,7 +203,7 @@ public class MessageListener : MonoBehaviour
 			
 				float timeInterval = (float)ts.TotalSeconds;
 			
-				if(timeInterval >= 86400f)
+				if(timeInterval >= Definitions.TIME_INTERVAL_FOR_CHECKING_MESSAGES)
 				{
 					expired = true;	
 				}
@@ -237,10 +237,10 @@ public class MessageListener : MonoBehaviour
 			_eventQueue.Clear();
 		}
 		
-		MessageListener mkt = GetInstanceFromScene();
-		if (mkt != null && mkt.Initialized)
+		MessageListener listener = GetInstanceFromScene();
+		if (listener != null && listener.Initialized)
 		{
-			mkt.DisplayPendingMessagesForEvent(trigger);
+			listener.DisplayPendingMessagesForEvent(trigger);
 		}
 		else
 		{
@@ -256,23 +256,23 @@ public class MessageListener : MonoBehaviour
 		if(Debug.isDebugBuild)
 			Debug.Log("Deleting previous messages");
 		
-		MessageListener ml = GetInstanceFromScene();
-		if (ml != null)
+		MessageListener listener = GetInstanceFromScene();
+		if (listener != null)
 		{
-			foreach (PBMessage message in ml._activeMessages)
+			foreach (PBMessage message in listener._activeMessages)
 			{
 				message.Cleanup ();
 			}
 			
-			ml._activeMessages.Clear ();
-			ml._messagesToDisplay.Clear ();
+			listener._activeMessages.Clear ();
+			listener._messagesToDisplay.Clear ();
 			
 			// Runs after the list is cleared, so textures held only by the cleaned-up messages can
 			// be released.
 			Resources.UnloadUnusedAssets();
 			
 			// Marks the listener not ready, so later events queue until the next load completes.
-			ml._messagesReady = false;
+			listener._messagesReady = false;
 		}
 	}
 	
@@ -305,8 +305,7 @@ public class MessageListener : MonoBehaviour
 			deviceSpecificSuffix = deviceSpecificSuffix + "&" + Definitions.MESSAGE_SYSTEM_SCREEN_HEIGHT_PARAMETER + "=" + Screen.height + "&" +
 															Definitions.MESSAGE_SYSTEM_SCREEN_WIDTH_PARAMETER + "=" + Screen.width;
 		}
-		string url = MessageSystemURLHelperDefinitions.BaseURL + deviceSpecificSuffix; 
-		return url;
+		return MessageSystemURLHelperDefinitions.BaseURL + deviceSpecificSuffix; 
 	}
 	
 	/// <summary>
@@ -447,9 +446,7 @@ public class MessageListener : MonoBehaviour
 					List<PBMessage> retrievedMessages = new List<PBMessage>();
 					for(int i = 0; i < arrayList.Count; ++i)
 					{
-						object jsonobject = arrayList[i];
-					
-						Hashtable hashtable = jsonobject as Hashtable;
+						Hashtable hashtable = arrayList[i] as Hashtable;
 						
 						PBMessage newMessage = PBMessageFactory.CreateMessageWithHashtable (hashtable);
 						if (newMessage != null)
