@@ -20,13 +20,13 @@ public class ReturnBear : MonoBehaviour
 	public Renderer bearRenderer;
 	private int _badAnimationIndex 			= 	0;
 	private int _goodAnimationIndex 		= 	0;
-	private int _excelentAnimationIndex;
+	private int _excellentAnimationIndex;
 	private FollowBall _camera;
 	private bool _didFinishReturn 			= 	false;
 	private ConstantForce _force;
 	public const float RETURN_TIME = 12f;
 	private float _initTime;
-	private Vector3 _initialPosiion;
+	private Vector3 _initialPosition;
 	private Quaternion _initialRotation;
 	private const string BEAR_IDLE_ANIM_NAME = "bear_idle_anim";
 	private string _currentAnimationName = BEAR_IDLE_ANIM_NAME;
@@ -55,8 +55,8 @@ public class ReturnBear : MonoBehaviour
 			SetAnimation (_goodShootAnimations, _goodAnimationIndex);
 			_goodAnimationIndex++;
 		} else if (performance == RoundScore.SHOOT_PERFORMANCE.EXCELLENT_SHOOT) {
-			SetAnimation (_excellentShootAnimation, _excelentAnimationIndex);
-			_excelentAnimationIndex++;
+			SetAnimation (_excellentShootAnimation, _excellentAnimationIndex);
+			_excellentAnimationIndex++;
 		}
 
 		transform.position = initialPoint.position;
@@ -81,7 +81,7 @@ public class ReturnBear : MonoBehaviour
 
 	public void Reset()
 	{
-		transform.position = _initialPosiion;
+		transform.position = _initialPosition;
 		transform.rotation = _initialRotation;
 		_didFinishReturn = false;
 		_didFinishReturn = true;
@@ -109,15 +109,15 @@ public class ReturnBear : MonoBehaviour
 	private void SetAnimation(string[] pAnimationNames, int pIndex)
 	{
 		if (pAnimationNames != null && pAnimationNames.Length > 0) {
-			int randomAnim = pIndex % pAnimationNames.Length;
-			if(regularBear.animation.GetClip(pAnimationNames[randomAnim]))
+			int animIndex = pIndex % pAnimationNames.Length;
+			if(regularBear.animation.GetClip(pAnimationNames[animIndex]))
 			{
-				_currentAnimationName = pAnimationNames[randomAnim];
-				regularBear.animation.CrossFade(pAnimationNames[randomAnim]);
+				_currentAnimationName = pAnimationNames[animIndex];
+				regularBear.animation.CrossFade(pAnimationNames[animIndex]);
 			}
 			else
 			{
-				PolarBowlerUtils.PrintWarning("There is not animations called " + pAnimationNames[randomAnim] + " on the return bear");
+				PolarBowlerUtils.PrintWarning("There is not animations called " + pAnimationNames[animIndex] + " on the return bear");
 			}
 		} else {
 			PolarBowlerUtils.PrintWarning ("There is a problem with one of the animations array in the return bear");
@@ -126,7 +126,7 @@ public class ReturnBear : MonoBehaviour
 
 	void Start()
 	{
-		_initialPosiion = transform.position;
+		_initialPosition = transform.position;
 		_initialRotation = transform.rotation;
 		Deactivate ();
 	}
