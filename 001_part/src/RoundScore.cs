@@ -13,7 +13,7 @@ public class RoundScore
 	private int		_strikeBonus;
 	private int 	_currentBoostBonus;
 	private int		_currentpinHitBonus;
-	private SHOOT_PERFORMANCE _performace;
+	private SHOOT_PERFORMANCE _performance;
 	private int		_totalScore				= -1;
 
 	public RoundScore()
@@ -78,8 +78,8 @@ public class RoundScore
 
 	public SHOOT_PERFORMANCE Performance
 	{
-		get {return _performace;}
-		set {_performace = value;}
+		get {return _performance;}
+		set {_performance = value;}
 	}
 
 	public int GetShotScore(int pIndex)
@@ -109,17 +109,17 @@ public class RoundScore
 		{
 			if (pShoot == 0) {
 				if (pPins == All_PINS) {
-					_performace = SHOOT_PERFORMANCE.EXCELLENT_SHOOT;
+					_performance = SHOOT_PERFORMANCE.EXCELLENT_SHOOT;
 				} else if (pPins > OVER_HALF) {
-					_performace = SHOOT_PERFORMANCE.GOOD_SHOOT;
+					_performance = SHOOT_PERFORMANCE.GOOD_SHOOT;
 				} else {
-					_performace = SHOOT_PERFORMANCE.BAD_SHOOT;
+					_performance = SHOOT_PERFORMANCE.BAD_SHOOT;
 				}
 			} else if (pShoot == 1) {
 				if (totalShootScore > 8) {
-					_performace = SHOOT_PERFORMANCE.GOOD_SHOOT;
+					_performance = SHOOT_PERFORMANCE.GOOD_SHOOT;
 				} else {
-					_performace = SHOOT_PERFORMANCE.BAD_SHOOT;
+					_performance = SHOOT_PERFORMANCE.BAD_SHOOT;
 				}
 			}
 		} else { //GOOD THE TENTH ROUND
@@ -127,29 +127,29 @@ public class RoundScore
 			if (pShoot == 0) {
 				
 				if (pPins == All_PINS) {
-					_performace = SHOOT_PERFORMANCE.EXCELLENT_SHOOT;
+					_performance = SHOOT_PERFORMANCE.EXCELLENT_SHOOT;
 					needReset = true;
 				} else if (pPins > OVER_HALF) {
-					_performace = SHOOT_PERFORMANCE.GOOD_SHOOT;
+					_performance = SHOOT_PERFORMANCE.GOOD_SHOOT;
 				} else {
-					_performace = SHOOT_PERFORMANCE.BAD_SHOOT;
+					_performance = SHOOT_PERFORMANCE.BAD_SHOOT;
 				}
 			} else if (pShoot == 1) {
 				if (needReset) {
 					needReset = false;
 					if (pPins == All_PINS) {
-						_performace = SHOOT_PERFORMANCE.EXCELLENT_SHOOT;
+						_performance = SHOOT_PERFORMANCE.EXCELLENT_SHOOT;
 						needReset = true;
 					} else if (pPins > OVER_HALF) {
-						_performace = SHOOT_PERFORMANCE.GOOD_SHOOT;
+						_performance = SHOOT_PERFORMANCE.GOOD_SHOOT;
 					} else {
-						_performace = SHOOT_PERFORMANCE.BAD_SHOOT;
+						_performance = SHOOT_PERFORMANCE.BAD_SHOOT;
 					}
 				} else {
 					if (totalShootScore > 8) {
-						_performace = SHOOT_PERFORMANCE.GOOD_SHOOT;
+						_performance = SHOOT_PERFORMANCE.GOOD_SHOOT;
 					} else {
-						_performace = SHOOT_PERFORMANCE.BAD_SHOOT;
+						_performance = SHOOT_PERFORMANCE.BAD_SHOOT;
 					}
 					needReset = true;
 				}
@@ -157,23 +157,23 @@ public class RoundScore
 				if (needReset) {
 					needReset = false;
 					if (pPins == All_PINS) {
-						_performace = SHOOT_PERFORMANCE.EXCELLENT_SHOOT;
+						_performance = SHOOT_PERFORMANCE.EXCELLENT_SHOOT;
 						needReset = true;
 					} else if (pPins > OVER_HALF) {
-						_performace = SHOOT_PERFORMANCE.GOOD_SHOOT;
+						_performance = SHOOT_PERFORMANCE.GOOD_SHOOT;
 					} else {
-						_performace = SHOOT_PERFORMANCE.BAD_SHOOT;
+						_performance = SHOOT_PERFORMANCE.BAD_SHOOT;
 					}
 				} else {
 					if (totalShootScore > 8) {
-						_performace = SHOOT_PERFORMANCE.GOOD_SHOOT;
+						_performance = SHOOT_PERFORMANCE.GOOD_SHOOT;
 					} else {
-						_performace = SHOOT_PERFORMANCE.BAD_SHOOT;
+						_performance = SHOOT_PERFORMANCE.BAD_SHOOT;
 					}
 					needReset = true;
 				}
 			} else {
-				_performace = SHOOT_PERFORMANCE.BAD_SHOOT;
+				_performance = SHOOT_PERFORMANCE.BAD_SHOOT;
 			}
 		}
 	}
