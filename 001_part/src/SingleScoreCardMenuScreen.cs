@@ -41,7 +41,7 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 	private List<String> _scoreItemsNames = null;
 	private string _bestScore;
 	private string _secondScore;
-	private string _thirtScore;
+	private string _thirdScore;
 	private Dictionary<string, int> dictionary;
 
 	private BELVONIASoundChannel _countAudioChannel;
@@ -165,7 +165,7 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 				_playingScoreComponent = true;
 				animatedDataText1.Text = BELVONIALocalizer.LocalizeText(_bestScore);
 				animatedDataText2.Text = BELVONIALocalizer.LocalizeText(_secondScore);
-				animatedDataText3.Text = BELVONIALocalizer.LocalizeText(_thirtScore);
+				animatedDataText3.Text = BELVONIALocalizer.LocalizeText(_thirdScore);
 				animatedDataText4.Text = BELVONIALocalizer.LocalizeText(OTHER_B_TXT);
 				animatedScoreDataText1.Text = _itemsScore[_itemsScore.Count - 1].ToString();
 				animatedScoreDataText2.Text = _itemsScore[_itemsScore.Count - 2].ToString();
@@ -265,7 +265,7 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 		bool pinHitFound = false;
 		bool strikeFound = false;
 		bool spareFound = false;
-		bool tittItFound = false;
+		bool tipItFound = false;
 		bool velocityFound = false;
 		bool bowlingFound = false;
 		for(int i = 1; i <= 3; i++){
@@ -279,7 +279,7 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 					_secondScore = MULTIPLIER_B_TXT;
 					break;
 				case 3:
-					_thirtScore = MULTIPLIER_B_TXT;
+					_thirdScore = MULTIPLIER_B_TXT;
 					break;
 				}
 			}else if(dictionary[BOOST_BONUS] == _itemsScore[_itemsScore.Count - i] && !boostFound) {
@@ -292,7 +292,7 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 					_secondScore = BOOST_B_TXT;
 					break;
 				case 3:
-					_thirtScore = BOOST_B_TXT;
+					_thirdScore = BOOST_B_TXT;
 					break;
 				}
 			}else if(dictionary[PIN_HIT_BONUS] == _itemsScore[_itemsScore.Count - i] && !pinHitFound) {
@@ -305,7 +305,7 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 					_secondScore = PIN_HIT_B_TXT;
 					break;
 				case 3:
-					_thirtScore = PIN_HIT_B_TXT;
+					_thirdScore = PIN_HIT_B_TXT;
 					break;
 				}
 			}else if(dictionary[STRIKE_BONUS] == _itemsScore[_itemsScore.Count - i] && !strikeFound) {
@@ -318,7 +318,7 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 					_secondScore = STRIKE_B_TXT;
 					break;
 				case 3:
-					_thirtScore = STRIKE_B_TXT;
+					_thirdScore = STRIKE_B_TXT;
 					break;
 				}
 			}else if(dictionary[SPARE_BONUS] == _itemsScore[_itemsScore.Count - i] && !spareFound){
@@ -331,11 +331,11 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 					_secondScore = SPARE_B_TXT;
 					break;
 				case 3:
-					_thirtScore = SPARE_B_TXT;
+					_thirdScore = SPARE_B_TXT;
 					break;
 				}
-			}else if(dictionary[TIP_IT_BONUS] == _itemsScore[_itemsScore.Count - i] && !tittItFound){
-				tittItFound = true;
+			}else if(dictionary[TIP_IT_BONUS] == _itemsScore[_itemsScore.Count - i] && !tipItFound){
+				tipItFound = true;
 				switch(i){
 				case 1:
 					_bestScore = TIP_IT_B_TXT;
@@ -344,7 +344,7 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 					_secondScore = TIP_IT_B_TXT;
 					break;
 				case 3:
-					_thirtScore = TIP_IT_B_TXT;
+					_thirdScore = TIP_IT_B_TXT;
 					break;
 				}
 			}else if(dictionary[VELOCITY_MULTIPLIER] == _itemsScore[_itemsScore.Count - i] && !velocityFound){
@@ -357,7 +357,7 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 					_secondScore = VELOCITY_B_TXT;
 					break;
 				case 3:
-					_thirtScore = VELOCITY_B_TXT;
+					_thirdScore = VELOCITY_B_TXT;
 					break;
 				}
 			}else if(RegularGameplayManager.Singleton.GetPlayer(0).PlayerGame.PlayerScores[LAST_SCORE_INDEX].TotalScore == _itemsScore[_itemsScore.Count - i] && !bowlingFound){
@@ -370,7 +370,7 @@ public class SingleScoreCardMenuScreen : PolarBowlerMenuScreen {
 					_secondScore = BOWLING_B_TXT;
 					break;
 				case 3:
-					_thirtScore = BOWLING_B_TXT;
+					_thirdScore = BOWLING_B_TXT;
 					break;
 				}
 			}
