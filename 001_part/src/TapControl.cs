@@ -19,7 +19,7 @@ public class TapControl : ControlScheme
 
     #region private attributes
     private int _leftDownButtonFingerIndex = -1;
-    private int _rigthDownButtonFingerIndex = -1;
+    private int _rightDownButtonFingerIndex = -1;
     private bool _rightDownButtonPressed = false;
     private bool _leftDownButtonPressed = false;
     private Color _originalLeftColor;
@@ -88,9 +88,9 @@ public class TapControl : ControlScheme
 			visualSteerLeft.Color = _originalLeftColor;
         }
 		
-		if (_controlsActivated && _rightDownButtonPressed && fingerIndex == _rigthDownButtonFingerIndex)
+		if (_controlsActivated && _rightDownButtonPressed && fingerIndex == _rightDownButtonFingerIndex)
         {
-            _rigthDownButtonFingerIndex = -1;
+            _rightDownButtonFingerIndex = -1;
             _rightDownButtonPressed = false;
             _orientation = 0;
 			visualSteerRight.Color = _originalRightColor;
@@ -160,7 +160,7 @@ public class TapControl : ControlScheme
         }
         if (_controlsActivated && _rightDownButtonPressed && RightKeyUp())
         {
-            _rigthDownButtonFingerIndex = -1;
+            _rightDownButtonFingerIndex = -1;
             _rightDownButtonPressed = false;
             if (_leftDownButtonPressed)
             {
@@ -233,7 +233,7 @@ public class TapControl : ControlScheme
             else if (_controlsActivated && _steerRightButton.HitTest(fingerPos))
             {
                 _rightDownButtonPressed = true;
-                _rigthDownButtonFingerIndex = fingerIndex;
+                _rightDownButtonFingerIndex = fingerIndex;
                 _orientation = 1;
                 if (!_PC_MAC_Mode)
                 {
