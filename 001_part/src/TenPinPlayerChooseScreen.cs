@@ -12,11 +12,11 @@ public class TenPinPlayerChooseScreen : MonoBehaviour {
 	}
 	
 	private void CreateButtons(){
-        backButton.OnClick += LoadEpisodesScence;
+        backButton.OnClick += LoadEpisodesScene;
         tenPinGameButton.OnClick += LoadTenPinGame;
 	}
 
-    private void LoadEpisodesScence(FPLUIAnimatedButton sender){
+    private void LoadEpisodesScene(FPLUIAnimatedButton sender){
 		Application.LoadLevel(Definitions.MAIN_MENU_SCENE_NAME);
 	}
 
