@@ -42,7 +42,7 @@ public class SnowGunPowerUp : Boost {
 
     public void Shoot() {
 		GameObject[] allPins;
-		allPins = GameObject.FindGameObjectsWithTag("Pin");
+		allPins = GameObject.FindGameObjectsWithTag(Definitions.PIN_TAG);
 		GameObject closestPin = null;
 		float currDist = 0;
 		foreach (GameObject go in allPins) {	
