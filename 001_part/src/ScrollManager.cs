@@ -176,8 +176,8 @@ public class ScrollManager : MonoBehaviour {
 	
 	private void CalculateScale(Transform item){
 		if(item){
-			var pos2ScreenSpace = item.position.x;
-			var distance = Mathf.Abs(pos2ScreenSpace - referencePoint.transform.position.x);
+			var itemX = item.position.x;
+			var distance = Mathf.Abs(itemX - referencePoint.transform.position.x);
 			var value = 0f;		
 			value =  1- (distance*2);
 			if(value < 0){
