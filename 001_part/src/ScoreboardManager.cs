@@ -197,7 +197,7 @@ public class ScoreboardManager : MonoBehaviour
 				}
 			}
 			
-			if(droppedPins == 10)
+			if(droppedPins == _maxPins)
 			{
 				playerScores[currentRound].IsStrike = true;
 				playerScores[currentRound].SetShotScore(0 , droppedPins);
@@ -248,7 +248,7 @@ public class ScoreboardManager : MonoBehaviour
 		}
 		else if(currentTurn == 2)
 		{
-			if(!playerScores[currentRound].IsStrike && playerScores[currentRound].GetShotScore(0)+ droppedPins == 10)
+			if(!playerScores[currentRound].IsStrike && playerScores[currentRound].GetShotScore(0)+ droppedPins == _maxPins)
 			{
 				playerScores[currentRound].IsSpare = true;
 			}
@@ -323,7 +323,7 @@ public class ScoreboardManager : MonoBehaviour
 		{
 
 			// FIRST SHOT RENDERING
-			if(pPlayerScores[i].GetShotScore(0) == 10)
+			if(pPlayerScores[i].GetShotScore(0) == _maxPins)
 			{
 				SetScoreForFrame(i, 0, "X");
 			}
@@ -539,12 +539,12 @@ public class ScoreboardManager : MonoBehaviour
 
 		Debug.Log("SCORE: " + pCurrentRound + " " + pCurrentTurn +   " " +pScore);
 		
-		if(pScore == 10 || (pCurrentTurn > 1 && 
-		   roundScore.GetShotScore(pCurrentTurn - 2) + pScore == 10 && 
-		   (roundScore.GetShotScore(pCurrentTurn - 2) != 10 || roundScore.GetShotScore(pCurrentTurn - 1) == 10)))
+		if(pScore == _maxPins || (pCurrentTurn > 1 && 
+		   roundScore.GetShotScore(pCurrentTurn - 2) + pScore == _maxPins && 
+		   (roundScore.GetShotScore(pCurrentTurn - 2) != _maxPins || roundScore.GetShotScore(pCurrentTurn - 1) == _maxPins)))
 		{
 			if(pCurrentTurn == 1 || 
-			   (pCurrentRound == ScoreManager.Length -1 && pScore == 10 && (pCurrentTurn == 2 && roundScore.GetShotScore(0) == 10 || pCurrentTurn == 3 && (roundScore.GetShotScore(1) == 10 || roundScore.IsSpare))))
+			   (pCurrentRound == ScoreManager.Length -1 && pScore == _maxPins && (pCurrentTurn == 2 && roundScore.GetShotScore(0) == _maxPins || pCurrentTurn == 3 && (roundScore.GetShotScore(1) == _maxPins || roundScore.IsSpare))))
 			{
 				Debug.LogWarning("STRIKE");
 				score = "X";
