@@ -583,10 +583,10 @@ public class ScoreboardManager : MonoBehaviour
 		Game game = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame;
 		int round = (game.CurrentRound == _maxRounds ? game.CurrentRound - 1 : game.CurrentRound) ;
 		
-		string score = DetermineStringScoreForFrame(RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores, round, game.CurrentTurn, droppedPins);
+		string shotResult = DetermineStringScoreForFrame(RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.PlayerScores, round, game.CurrentTurn, droppedPins);
 
 		// Second we place it into the CurrentPlayerLastShotResult so it can be handle properly
-		RegularGameplayManager.Singleton.CurrentPlayerLastShotResult = score;
+		RegularGameplayManager.Singleton.CurrentPlayerLastShotResult = shotResult;
 
 		ForceSpare();
 		// Finally we let the HUD know that the score is validated so it can draw it.
