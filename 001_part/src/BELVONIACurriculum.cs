@@ -227,7 +227,7 @@ public class BELVONIACurriculum
 	
 	private BELVONIATag GetCurrentInactivity()
 	{
-		BELVONIATag inactivitiesTag = _curriculumController.GetInactivitesTag(_curriculumTag);
+		BELVONIATag inactivitiesTag = _curriculumController.GetInactivitiesTag(_curriculumTag);
 		if(inactivitiesTag != null)
 		{
 			List<BELVONIATag> inactivityList = inactivitiesTag.ChildrenList["Inactivity"];

@@ -30,7 +30,7 @@ public class BELVONIACurriculumController : MonoBehaviour
 		return pTag.Children[ACTIONS_TAG].ChildrenList[ACTION_TAG];
 	}
 
-	public virtual BELVONIATag GetInactivitesTag(BELVONIATag pCurriculumTag)
+	public virtual BELVONIATag GetInactivitiesTag(BELVONIATag pCurriculumTag)
 	{
 		return pCurriculumTag.Children.ContainsKey(INACTIVITIES_TAG) ? pCurriculumTag.Children[INACTIVITIES_TAG] : null;
 	}
