@@ -19,10 +19,10 @@ public class DigitalInputManager : MonoBehaviour
     IEnumerator SubscribeToInput()
     {
         yield return null;
-        GamepadController.Instance.SetAxisDelegete(JoystickAxis.AXIS_HORIZONTAL_POSITIVE, KeyRightPressed);
-        GamepadController.Instance.SetAxisDelegete(JoystickAxis.AXIS_HORIZONTAL_NEGATIVE, KeyLeftPressed);
-        GamepadController.Instance.SetAxisDelegete(JoystickAxis.AXIS_VERTICAL_POSITIVE, KeyUpPressed);
-        GamepadController.Instance.SetAxisDelegete(JoystickAxis.AXIS_VERTICAL_NEGATIVE, KeyDownPressed);
+        GamepadController.Instance.SetAxisDelegate(JoystickAxis.AXIS_HORIZONTAL_POSITIVE, KeyRightPressed);
+        GamepadController.Instance.SetAxisDelegate(JoystickAxis.AXIS_HORIZONTAL_NEGATIVE, KeyLeftPressed);
+        GamepadController.Instance.SetAxisDelegate(JoystickAxis.AXIS_VERTICAL_POSITIVE, KeyUpPressed);
+        GamepadController.Instance.SetAxisDelegate(JoystickAxis.AXIS_VERTICAL_NEGATIVE, KeyDownPressed);
         GamepadController.Instance.SetClearHorizontalAxisDelegate(ClearHorizontalKeys);
         GamepadController.Instance.SetClearVerticalAxisDelegate(ClearVerticalKeys);
     }

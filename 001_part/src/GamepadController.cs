@@ -309,7 +309,7 @@ public class GamepadController : MonoBehaviour
         axisDelegatesSlow[(int)pIndex] -= pDelegate;
     }
 
-    public void SetAxisDelegete(JoystickAxis pIndex, AxisDelegate pDelegate)
+    public void SetAxisDelegate(JoystickAxis pIndex, AxisDelegate pDelegate)
     {
         axisDelegates[(int)pIndex] += pDelegate;
     }
