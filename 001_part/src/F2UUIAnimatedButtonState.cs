@@ -27,7 +27,7 @@ public class F2UUIAnimatedButtonState : F2UState
 	
 	public virtual bool GoToDisabledState()
 	{
-		return _button.IsDisable2;
+		return _button.IsSelfDisabled;
 	}
 
 }

@@ -27,6 +27,6 @@ public class F2UUIButtonState : F2UState
 	
 	public virtual bool GoToDisabledState()
 	{
-		return _button.IsDisable2;
+		return _button.IsSelfDisabled;
 	}
 }

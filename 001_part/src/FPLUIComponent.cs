@@ -55,7 +55,7 @@ public class FPLUIComponent : MonoBehaviour
 		}
 	}
 	
-	public virtual bool IsDisable2 {
+	public virtual bool IsSelfDisabled {
 		get {
 			return _isDisable;
 		}
