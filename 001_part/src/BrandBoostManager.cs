@@ -49,7 +49,7 @@ public class BrandBoostManager : MonoBehaviour
 	/// <summary>
 	/// Static, so it is shared across scenes. It is written only by ExistCampaign.
 	/// </summary>
-	public static bool campaingAvailable = false;
+	public static bool campaignAvailable = false;
 	
 	public bool StopDrag 
 	{
@@ -216,9 +216,9 @@ public class BrandBoostManager : MonoBehaviour
 		// Only the exact string "true" sets the flag; null or any other value clears it.
 		if(pIsCampaignActive != null && pIsCampaignActive.Equals("true"))
 		{
-			campaingAvailable = true;
+			campaignAvailable = true;
 		}else{
-			campaingAvailable = false;
+			campaignAvailable = false;
 		}
 	}
 	public void StartBrandBoost()

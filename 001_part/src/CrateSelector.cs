@@ -90,7 +90,7 @@ public class CrateSelector : PolarBowlerMenuScreen
     private void FixedUpdate()
     {
         BrandBoostManager.Singleton.CheckForCampaign();
-        if (!BrandBoostManager.campaingAvailable)
+        if (!BrandBoostManager.campaignAvailable)
         {
             GetComponent<BELVONIAAnimatedSprite>().GotoAndStop("idle");
             closeButtonLabel.Text = BELVONIALocalizer.LocalizeText(CLOSE_BTN_TXT);
@@ -248,7 +248,7 @@ public class CrateSelector : PolarBowlerMenuScreen
                 numberOfCrates--;
                 MovePrizeAnimation();
                 BELVONIASoundManager.Instance.PlaySFX(Definitions.UNLOCK_BOX_TAP);
-                if (promoCrateButton && BrandBoostManager.campaingAvailable && !RegularGameplayManager.Singleton.GameType.Equals("mp")
+                if (promoCrateButton && BrandBoostManager.campaignAvailable && !RegularGameplayManager.Singleton.GameType.Equals("mp")
                                                                              && TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP)
                 {
                     GetComponent<BELVONIAAnimatedSprite>().GotoAndStop("close");
@@ -290,7 +290,7 @@ public class CrateSelector : PolarBowlerMenuScreen
         BrandBoostManager.Singleton.IsLoadedFromHud = false;
         if (PolarBowlerUtils.InternetConnectionAvailable())
         {
-            if (BrandBoostManager.campaingAvailable == true)
+            if (BrandBoostManager.campaignAvailable == true)
             {
                 BrandBoostManager.Singleton.OnBrandBoostFinished += OnBrandBoostFinished;
                 BrandBoostManager.Singleton.ShowBrandBoost();

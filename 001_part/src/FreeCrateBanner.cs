@@ -59,7 +59,7 @@ public class FreeCrateBanner : MonoBehaviour
     void FixedUpdate()
     {
         BrandBoostManager.Singleton.CheckForCampaign();
-        if (!BrandBoostManager.campaingAvailable)
+        if (!BrandBoostManager.campaignAvailable)
         {
             gameObject.SetActiveRecursively(false);
         }

@@ -148,7 +148,7 @@ public class HudControlRegularScreen : HudControlsScreen
 	
 	public override void Update () 
 	{	
-		if(BrandBoostManager.campaingAvailable && _showFreeCrate && !BrandBoostManager.Singleton.HideBannerThisSession 
+		if(BrandBoostManager.campaignAvailable && _showFreeCrate && !BrandBoostManager.Singleton.HideBannerThisSession 
 			&& TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.FISNISHED_STEP
 			&& RegularGameplayManager.Singleton.GameType.Equals("sp") && !RegularGameplayManager.Singleton.BearShot)
 		{

@@ -96,7 +96,7 @@ public class PurchaseAdsTests
 		EngineHost.Frame();
 		Assert.NotNull(GameObject.Find("pb_free_crate_banner(Clone)"));
 		GameSession.Run("wait 1");
-		Assert.False(BrandBoostManager.campaingAvailable);
+		Assert.False(BrandBoostManager.campaignAvailable);
 		Assert.Null(GameObject.Find("pb_free_crate_banner(Clone)"));
 	}
 
