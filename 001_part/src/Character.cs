@@ -530,7 +530,7 @@ public abstract class Character : MonoBehaviour
 		_motor.enabled = true;
 	}
 
-	public bool IsShoting()
+	public bool IsShooting()
 	{
 		return _shoot;
 	}

@@ -134,7 +134,7 @@ public class HudControlRegularScreen : HudControlsScreen
 	{
 		if(!pause && pauseButton.gameObject != null && pauseButton.gameObject.active && pauseButton.enabled && !pauseButton.IsDisable)
 		{
-			if(mainCharater == null || mainCharater.IsShoting())
+			if(mainCharater == null || mainCharater.IsShooting())
 			{
 				OnPauseButtonPress(pauseButton);
 			}
@@ -157,7 +157,7 @@ public class HudControlRegularScreen : HudControlsScreen
 			_promoCrateInstance = (GameObject)Instantiate(freeCrateAnimation);
 		}	
 		
-		if (mainCharater.IsShoting()) {		
+		if (mainCharater.IsShooting()) {		
 			if ( _hudButton && _hudButton.active)
 			{
 				_hudButton.SetActiveRecursively(false);
@@ -197,7 +197,7 @@ public class HudControlRegularScreen : HudControlsScreen
 			OnPauseButtonPress(pauseButton);
 		}
 		
-		if (mainCharater && (mainCharater.IsShoting () || mainCharater.IsDragging ())) {
+		if (mainCharater && (mainCharater.IsShooting () || mainCharater.IsDragging ())) {
 			purchasedCratesButton.Activate (false);
 			if(TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.BUY_CRATE_STEP){
 				TutorialManager.Singleton.HideGestureAnimation();
@@ -285,7 +285,7 @@ public class HudControlRegularScreen : HudControlsScreen
 	}
 
 	public override void SelectBoost(FPLUIButton sender){
-		if (!mainCharater.IsShoting() && !mainCharater.BearWasShoot()) {
+		if (!mainCharater.IsShooting() && !mainCharater.BearWasShoot()) {
 			_menuController.Goto (MenuManager.Screens.BOOST_SELECT);
 		}
 	}
@@ -354,7 +354,7 @@ public class HudControlRegularScreen : HudControlsScreen
 	private void OnGUI() {
 		if(selectedControl == HudControlsScreen.ControlsScheme.SLIDE)
 		{ // SLIDE IN BOTTON
-			if(mainCharater && (mainCharater.IsDragging() || !mainCharater.IsShoting()))
+			if(mainCharater && (mainCharater.IsDragging() || !mainCharater.IsShooting()))
 			{
 				_sliderControl.HideControls();
 			}				

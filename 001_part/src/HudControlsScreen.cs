@@ -271,7 +271,7 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 	public virtual void OnButtonPressed(FPLUIButton sender) {		
 		if (sender == pauseButton) {					
 			OnPauseButtonPress(sender);				
-		} else if (sender == choosePowerUp && !mainCharater.IsShoting()) {			
+		} else if (sender == choosePowerUp && !mainCharater.IsShooting()) {			
 			SelectBoost(sender);
 		}else if ( sender == cheatButton) {		
 			OnCheatButtonPress(sender);						

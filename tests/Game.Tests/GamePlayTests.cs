@@ -22,7 +22,7 @@ public class GamePlayTests
 		{
 			switch (MenuManager.saveScreen)
 			{
-			case MenuManager.Screens.INGAME_REGULAR when !Bear.IsShoting():
+			case MenuManager.Screens.INGAME_REGULAR when !Bear.IsShooting():
 				GameSession.Run("wait 0.5");
 				return;
 			case MenuManager.Screens.CUT_SCENE_SCREEN or MenuManager.Screens.RETURN_SCREEN:
@@ -44,8 +44,8 @@ public class GamePlayTests
 	{
 		int before = StandingPins().Count;
 		GameSession.Run($"drag Player {dx} -150", "wait 0.1");
-		Assert.True(Bear.IsShoting());
-		while (Bear.IsShoting() && !Bear.levelDone)
+		Assert.True(Bear.IsShooting());
+		while (Bear.IsShooting() && !Bear.levelDone)
 		{
 			GameSession.Run("wait 0.1");
 		}
@@ -110,7 +110,7 @@ public class GamePlayTests
 		Vector3 start = Bear.transform.position;
 
 		GameSession.Run("drag Player 0 -150", "wait 0.5");
-		Assert.True(Bear.IsShoting());
+		Assert.True(Bear.IsShooting());
 		Assert.True(Bear.transform.position.z > start.z);
 		GameSession.Run("key LeftArrow 1");
 		Assert.True(Bear.transform.position.x < start.x - 0.5f);
@@ -125,7 +125,7 @@ public class GamePlayTests
 
 		WaitForTheThrow();
 		Assert.Equal(MenuManager.Screens.INGAME_REGULAR, MenuManager.saveScreen);
-		Assert.False(Bear.IsShoting());
+		Assert.False(Bear.IsShooting());
 		Assert.Equal(start, Bear.transform.position);
 		Assert.Equal(10 - down, StandingPins().Count);
 	}
