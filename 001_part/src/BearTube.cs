@@ -108,7 +108,7 @@ public class BearTube : MonoBehaviour
 		inflateBear.gameObject.SetActiveRecursively(false);
 
         StopTraceAnimation();
-		StoptJetBoostAnimation();
+		StopJetBoostAnimation();
 		StopBalloonPopAnimation();
 
         if (GraphicsManager.currentQuality != GraphicsManager.CURRENT_QUALITY.LOW && backSnowParticlesAnimation)
@@ -522,7 +522,7 @@ public class BearTube : MonoBehaviour
         }
     }
 
-    public void StoptJetBoostAnimation()
+    public void StopJetBoostAnimation()
     {
         if (jetFireParticlesAnimation)
         {

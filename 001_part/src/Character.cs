@@ -616,7 +616,7 @@ public abstract class Character : MonoBehaviour
 	{
 		_speedPowerUpActive = false;
 		_powerUpSpecialCamera = false;
-		visualBear.StoptJetBoostAnimation();
+		visualBear.StopJetBoostAnimation();
 	}
 
 	private void PlayPowerUpAnimation(BearTube.BEAR_ANIMATION pAnimation)
