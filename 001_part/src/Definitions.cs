@@ -144,7 +144,7 @@ public class Definitions {
     #region OBJECT NAMES
 
     public static string PLAYER_NAME_TEXT_OBJECT_NAME = "player_name";
-    public static string STATIC_ENVIROMENT_NAME = "Static Enviroment";
+    public static string STATIC_ENVIRONMENT_NAME = "Static Enviroment";
     public static string PLAYER_NAME_LABEL = "CurrentPlayerNameLabel";
 
     #endregion

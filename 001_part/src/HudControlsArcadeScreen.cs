@@ -42,7 +42,7 @@ public class HudControlsArcadeScreen : HudControlsScreen
 		
 		HudControlsScreen.numberOfPins = _pins.Length;
 		levelProperties = MenuManager.selectedLevelInstance ? MenuManager.selectedLevelInstance.GetComponent<LevelProperties>() : null;
-		staticEnviroment = GameObject.Find(Definitions.STATIC_ENVIROMENT_NAME).transform;
+		staticEnviroment = GameObject.Find(Definitions.STATIC_ENVIRONMENT_NAME).transform;
 		if(levelProperties)
 		{
 			staticEnviroment.position = levelProperties.scenePosition;		
