@@ -61,7 +61,7 @@ public static class BELVONIALocalizer
 
 		Transform textTransform = pText.transform;
 		pText.Init(text, pText.Anchor, pText.Kerning, textTransform.localPosition, textTransform.localScale,
-			textTransform.localRotation.eulerAngles, pText.Color, pText.UseBottonColorGradient, pText.BottomColor);
+			textTransform.localRotation.eulerAngles, pText.Color, pText.UseBottomColorGradient, pText.BottomColor);
 		return true;
 	}
 

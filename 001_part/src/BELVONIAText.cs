@@ -69,7 +69,7 @@ public class BELVONIAText : MonoBehaviour
 
 	[SerializeField]
 	private bool _useBottonColorGradient = false;
-	public bool UseBottonColorGradient
+	public bool UseBottomColorGradient
 	{
 		get{ return _useBottonColorGradient; }
 		set{ _useBottonColorGradient = value; UpdateColors(); }
