@@ -36,7 +36,7 @@ public class HudControlsScreen : PolarBowlerMenuScreen
 	protected bool 	_stopDrag = false;
 	protected float _maxBearRotation = 30.0f;
 
-	#region PROPEIES
+	#region PROPERTIES
 	public bool StopDrag
 	{
 		get{

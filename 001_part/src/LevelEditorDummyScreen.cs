@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class LevelEditorDummyScreen : PolarBowlerMenuScreen {
-    #region Mono Bahevior methods
+    #region MonoBehaviour methods
     
     // Use this for initialization
     public override void Start () {
