@@ -227,17 +227,17 @@ public class PBUIMessage : PBMessage {
 
         Vector3[] vertices = new Vector3[4];
         Vector2 screenCenter = new Vector2(Screen.width / 2, Screen.height / 2);
-        float halfVertical = messageTexture.width / 2;
-        float halfHorizontal = messageTexture.height / 2;
-        float left = screenCenter.x - halfVertical;
-        float right = screenCenter.x + halfVertical;
-        float top = screenCenter.y - halfHorizontal;
-        float bottom = screenCenter.y + halfHorizontal;
+        float halfWidth = messageTexture.width / 2;
+        float halfHeight = messageTexture.height / 2;
+        float left = screenCenter.x - halfWidth;
+        float right = screenCenter.x + halfWidth;
+        float bottom = screenCenter.y - halfHeight;
+        float top = screenCenter.y + halfHeight;
 
-        Vector3 bottomLeft = new Vector3(left, top, 0);
-        Vector3 bottomRight = new Vector3(right, top, 0);
-        Vector3 topLeft = new Vector3(left, bottom, 0);
-        Vector3 topRight = new Vector3(right, bottom, 0);
+        Vector3 bottomLeft = new Vector3(left, bottom, 0);
+        Vector3 bottomRight = new Vector3(right, bottom, 0);
+        Vector3 topLeft = new Vector3(left, top, 0);
+        Vector3 topRight = new Vector3(right, top, 0);
 
         vertices[0] = Camera.main.ScreenToWorldPoint(bottomLeft);
         vertices[1] = Camera.main.ScreenToWorldPoint(bottomRight);
