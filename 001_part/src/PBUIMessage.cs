@@ -284,20 +284,20 @@ public class PBUIMessage : PBMessage {
     }
 
     public override bool ShouldBeDisplayed(PBMessage.PBMessageEvent currentEvent) {
-        bool successfulExtract = false;
+        bool shouldDisplay = false;
 
         if (base.ShouldBeDisplayed(currentEvent)) {
             if (currentEvent == _displayMessageEvent) {
                 if (!PlayerPrefs.HasKey("LastSimpleMessageDate")) {
-                    successfulExtract = true;
+                    shouldDisplay = true;
                 }
                 else {
                     DateTime now = DateTime.Now;
-                    string nowString = PlayerPrefs.GetString("LastSimpleMessageDate");
-                    long nowLong = long.Parse(nowString);
-                    DateTime previous = new DateTime(nowLong);
+                    string lastDateString = PlayerPrefs.GetString("LastSimpleMessageDate");
+                    long lastDateTicks = long.Parse(lastDateString);
+                    DateTime previous = new DateTime(lastDateTicks);
                     TimeSpan timeSpan = now - previous;
-                    successfulExtract = isTimeSpanCompleted(timeSpan);
+                    shouldDisplay = isTimeSpanCompleted(timeSpan);
                 }
             }
             else {
@@ -305,7 +305,7 @@ public class PBUIMessage : PBMessage {
                     _displayMessageEvent + ". The message will not show up");
             }
         }
-        return successfulExtract;
+        return shouldDisplay;
     }
 
     public override void Display() {
