@@ -28,7 +28,7 @@ public class PBUIMessage : PBMessage {
         string messageName = hashtable["name"] as string;
         PBMessageEnvelope messageEnvelope = PBMessageEnvelope.CreateFromHashTable(hashtable["envelope"] as Hashtable);
         string payloadString = hashtable["payload"] as string;
-        Hashtable messagePayLoad = BELVONIAMiniJsonExtensions.hashtableFromJson(payloadString); ;
+        Hashtable messagePayLoad = BELVONIAMiniJsonExtensions.hashtableFromJson(payloadString);
         _name = messageName;
         _envelope = messageEnvelope;
         ConstructWithData(messageName, messageEnvelope, messagePayLoad);
@@ -90,7 +90,7 @@ public class PBUIMessage : PBMessage {
 
             _messageDisplayFrequency = GetFrequencyFromString(payloadData["maxFreq"] as string);
             _displayMessageEvent = GetEventFromString(payloadData["trigger"] as string);
-            ArrayList imagesArray = payloadData["images"] as ArrayList; ;
+            ArrayList imagesArray = payloadData["images"] as ArrayList;
             ParseImages(imagesArray);
 
 
