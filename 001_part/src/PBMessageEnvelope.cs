@@ -38,13 +38,11 @@ public class PBMessageEnvelope
 		_signature = signature;
 		
 		DateTime origin = new DateTime(1970,1,1);
-		DateTime createdDate = origin.AddSeconds(_createdDateTicks);
-		_createdDate = createdDate;
+		_createdDate = origin.AddSeconds(_createdDateTicks);
 		
 		if ( expirationTicks > 0 )
 		{
-			DateTime expirationDate = origin.AddSeconds(_expirationDateTicks);
-			_expirationDate = expirationDate;	
+			_expirationDate = origin.AddSeconds(_expirationDateTicks);	
 		}
 		else
 		{
