@@ -39,9 +39,7 @@ public class PBNotificationsMessage : PBMessage {
             foreach (object notificationObject in notificationList) {
                 Hashtable notification = notificationObject as Hashtable;
 
-                GameLocalNotification localNotification = null;
-
-                localNotification = AndroidSingleLocalNotification.CreateFromHashTable(notification);
+                GameLocalNotification localNotification = AndroidSingleLocalNotification.CreateFromHashTable(notification);
                 if (localNotification != null) {
                     _localNotifications.Add(localNotification);
                 }
