@@ -82,8 +82,6 @@ public class PBSingleLocalNotification : GameLocalNotification {
             int badgeNumber = Int32.Parse(badgeNumberObject.ToString());
             string soundName = string.Empty;
             
-            soundName = string.Empty;
-            
             string eventInfo = notificationObject["eventInfo"] as string;
 
             returnNotification = new PBSingleLocalNotification (id, alertBody, alertAction, date, badgeNumber,
