@@ -80,7 +80,7 @@ public class Pin : MonoBehaviour
 		//Check if the rigidbody exists on the object
 		if(rigidbody)
 		{
-			//No sleeps or gravity for pins, enter on physics on "StartPhysicas()"
+			//No sleeps or gravity for pins, enter on physics on "StartsPhysics()"
 			rigidbody.Sleep();
 			rigidbody.useGravity = false;
 		}
@@ -150,7 +150,7 @@ public class Pin : MonoBehaviour
 	/// <summary>
 	/// Raises the collision with character event.
 	/// </summary>
-	public void OnCollisionWithCharacter(bool characterCollition)
+	public void OnCollisionWithCharacter(bool characterCollision)
 	{	
 		//This condition is here in case that multiple colliders hits the same pin
 		if(!_down)
@@ -175,7 +175,7 @@ public class Pin : MonoBehaviour
 			if(playSound)
 			{
 				//It's the same player pin the one that throw the snowball or any other object (teddy bear)
-				if(characterCollition) //the pin was hit by the player himself (ball or bear)
+				if(characterCollision) //the pin was hit by the player himself (ball or bear)
 				{
 					BELVONIASoundManager.Instance.PlaySFX(Definitions.PINS_SINGLE_HIT, BELVONIASoundChannel.Priorities.Low);
 				}
