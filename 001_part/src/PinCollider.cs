@@ -40,9 +40,9 @@ public class PinCollider : MonoBehaviour
 		{		
 			pCol.gameObject.GetComponent<Pin>().OnCollisionWithCharacter(true);
 			//We apply the force on every contact point of the collision
-			foreach (ContactPoint collisionNormal in pCol.contacts)
+			foreach (ContactPoint contact in pCol.contacts)
 			{											
-				pCol.rigidbody.AddForceAtPosition(collisionNormal.normal*motor.movement.velocity.magnitude*this.rigidbody.mass*-1,collisionNormal.point);
+				pCol.rigidbody.AddForceAtPosition(contact.normal*motor.movement.velocity.magnitude*this.rigidbody.mass*-1,contact.point);
 				//Re-enable gravity
 				pCol.rigidbody.useGravity = true;
 			}				
