@@ -119,9 +119,9 @@ public class PolarBowlerUtils
             // The array includes pObject itself. Object.Destroy defers the actual removal to the
             // end of the frame.
             lChildren = pObject.GetComponentsInChildren<Transform>();
-            foreach(Transform lTranform in lChildren)
+            foreach(Transform lTransform in lChildren)
             {
-                UnityEngine.Object.Destroy(lTranform.gameObject);
+                UnityEngine.Object.Destroy(lTransform.gameObject);
             }
             UnityEngine.Object.Destroy(pObject);
         }
