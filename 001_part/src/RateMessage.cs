@@ -102,7 +102,7 @@ public class RateMessage: PBMessage
 			
 			// With fewer than five completed games the dialog never shows, but the first-time
 			// record below is still written.
-			bool completedGames = ( PlayerPrefs.GetInt( "CompletedGames", 0 ) >= 5 );
+			bool hasCompletedFiveGames = ( PlayerPrefs.GetInt( "CompletedGames", 0 ) >= 5 );
 			
 			// The very first check stamps today at midnight, so week counting starts now and the
 			// dialog cannot appear before the next Friday.
@@ -112,7 +112,7 @@ public class RateMessage: PBMessage
 				Debug.Log( "RATEME: User does not have record of rate me: setting to: " + new DateTime( today.Year, today.Month, today.Day, 0, 0, 0 ).ToString() );
 			}
 				
-			if ( completedGames )
+			if ( hasCompletedFiveGames )
 			{
 				Debug.Log( "RATEME: User did complete 5 games!" );
 				string dateOfLastMessage = PlayerPrefs.GetString( "LastRateMessageShownDate" );
