@@ -58,7 +58,7 @@ public class RegularCharacter : Character
     private DigitalInputDirection _previousDirection;
 
     protected float _defaultFriction = 10f;
-    private float _fielOfViewSentitibity = 1.1f;
+    private float _fieldOfViewSensitivity = 1.1f;
     private bool _applyConstantForce = true;
     private bool _canLerp = true;
     public bool isInGutter
@@ -346,7 +346,7 @@ public class RegularCharacter : Character
 
               if (hit.transform == activeDragArea || hit.transform == resetArea)
               {
-                  followBallCamera.ChangeCameraFielOfView(_initialFieldOfView + Vector3.Distance(_initialPosition, hit.point) * _fielOfViewSentitibity);
+                  followBallCamera.ChangeCameraFielOfView(_initialFieldOfView + Vector3.Distance(_initialPosition, hit.point) * _fieldOfViewSensitivity);
 
                   if (_fingerLastPosition != Input.mousePosition)
                   {
