@@ -33,8 +33,8 @@ public class RegularCharacter : Character
     public GameObject backPosition;
     public GameObject backRightPosition;
     public GameObject backLeftPosition;
-    protected LineRenderer _trayectoryLine;
-    private bool _trayectoryEnabled = false;
+    protected LineRenderer _trajectoryLine;
+    private bool _trajectoryEnabled = false;
     private float _initialFieldOfView;
     private Vector3 _initialPosition;
     private bool _reachMinVelocity = false;
@@ -80,10 +80,10 @@ public class RegularCharacter : Character
         _initialPosition = ballJoint.position;
         _initialFieldOfView = followBallCamera.GetCamera().fieldOfView;
 
-        _trayectoryLine = gameObject.GetComponent<LineRenderer>( );
-        if (_trayectoryLine)
+        _trajectoryLine = gameObject.GetComponent<LineRenderer>( );
+        if (_trajectoryLine)
         {
-            _trayectoryLine.enabled = false;
+            _trajectoryLine.enabled = false;
         }
 
         SetMainPlayerName();
@@ -93,7 +93,7 @@ public class RegularCharacter : Character
           playerName.gameObject.SetActiveRecursively(false);
         }
 
-        if (_trayectoryLine == false)
+        if (_trajectoryLine == false)
         {
           Debug.LogWarning(
               "No line renderer was attached to the player to paint the tube trayectory");
@@ -170,9 +170,9 @@ public class RegularCharacter : Character
                 Debug.Log("Dragging1");
                 _dragBall = true;
 
-                if (_trayectoryEnabled)
+                if (_trajectoryEnabled)
                 {
-                  _trayectoryLine.enabled = true;
+                  _trajectoryLine.enabled = true;
                 }
 
                 if (TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.LEFT_RIGHT_STEP_01)
@@ -212,9 +212,9 @@ public class RegularCharacter : Character
 
         if (WasSlingshotReleased())
         {
-            if (_trayectoryLine && _trayectoryEnabled)
+            if (_trajectoryLine && _trajectoryEnabled)
             {
-              _trayectoryLine.enabled = false;
+              _trajectoryLine.enabled = false;
             }
 
             _currentState = CHARACTER_STATE.IDLE;
@@ -374,11 +374,11 @@ public class RegularCharacter : Character
                       followBallCamera.IngameCamera.transform.position = Vector3.Lerp(followBallCamera.IngameCamera.transform.position, new Vector3(verticalScale, followBallCamera.IngameCamera.transform.position.y, (ballJoint.position.z - _cameraBearOffset.z) * 0.7f), LERP_DRAG_MOVEMENT_FACTOR);
                   }
 
-                  if (_trayectoryLine && _trayectoryEnabled)
+                  if (_trajectoryLine && _trajectoryEnabled)
                   {
-                      _trayectoryLine.enabled = true;
-                      _trayectoryLine.SetPosition(0, visualBear.transform.position);
-                      _trayectoryLine.SetPosition(1, visualBear.transform.position + visualBear.transform.forward * 100);
+                      _trajectoryLine.enabled = true;
+                      _trajectoryLine.SetPosition(0, visualBear.transform.position);
+                      _trajectoryLine.SetPosition(1, visualBear.transform.position + visualBear.transform.forward * 100);
                   }
               }
           }
@@ -401,9 +401,9 @@ public class RegularCharacter : Character
         {
             _dragBall = true;
 
-            if (_trayectoryEnabled)
+            if (_trajectoryEnabled)
             {
-              _trayectoryLine.enabled = true;
+              _trajectoryLine.enabled = true;
             }
 
             if (TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.LEFT_RIGHT_STEP_01)
@@ -452,9 +452,9 @@ public class RegularCharacter : Character
           _usingKeys = true;
           _canLerp = true; 
 
-          if (_trayectoryEnabled)
+          if (_trajectoryEnabled)
           {
-              _trayectoryLine.enabled = true;
+              _trajectoryLine.enabled = true;
           }
 
           if (TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.LEFT_RIGHT_STEP_01)
