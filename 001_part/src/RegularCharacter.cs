@@ -319,20 +319,20 @@ public class RegularCharacter : Character
 
           if (Physics.Raycast(ray, out hit, float.PositiveInfinity, 1 << LayerMask.NameToLayer(Definitions.DRAG_LAYER)))
           {
-              float verticalScale = hit.point.x;
-              float horizontalScale = hit.point.x * SLINGSHOT_DRAG_SCALE_FACTOR;
+              float cameraPositionX = hit.point.x;
+              float positionX = hit.point.x * SLINGSHOT_DRAG_SCALE_FACTOR;
 
               float positionZ = hit.point.z;
 
-              if (horizontalScale > MAXIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING)
+              if (positionX > MAXIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING)
               {
-                  horizontalScale = MAXIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING;
-                  verticalScale = 2.777778F ;
+                  positionX = MAXIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING;
+                  cameraPositionX = 2.777778F ;
               }
-              else if (horizontalScale < MINIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING)
+              else if (positionX < MINIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING)
               {
-                  horizontalScale = MINIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING;
-                  verticalScale = -2.777778F;
+                  positionX = MINIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING;
+                  cameraPositionX = -2.777778F;
               }
 
               if (positionZ > MAXIMUM_Z_POSITION_ALLOWED_WHILE_DRAGGING)
@@ -361,17 +361,17 @@ public class RegularCharacter : Character
 
                   if (!_usingKeys)
                   {
-                      parentTransform.position = new Vector3(horizontalScale, parentTransform.position.y, positionZ);
-                      ballJoint.position = new Vector3(horizontalScale, ballJoint.position.y, positionZ);
-                      sprintJoint.transform.position = new Vector3(horizontalScale, sprintJoint.transform.position.y, sprintJoint.transform.position.z);
-                      followBallCamera.IngameCamera.transform.position = new Vector3(verticalScale, followBallCamera.IngameCamera.transform.position.y, (ballJoint.position.z - _cameraBearOffset.z) * 0.7f);
+                      parentTransform.position = new Vector3(positionX, parentTransform.position.y, positionZ);
+                      ballJoint.position = new Vector3(positionX, ballJoint.position.y, positionZ);
+                      sprintJoint.transform.position = new Vector3(positionX, sprintJoint.transform.position.y, sprintJoint.transform.position.z);
+                      followBallCamera.IngameCamera.transform.position = new Vector3(cameraPositionX, followBallCamera.IngameCamera.transform.position.y, (ballJoint.position.z - _cameraBearOffset.z) * 0.7f);
                   }
                   else if (_canLerp)
                   {
-                      parentTransform.position = Vector3.Lerp(parentTransform.position, new Vector3(horizontalScale, parentTransform.position.y, positionZ), LERP_DRAG_MOVEMENT_FACTOR);
-                      ballJoint.position = Vector3.Lerp(ballJoint.position, new Vector3(horizontalScale, ballJoint.position.y, positionZ), LERP_DRAG_MOVEMENT_FACTOR);
-                      sprintJoint.transform.position = Vector3.Lerp(sprintJoint.transform.position, new Vector3(horizontalScale, sprintJoint.transform.position.y, sprintJoint.transform.position.z), 0.5f);
-                      followBallCamera.IngameCamera.transform.position = Vector3.Lerp(followBallCamera.IngameCamera.transform.position, new Vector3(verticalScale, followBallCamera.IngameCamera.transform.position.y, (ballJoint.position.z - _cameraBearOffset.z) * 0.7f), LERP_DRAG_MOVEMENT_FACTOR);
+                      parentTransform.position = Vector3.Lerp(parentTransform.position, new Vector3(positionX, parentTransform.position.y, positionZ), LERP_DRAG_MOVEMENT_FACTOR);
+                      ballJoint.position = Vector3.Lerp(ballJoint.position, new Vector3(positionX, ballJoint.position.y, positionZ), LERP_DRAG_MOVEMENT_FACTOR);
+                      sprintJoint.transform.position = Vector3.Lerp(sprintJoint.transform.position, new Vector3(positionX, sprintJoint.transform.position.y, sprintJoint.transform.position.z), 0.5f);
+                      followBallCamera.IngameCamera.transform.position = Vector3.Lerp(followBallCamera.IngameCamera.transform.position, new Vector3(cameraPositionX, followBallCamera.IngameCamera.transform.position.y, (ballJoint.position.z - _cameraBearOffset.z) * 0.7f), LERP_DRAG_MOVEMENT_FACTOR);
                   }
 
                   if (_trajectoryLine && _trajectoryEnabled)
