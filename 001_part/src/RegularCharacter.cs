@@ -677,7 +677,7 @@ public class RegularCharacter : Character
         else if (_readyToRestore)
         {
             int currentRound  = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.CurrentRound;
-            int currentFrame =  RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.CurrentTurn;
+            int currentTurn =  RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.CurrentTurn;
 
             _controls.pauseButton.IsDisable = true;
 
@@ -692,7 +692,7 @@ public class RegularCharacter : Character
 
                 AddUsedBoostEvent();
 
-                _achievementChecker.Check(currentRound, currentFrame);
+                _achievementChecker.Check(currentRound, currentTurn);
 
                 RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddBumperBonus(_bumperHits, MyPinManager.GetNumberOfPinsDropped());
 
