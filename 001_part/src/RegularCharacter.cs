@@ -1008,9 +1008,7 @@ public class RegularCharacter : Character
         }
         if (hit.gameObject.tag == Definitions.WALL_TAG)
         {
-            Vector3 direction = hit.normal;
-            Vector3 direct = _motor.movement.velocity;
-            _moveSpeed = Vector3.Reflect(direct, direction);
+            _moveSpeed = Vector3.Reflect(_motor.movement.velocity, hit.normal);
             _moveSpeed.z = Mathf.Max(Mathf.Abs(_moveSpeed.z), 20f);
             _motor.movement.velocity = _moveSpeed;
             _crash = true;
