@@ -22,7 +22,7 @@ public class RegularGameplayManager : MonoBehaviour
     private float _framesWithBumperOn;
     private float _framesWithAltControl;
     private bool _isAltControlActive;
-    private bool _isBumperAtive;
+    private bool _isBumperActive;
     private bool _isSinglePlayer = true;
     private bool _isGameFirstTime = true;
     private float _currentTime;
@@ -59,8 +59,8 @@ public class RegularGameplayManager : MonoBehaviour
 	
 	public bool IsBumperAtive
 	{
-		get { return _isBumperAtive; }
-		set { _isBumperAtive = value; }
+		get { return _isBumperActive; }
+		set { _isBumperActive = value; }
 	}
 	
 	public float NumberOfGutters
