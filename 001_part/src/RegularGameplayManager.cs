@@ -474,16 +474,16 @@ public class RegularGameplayManager : MonoBehaviour
 
 	public virtual void EnableScoreboard()
 	{
-		ScoreboardManager ScoreBoard = ScoreboardManager.Singleton;
-		ScoreBoard.EnableScoreBoard();
+		ScoreboardManager scoreboard = ScoreboardManager.Singleton;
+		scoreboard.EnableScoreBoard();
 		
-		ScrollManager scoreboardScrollManager = ScoreBoard.gameObject.GetComponent<ScrollManager>();
+		ScrollManager scoreboardScrollManager = scoreboard.gameObject.GetComponent<ScrollManager>();
 			
-		if(!ScoreBoard.IsScoreboardCreated)
+		if(!scoreboard.IsScoreboardCreated)
 		{
-			ScoreBoard.CreateScore();
-			scoreboardScrollManager.SetItemsScroll(ScoreBoard.ScoreManager);	
-			ScoreBoard.EnableScoreBoard();
+			scoreboard.CreateScore();
+			scoreboardScrollManager.SetItemsScroll(scoreboard.ScoreManager);	
+			scoreboard.EnableScoreBoard();
 		}
 	}
 	
