@@ -206,17 +206,17 @@ public class PBSimpleMessage : PBMessage {
         
         Vector3[] vertices = new Vector3[4];
         Vector2 screenCenter = new Vector2(Screen.width / 2, Screen.height / 2);
-        float halfVertical = messageTexture.width / 2;
-        float halfHorizontal = messageTexture.height / 2;
-        float left = screenCenter.x - halfVertical;
-        float right = screenCenter.x + halfVertical;
-        float top = screenCenter.y - halfHorizontal;
-        float bottom = screenCenter.y + halfHorizontal;
+        float halfWidth = messageTexture.width / 2;
+        float halfHeight = messageTexture.height / 2;
+        float left = screenCenter.x - halfWidth;
+        float right = screenCenter.x + halfWidth;
+        float bottom = screenCenter.y - halfHeight;
+        float top = screenCenter.y + halfHeight;
 
-        Vector3 bottomLeft = new Vector3(left, top, 0);
-        Vector3 bottomRight = new Vector3(right, top, 0);
-        Vector3 topLeft = new Vector3(left, bottom, 0);
-        Vector3 topRight = new Vector3(right, bottom, 0);
+        Vector3 bottomLeft = new Vector3(left, bottom, 0);
+        Vector3 bottomRight = new Vector3(right, bottom, 0);
+        Vector3 topLeft = new Vector3(left, top, 0);
+        Vector3 topRight = new Vector3(right, top, 0);
 
         vertices[0] = Camera.main.ScreenToWorldPoint(bottomLeft);
         vertices[1] = Camera.main.ScreenToWorldPoint(bottomRight);
@@ -263,20 +263,20 @@ public class PBSimpleMessage : PBMessage {
     }
 	
 	public override bool ShouldBeDisplayed(PBMessage.PBMessageEvent currentEvent) {
-        bool successfulExtract = false;
+        bool shouldDisplay = false;
 
         if (base.ShouldBeDisplayed(currentEvent)) {
 			if (currentEvent == _displayMessageEvent) {
 				if (!PlayerPrefs.HasKey("LastSimpleMessageDate")) {
-					successfulExtract = true;
+					shouldDisplay = true;
 				}
 				else {
 					DateTime now = DateTime.Now;
-					string nowString = PlayerPrefs.GetString("LastSimpleMessageDate");
-					long nowLong = long.Parse(nowString);
-					DateTime previous = new DateTime(nowLong);
+					string lastDateString = PlayerPrefs.GetString("LastSimpleMessageDate");
+					long lastDateTicks = long.Parse(lastDateString);
+					DateTime previous = new DateTime(lastDateTicks);
 					TimeSpan timeSpan = now-previous;
-					successfulExtract = isTimeSpanCompleted(timeSpan);
+					shouldDisplay = isTimeSpanCompleted(timeSpan);
 				}
 			}
 			else {
@@ -284,7 +284,7 @@ public class PBSimpleMessage : PBMessage {
 					_displayMessageEvent + ". The message will not show up");
 			}
 		}
-		return successfulExtract;
+		return shouldDisplay;
     }
 	
 	public override void Display() {

@@ -28,7 +28,7 @@ public class PBUIMessage : PBMessage {
         string messageName = hashtable["name"] as string;
         PBMessageEnvelope messageEnvelope = PBMessageEnvelope.CreateFromHashTable(hashtable["envelope"] as Hashtable);
         string payloadString = hashtable["payload"] as string;
-        Hashtable messagePayLoad = BELVONIAMiniJsonExtensions.hashtableFromJson(payloadString); ;
+        Hashtable messagePayLoad = BELVONIAMiniJsonExtensions.hashtableFromJson(payloadString);
         _name = messageName;
         _envelope = messageEnvelope;
         ConstructWithData(messageName, messageEnvelope, messagePayLoad);
@@ -90,7 +90,7 @@ public class PBUIMessage : PBMessage {
 
             _messageDisplayFrequency = GetFrequencyFromString(payloadData["maxFreq"] as string);
             _displayMessageEvent = GetEventFromString(payloadData["trigger"] as string);
-            ArrayList imagesArray = payloadData["images"] as ArrayList; ;
+            ArrayList imagesArray = payloadData["images"] as ArrayList;
             ParseImages(imagesArray);
 
 
@@ -227,17 +227,17 @@ public class PBUIMessage : PBMessage {
 
         Vector3[] vertices = new Vector3[4];
         Vector2 screenCenter = new Vector2(Screen.width / 2, Screen.height / 2);
-        float halfVertical = messageTexture.width / 2;
-        float halfHorizontal = messageTexture.height / 2;
-        float left = screenCenter.x - halfVertical;
-        float right = screenCenter.x + halfVertical;
-        float top = screenCenter.y - halfHorizontal;
-        float bottom = screenCenter.y + halfHorizontal;
+        float halfWidth = messageTexture.width / 2;
+        float halfHeight = messageTexture.height / 2;
+        float left = screenCenter.x - halfWidth;
+        float right = screenCenter.x + halfWidth;
+        float bottom = screenCenter.y - halfHeight;
+        float top = screenCenter.y + halfHeight;
 
-        Vector3 bottomLeft = new Vector3(left, top, 0);
-        Vector3 bottomRight = new Vector3(right, top, 0);
-        Vector3 topLeft = new Vector3(left, bottom, 0);
-        Vector3 topRight = new Vector3(right, bottom, 0);
+        Vector3 bottomLeft = new Vector3(left, bottom, 0);
+        Vector3 bottomRight = new Vector3(right, bottom, 0);
+        Vector3 topLeft = new Vector3(left, top, 0);
+        Vector3 topRight = new Vector3(right, top, 0);
 
         vertices[0] = Camera.main.ScreenToWorldPoint(bottomLeft);
         vertices[1] = Camera.main.ScreenToWorldPoint(bottomRight);
@@ -284,20 +284,20 @@ public class PBUIMessage : PBMessage {
     }
 
     public override bool ShouldBeDisplayed(PBMessage.PBMessageEvent currentEvent) {
-        bool successfulExtract = false;
+        bool shouldDisplay = false;
 
         if (base.ShouldBeDisplayed(currentEvent)) {
             if (currentEvent == _displayMessageEvent) {
                 if (!PlayerPrefs.HasKey("LastSimpleMessageDate")) {
-                    successfulExtract = true;
+                    shouldDisplay = true;
                 }
                 else {
                     DateTime now = DateTime.Now;
-                    string nowString = PlayerPrefs.GetString("LastSimpleMessageDate");
-                    long nowLong = long.Parse(nowString);
-                    DateTime previous = new DateTime(nowLong);
+                    string lastDateString = PlayerPrefs.GetString("LastSimpleMessageDate");
+                    long lastDateTicks = long.Parse(lastDateString);
+                    DateTime previous = new DateTime(lastDateTicks);
                     TimeSpan timeSpan = now - previous;
-                    successfulExtract = isTimeSpanCompleted(timeSpan);
+                    shouldDisplay = isTimeSpanCompleted(timeSpan);
                 }
             }
             else {
@@ -305,7 +305,7 @@ public class PBUIMessage : PBMessage {
                     _displayMessageEvent + ". The message will not show up");
             }
         }
-        return successfulExtract;
+        return shouldDisplay;
     }
 
     public override void Display() {

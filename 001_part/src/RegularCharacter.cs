@@ -33,8 +33,8 @@ public class RegularCharacter : Character
     public GameObject backPosition;
     public GameObject backRightPosition;
     public GameObject backLeftPosition;
-    protected LineRenderer _trayectoryLine;
-    private bool _trayectoryEnabled = false;
+    protected LineRenderer _trajectoryLine;
+    private bool _trajectoryEnabled = false;
     private float _initialFieldOfView;
     private Vector3 _initialPosition;
     private bool _reachMinVelocity = false;
@@ -58,7 +58,7 @@ public class RegularCharacter : Character
     private DigitalInputDirection _previousDirection;
 
     protected float _defaultFriction = 10f;
-    private float _fielOfViewSentitibity = 1.1f;
+    private float _fieldOfViewSensitivity = 1.1f;
     private bool _applyConstantForce = true;
     private bool _canLerp = true;
     public bool isInGutter
@@ -80,10 +80,10 @@ public class RegularCharacter : Character
         _initialPosition = ballJoint.position;
         _initialFieldOfView = followBallCamera.GetCamera().fieldOfView;
 
-        _trayectoryLine = gameObject.GetComponent<LineRenderer>( );
-        if (_trayectoryLine)
+        _trajectoryLine = gameObject.GetComponent<LineRenderer>( );
+        if (_trajectoryLine)
         {
-            _trayectoryLine.enabled = false;
+            _trajectoryLine.enabled = false;
         }
 
         SetMainPlayerName();
@@ -93,7 +93,7 @@ public class RegularCharacter : Character
           playerName.gameObject.SetActiveRecursively(false);
         }
 
-        if (_trayectoryLine == false)
+        if (_trajectoryLine == false)
         {
           Debug.LogWarning(
               "No line renderer was attached to the player to paint the tube trayectory");
@@ -170,9 +170,9 @@ public class RegularCharacter : Character
                 Debug.Log("Dragging1");
                 _dragBall = true;
 
-                if (_trayectoryEnabled)
+                if (_trajectoryEnabled)
                 {
-                  _trayectoryLine.enabled = true;
+                  _trajectoryLine.enabled = true;
                 }
 
                 if (TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.LEFT_RIGHT_STEP_01)
@@ -212,9 +212,9 @@ public class RegularCharacter : Character
 
         if (WasSlingshotReleased())
         {
-            if (_trayectoryLine && _trayectoryEnabled)
+            if (_trajectoryLine && _trajectoryEnabled)
             {
-              _trayectoryLine.enabled = false;
+              _trajectoryLine.enabled = false;
             }
 
             _currentState = CHARACTER_STATE.IDLE;
@@ -319,20 +319,20 @@ public class RegularCharacter : Character
 
           if (Physics.Raycast(ray, out hit, float.PositiveInfinity, 1 << LayerMask.NameToLayer(Definitions.DRAG_LAYER)))
           {
-              float verticalScale = hit.point.x;
-              float horizontalScale = hit.point.x * SLINGSHOT_DRAG_SCALE_FACTOR;
+              float cameraPositionX = hit.point.x;
+              float positionX = hit.point.x * SLINGSHOT_DRAG_SCALE_FACTOR;
 
               float positionZ = hit.point.z;
 
-              if (horizontalScale > MAXIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING)
+              if (positionX > MAXIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING)
               {
-                  horizontalScale = MAXIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING;
-                  verticalScale = 2.777778F ;
+                  positionX = MAXIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING;
+                  cameraPositionX = 2.777778F ;
               }
-              else if (horizontalScale < MINIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING)
+              else if (positionX < MINIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING)
               {
-                  horizontalScale = MINIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING;
-                  verticalScale = -2.777778F;
+                  positionX = MINIMUM_X_POSITION_ALLOWED_WHILE_DRAGGING;
+                  cameraPositionX = -2.777778F;
               }
 
               if (positionZ > MAXIMUM_Z_POSITION_ALLOWED_WHILE_DRAGGING)
@@ -346,7 +346,7 @@ public class RegularCharacter : Character
 
               if (hit.transform == activeDragArea || hit.transform == resetArea)
               {
-                  followBallCamera.ChangeCameraFielOfView(_initialFieldOfView + Vector3.Distance(_initialPosition, hit.point) * _fielOfViewSentitibity);
+                  followBallCamera.ChangeCameraFielOfView(_initialFieldOfView + Vector3.Distance(_initialPosition, hit.point) * _fieldOfViewSensitivity);
 
                   if (_fingerLastPosition != Input.mousePosition)
                   {
@@ -361,24 +361,24 @@ public class RegularCharacter : Character
 
                   if (!_usingKeys)
                   {
-                      parentTransform.position = new Vector3(horizontalScale, parentTransform.position.y, positionZ);
-                      ballJoint.position = new Vector3(horizontalScale, ballJoint.position.y, positionZ);
-                      sprintJoint.transform.position = new Vector3(horizontalScale, sprintJoint.transform.position.y, sprintJoint.transform.position.z);
-                      followBallCamera.IngameCamera.transform.position = new Vector3(verticalScale, followBallCamera.IngameCamera.transform.position.y, (ballJoint.position.z - _cameraBearOffset.z) * 0.7f);
+                      parentTransform.position = new Vector3(positionX, parentTransform.position.y, positionZ);
+                      ballJoint.position = new Vector3(positionX, ballJoint.position.y, positionZ);
+                      sprintJoint.transform.position = new Vector3(positionX, sprintJoint.transform.position.y, sprintJoint.transform.position.z);
+                      followBallCamera.IngameCamera.transform.position = new Vector3(cameraPositionX, followBallCamera.IngameCamera.transform.position.y, (ballJoint.position.z - _cameraBearOffset.z) * 0.7f);
                   }
                   else if (_canLerp)
                   {
-                      parentTransform.position = Vector3.Lerp(parentTransform.position, new Vector3(horizontalScale, parentTransform.position.y, positionZ), LERP_DRAG_MOVEMENT_FACTOR);
-                      ballJoint.position = Vector3.Lerp(ballJoint.position, new Vector3(horizontalScale, ballJoint.position.y, positionZ), LERP_DRAG_MOVEMENT_FACTOR);
-                      sprintJoint.transform.position = Vector3.Lerp(sprintJoint.transform.position, new Vector3(horizontalScale, sprintJoint.transform.position.y, sprintJoint.transform.position.z), 0.5f);
-                      followBallCamera.IngameCamera.transform.position = Vector3.Lerp(followBallCamera.IngameCamera.transform.position, new Vector3(verticalScale, followBallCamera.IngameCamera.transform.position.y, (ballJoint.position.z - _cameraBearOffset.z) * 0.7f), LERP_DRAG_MOVEMENT_FACTOR);
+                      parentTransform.position = Vector3.Lerp(parentTransform.position, new Vector3(positionX, parentTransform.position.y, positionZ), LERP_DRAG_MOVEMENT_FACTOR);
+                      ballJoint.position = Vector3.Lerp(ballJoint.position, new Vector3(positionX, ballJoint.position.y, positionZ), LERP_DRAG_MOVEMENT_FACTOR);
+                      sprintJoint.transform.position = Vector3.Lerp(sprintJoint.transform.position, new Vector3(positionX, sprintJoint.transform.position.y, sprintJoint.transform.position.z), 0.5f);
+                      followBallCamera.IngameCamera.transform.position = Vector3.Lerp(followBallCamera.IngameCamera.transform.position, new Vector3(cameraPositionX, followBallCamera.IngameCamera.transform.position.y, (ballJoint.position.z - _cameraBearOffset.z) * 0.7f), LERP_DRAG_MOVEMENT_FACTOR);
                   }
 
-                  if (_trayectoryLine && _trayectoryEnabled)
+                  if (_trajectoryLine && _trajectoryEnabled)
                   {
-                      _trayectoryLine.enabled = true;
-                      _trayectoryLine.SetPosition(0, visualBear.transform.position);
-                      _trayectoryLine.SetPosition(1, visualBear.transform.position + visualBear.transform.forward * 100);
+                      _trajectoryLine.enabled = true;
+                      _trajectoryLine.SetPosition(0, visualBear.transform.position);
+                      _trajectoryLine.SetPosition(1, visualBear.transform.position + visualBear.transform.forward * 100);
                   }
               }
           }
@@ -401,9 +401,9 @@ public class RegularCharacter : Character
         {
             _dragBall = true;
 
-            if (_trayectoryEnabled)
+            if (_trajectoryEnabled)
             {
-              _trayectoryLine.enabled = true;
+              _trajectoryLine.enabled = true;
             }
 
             if (TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.LEFT_RIGHT_STEP_01)
@@ -452,9 +452,9 @@ public class RegularCharacter : Character
           _usingKeys = true;
           _canLerp = true; 
 
-          if (_trayectoryEnabled)
+          if (_trajectoryEnabled)
           {
-              _trayectoryLine.enabled = true;
+              _trajectoryLine.enabled = true;
           }
 
           if (TutorialManager.Singleton.CurrentPhase == TutorialManager.TUTORIAL_STEPS.LEFT_RIGHT_STEP_01)
@@ -677,7 +677,7 @@ public class RegularCharacter : Character
         else if (_readyToRestore)
         {
             int currentRound  = RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.CurrentRound;
-            int currentFrame =  RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.CurrentTurn;
+            int currentTurn =  RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.CurrentTurn;
 
             _controls.pauseButton.IsDisable = true;
 
@@ -692,7 +692,7 @@ public class RegularCharacter : Character
 
                 AddUsedBoostEvent();
 
-                _achievementChecker.Check(currentRound, currentFrame);
+                _achievementChecker.Check(currentRound, currentTurn);
 
                 RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddBumperBonus(_bumperHits, MyPinManager.GetNumberOfPinsDropped());
 
@@ -1008,9 +1008,7 @@ public class RegularCharacter : Character
         }
         if (hit.gameObject.tag == Definitions.WALL_TAG)
         {
-            Vector3 direction = hit.normal;
-            Vector3 direct = _motor.movement.velocity;
-            _moveSpeed = Vector3.Reflect(direct, direction);
+            _moveSpeed = Vector3.Reflect(_motor.movement.velocity, hit.normal);
             _moveSpeed.z = Mathf.Max(Mathf.Abs(_moveSpeed.z), 20f);
             _motor.movement.velocity = _moveSpeed;
             _crash = true;
