@@ -36,7 +36,7 @@ public class RegularCharacter : Character
     protected LineRenderer _trajectoryLine;
     private bool _trajectoryEnabled = false;
     private float _initialFieldOfView;
-    private Vector3 _initialPosition;
+    private Vector3 _initialBallJointPosition;
     private bool _reachMinVelocity = false;
     private Vector3 _cameraBearOffset;
     private AchievementChecker _achievementChecker;
@@ -77,7 +77,7 @@ public class RegularCharacter : Character
     {
         DetectLanguage();
         slingshotCamera.CameraTarget = followBallCamera;
-        _initialPosition = ballJoint.position;
+        _initialBallJointPosition = ballJoint.position;
         _initialFieldOfView = followBallCamera.GetCamera().fieldOfView;
 
         _trajectoryLine = gameObject.GetComponent<LineRenderer>( );
@@ -346,7 +346,7 @@ public class RegularCharacter : Character
 
               if (hit.transform == activeDragArea || hit.transform == resetArea)
               {
-                  followBallCamera.ChangeCameraFielOfView(_initialFieldOfView + Vector3.Distance(_initialPosition, hit.point) * _fieldOfViewSensitivity);
+                  followBallCamera.ChangeCameraFielOfView(_initialFieldOfView + Vector3.Distance(_initialBallJointPosition, hit.point) * _fieldOfViewSensitivity);
 
                   if (_fingerLastPosition != Input.mousePosition)
                   {
