@@ -259,7 +259,7 @@ protected override void ApplyShootMechanic()
 		{
 			_dragBall = false;
 			_dragPivot = false;
-			_acceleration = (_initailPosition - this.transform.position).magnitude * _slingShootForceMultiplier;
+			_acceleration = (_initialPosition - this.transform.position).magnitude * _slingShootForceMultiplier;
 			
 			if (this.BeforeShooting != null) this.BeforeShooting ();
 			followBallCamera.PrepareFollow();

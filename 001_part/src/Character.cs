@@ -81,7 +81,7 @@ public abstract class Character : MonoBehaviour
 	protected float _slingShootForceMultiplier = DEFAULT_SLINGSHOOT_POWER;
 	protected float _slingShootAngleOfView = 0.5f;
 	protected Vector3 _fingerLastPosition;
-	protected Vector3 _initailPosition;
+	protected Vector3 _initialPosition;
 	protected Vector3 _initialBearPos;
 	protected bool _enabledSlingshootAnimation;
 
@@ -182,7 +182,7 @@ public abstract class Character : MonoBehaviour
 		ballJoint = slingShootInstance.ballJoint;
 		sprintJoint = slingShootInstance.springJoint;
 
-		_initailPosition = transform.position;
+		_initialPosition = transform.position;
 		_initialBearPos = visualBear.transform.position;
 	}
 

@@ -224,7 +224,7 @@ public class RegularCharacter : Character
             ray = slingshotCamera.ObjectCamera.ScreenPointToRay(_fingerLastPosition);
             _fingerLastPosition = Vector3.zero;
 
-            if ((Mathf.Abs(_initailPosition.z - this.transform.position.z) <
+            if ((Mathf.Abs(_initialPosition.z - this.transform.position.z) <
                   MINIMUM_Z_DRAG_DISTANCE_FOR_SHOOT))
             {
                 ResetShoot();
@@ -245,9 +245,9 @@ public class RegularCharacter : Character
 
                    UpdateTutorialPhase();
                    RegularGameplayManager.Singleton.BearShot = true;
-                   RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddVelovityBonus((_initailPosition
+                   RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddVelovityBonus((_initialPosition
                        - transform.position).magnitude);
-                   _acceleration = (_initailPosition - this.transform.position).magnitude * _slingShootForceMultiplier;
+                   _acceleration = (_initialPosition - this.transform.position).magnitude * _slingShootForceMultiplier;
                    followBallCamera.PrepareFollow();
                    _shooted = true;
                     visualBear.StartTraceAnimation();
@@ -274,9 +274,9 @@ public class RegularCharacter : Character
 
                     UpdateTutorialPhase();
                     RegularGameplayManager.Singleton.BearShot = true;
-                    RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddVelovityBonus((_initailPosition
+                    RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddVelovityBonus((_initialPosition
                         - transform.position).magnitude);
-                    _acceleration = (_initailPosition - this.transform.position).magnitude * _slingShootForceMultiplier;
+                    _acceleration = (_initialPosition - this.transform.position).magnitude * _slingShootForceMultiplier;
                     followBallCamera.PrepareFollow();
                     _shooted = true;
                     visualBear.StartTraceAnimation();
