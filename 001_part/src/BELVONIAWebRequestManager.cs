@@ -26,7 +26,7 @@ public class BELVONIAWebRequestManager : MonoBehaviour
 		}
 	}
 
-	public void StartWebResquest(string pUrl, Action<BELVONIAWebRequest> pOnComplete)
+	public void StartWebRequest(string pUrl, Action<BELVONIAWebRequest> pOnComplete)
 	{
 		StartCoroutine(RunRequest(new WWW(pUrl), pOnComplete));
 	}

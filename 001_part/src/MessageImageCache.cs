@@ -64,7 +64,7 @@ public class MessageImageCache
 		{
 			PolarBowlerUtils.PrintMessage("Texture is in disk, going to load...");
 			
-			BELVONIAWebRequestManager.Instance.StartWebResquest("file://" + path, delegate(BELVONIAWebRequest sender) { OnLocalImageLoadComplete(sender, name, callback); });
+			BELVONIAWebRequestManager.Instance.StartWebRequest("file://" + path, delegate(BELVONIAWebRequest sender) { OnLocalImageLoadComplete(sender, name, callback); });
 		}
 		else
 		{

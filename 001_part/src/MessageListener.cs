@@ -287,7 +287,7 @@ public class MessageListener : MonoBehaviour
 	
 		_messagesReady = false;
 		_requestStatus = "InProgress";
-		BELVONIAWebRequestManager.Instance.StartWebResquest(DeviceSpecificURL(),OnMessageRequestComplete);
+		BELVONIAWebRequestManager.Instance.StartWebRequest(DeviceSpecificURL(),OnMessageRequestComplete);
 	}
 	
 	private string DeviceSpecificURL()

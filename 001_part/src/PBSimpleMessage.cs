@@ -129,7 +129,7 @@ public class PBSimpleMessage : PBMessage {
             MessageImageCache.Instance.loadTexture(MessageId, OnImageLoadComplete);
         }
         else {
-            BELVONIAWebRequestManager.Instance.StartWebResquest(ImageURL, OnImageRequestComplete);
+            BELVONIAWebRequestManager.Instance.StartWebRequest(ImageURL, OnImageRequestComplete);
         }
     }
 

@@ -163,7 +163,7 @@ public class PBUIMessage : PBMessage {
             MessageImageCache.Instance.loadTexture(MessageId, OnImageLoadComplete);
         }
         else {
-            BELVONIAWebRequestManager.Instance.StartWebResquest(SelectedImage.url, OnImageRequestComplete);
+            BELVONIAWebRequestManager.Instance.StartWebRequest(SelectedImage.url, OnImageRequestComplete);
         }
     }
     private void OnImageLoadComplete(Texture2D texture) {
