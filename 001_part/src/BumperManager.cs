@@ -117,13 +117,13 @@ public class BumperManager : MonoBehaviour
         if (!isBumpersOn)
         {
             _needActivateBumpers = true;
-            RegularGameplayManager.Singleton.IsBumperAtive = true;
+            RegularGameplayManager.Singleton.IsBumperActive = true;
             _bumpersOnTabIsActive = true;
         }
         else
         {
             _needActivateBumpers = false;
-            RegularGameplayManager.Singleton.IsBumperAtive = true;
+            RegularGameplayManager.Singleton.IsBumperActive = true;
             _bumpersOnTabIsActive = true;
         }
     }
@@ -134,13 +134,13 @@ public class BumperManager : MonoBehaviour
         if (isBumpersOn)
         {
             _needActivateBumpers = true;
-            RegularGameplayManager.Singleton.IsBumperAtive = false;
+            RegularGameplayManager.Singleton.IsBumperActive = false;
             _bumpersOnTabIsActive = false;
         }
         else
         {
             _needActivateBumpers = false;
-            RegularGameplayManager.Singleton.IsBumperAtive = false;
+            RegularGameplayManager.Singleton.IsBumperActive = false;
             _bumpersOnTabIsActive = false;
         }
     }
@@ -175,7 +175,7 @@ public class BumperManager : MonoBehaviour
                 bumperButton.GetComponent<BELVONIAAnimatedSprite>().GotoAndPlay(BUMPERS_ON_ANIM_NAME);
             }
 
-            RegularGameplayManager.Singleton.IsBumperAtive = true;
+            RegularGameplayManager.Singleton.IsBumperActive = true;
             _bumpersOnTabIsActive = true;
         }
         else
@@ -195,7 +195,7 @@ public class BumperManager : MonoBehaviour
                 bumperButton.GetComponent<BELVONIAAnimatedSprite>().GotoAndPlay(BUMPERS_OFF_ANIM_NAME);
             }
 
-            RegularGameplayManager.Singleton.IsBumperAtive = false;
+            RegularGameplayManager.Singleton.IsBumperActive = false;
             _bumpersOnTabIsActive = false;
         }
         _needActivateBumpers = false;

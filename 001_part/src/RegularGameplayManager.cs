@@ -57,7 +57,7 @@ public class RegularGameplayManager : MonoBehaviour
 		set { _isAltControlActive = value; }
 	}
 	
-	public bool IsBumperAtive
+	public bool IsBumperActive
 	{
 		get { return _isBumperActive; }
 		set { _isBumperActive = value; }

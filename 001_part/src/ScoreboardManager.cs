@@ -214,7 +214,7 @@ public class ScoreboardManager : MonoBehaviour
 				{
 					pPlayer.PlayerGame.LastScore = playerScores[currentRound].TotalScore;
 					pPlayer.PlayerGame.CurrentRound++;
-					if(RegularGameplayManager.Singleton.IsBumperAtive)
+					if(RegularGameplayManager.Singleton.IsBumperActive)
 					{
 						RegularGameplayManager.Singleton.FramesWithBumperOn += 1.0f;
 					}
@@ -271,7 +271,7 @@ public class ScoreboardManager : MonoBehaviour
 			{
 				pPlayer.PlayerGame.LastScore = playerScores[currentRound].TotalScore;
 				pPlayer.PlayerGame.CurrentRound++;
-				if(RegularGameplayManager.Singleton.IsBumperAtive)
+				if(RegularGameplayManager.Singleton.IsBumperActive)
 				{
 					RegularGameplayManager.Singleton.FramesWithBumperOn += 1.0f;
 				}
