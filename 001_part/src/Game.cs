@@ -252,7 +252,7 @@ public class Game {
 		}
 	}	
 	
-	public void AddVelovityBonus(float pSlingshootPower)
+	public void AddVelocityBonus(float pSlingshootPower)
 	{
 		if(pSlingshootPower > MAX_DRAG_DISTANCE)
 		{

@@ -245,7 +245,7 @@ public class RegularCharacter : Character
 
                    UpdateTutorialPhase();
                    RegularGameplayManager.Singleton.BearShot = true;
-                   RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddVelovityBonus((_initialPosition
+                   RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddVelocityBonus((_initialPosition
                        - transform.position).magnitude);
                    _acceleration = (_initialPosition - this.transform.position).magnitude * _slingShootForceMultiplier;
                    followBallCamera.PrepareFollow();
@@ -274,7 +274,7 @@ public class RegularCharacter : Character
 
                     UpdateTutorialPhase();
                     RegularGameplayManager.Singleton.BearShot = true;
-                    RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddVelovityBonus((_initialPosition
+                    RegularGameplayManager.Singleton.CurrentPlayer.PlayerGame.AddVelocityBonus((_initialPosition
                         - transform.position).magnitude);
                     _acceleration = (_initialPosition - this.transform.position).magnitude * _slingShootForceMultiplier;
                     followBallCamera.PrepareFollow();
