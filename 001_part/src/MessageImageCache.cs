@@ -86,7 +86,7 @@ public class MessageImageCache
 		{
 			WWW www = sender.WWWRequest;
 			
-			loadedTexture = CreateEmptyTextureForInterstitial(www, name);
+			loadedTexture = CreateTextureForInterstitial(www, name);
 			
 			if (name != null)
 				_savedImages[name] = loadedTexture;
@@ -113,7 +113,7 @@ public class MessageImageCache
 		PolarBowlerUtils.PrintMessage("Error!! " + error);
 	}
 	
-	public static Texture2D CreateEmptyTextureForInterstitial (WWW imageDownloader, string name)
+	public static Texture2D CreateTextureForInterstitial (WWW imageDownloader, string name)
 	{
 		// 512x512 is only a starting size; LoadImageIntoTexture resizes the texture to the image's
 		// own dimensions.

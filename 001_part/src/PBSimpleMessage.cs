@@ -163,7 +163,7 @@ public class PBSimpleMessage : PBMessage {
 
             WWW request = sender.WWWRequest;
 
-            Texture2D messageTexture = MessageImageCache.CreateEmptyTextureForInterstitial(request, Name);
+            Texture2D messageTexture = MessageImageCache.CreateTextureForInterstitial(request, Name);
 
             //set up click areas
             SetImageSize(new Vector3(messageTexture.width, messageTexture.height, 1)); //just assuming same size here
