@@ -32,7 +32,7 @@ public class AchievementChecker
 
 		CheckEnhanceAchievement();
 		CheckBearMinimumAchievement();
-		CheckSteerikeOne();
+		CheckStrikeOne();
 		CheckGobbleGobble();
 		CheckCrazyDriver();
 		CheckCrateScott();
@@ -286,9 +286,9 @@ public class AchievementChecker
 	}
 
 	/// <summary>
-	/// Calculates the levels for the Steerike One achievement
+	/// Calculates the levels for the Strike One achievement
 	/// </summary>
-	private void CheckSteerikeOne()
+	private void CheckStrikeOne()
 	{
 		PrintMessage( "Checking achievement: Steerike one" );
 		
