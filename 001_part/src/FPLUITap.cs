@@ -124,7 +124,7 @@ public class FPLUITap : FPLUIComponent, SelectableComponent
 		}
 	}
 
-	#region SelcetableComponent implementation
+	#region SelectableComponent implementation
 	public long Id {get; set;}
 	public Vector2 Center 
 	{

@@ -217,7 +217,7 @@ public class HudControlRegularScreen : HudControlsScreen
 		MenuManager.ToggleFullScreen();
 	}
 	
-	#region Propeties
+	#region Properties
 	
 	public ScoreboardManager Scoreboard
 	{
